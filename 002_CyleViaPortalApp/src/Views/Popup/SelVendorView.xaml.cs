@@ -1,0 +1,33 @@
+using CommunityToolkit.Maui.Views;
+using CyleVia.PortalApp.ViewModels.Popup;
+using CyleVia.PortalApp.Views.Base;
+
+namespace CyleVia.PortalApp.Views.Popup;
+
+public partial class SelVendorView : PopupContentPageBase<SelVendorViewModel>
+{
+    public event EventHandler<String>? OnFinishedChooise;
+
+    public SelVendorView(SelVendorViewModel viewModel) : base(viewModel)
+    {
+        InitializeComponent();
+    }
+
+    /// <summary>
+    /// Null when BindingContext holds another type, and Init would then throw.
+    /// </summary>
+    private SelVendorViewModel SelVendorViewModel => BindingContext as SelVendorViewModel;
+
+    /// <summary>
+    /// Vendor data loads each time the popup opens, not in the constructor, so every showing
+    /// refetches the list.
+    /// </summary>
+    public override async void PopupBase_Opened(System.Object? sender, CommunityToolkit.Maui.Core.PopupOpenedEventArgs e)
+    {
+        await SelVendorViewModel.Init();
+    }
+
+    void TapGestureRecognizer_Tapped(System.Object sender, TappedEventArgs e)
+    {
+    }
+}
