@@ -103,9 +103,9 @@ public class InspectionHelper
         var infoString = string.Empty;
         // Audits have no order number to show, so for them this returns the shortened form of an
         // empty string.
-        if (serviceType != (byte)ApiTypeEnum.Audits.FactoryAudit &&
-            serviceType != (byte)ApiTypeEnum.Audits.Social_Compliance_Audit &&
-            serviceType != (byte)ApiTypeEnum.Audits.Simple_Factory_Audit)
+        if (serviceType != (int)ApiTypeEnum.Audits.FactoryAudit &&
+            serviceType != (int)ApiTypeEnum.Audits.Social_Compliance_Audit &&
+            serviceType != (int)ApiTypeEnum.Audits.Simple_Factory_Audit)
         {
             infoString += orderNo;
         }

@@ -1,5 +1,5 @@
 using CyleVia.PortalApp.Services.User;
-using CyleVia.PortalApp.Constants;
+using static CyleVia.PortalApp.Constants;
 
 namespace CyleVia.PortalApp.Services.AppEnvironment;
 

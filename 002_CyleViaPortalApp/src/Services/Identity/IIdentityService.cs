@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using CyleVia.PortalApp.Services.RequestProvider;
-using CyleVia.PortalApp.Services.WebBrowser;
 using System.Threading;
 
 namespace CyleVia.PortalApp.Services.Identity;

@@ -25,7 +25,7 @@ public interface IUserService
 
     Task<HttpResult<UserRetrievePassOutput>> GetRetrievePassword(UserRetrievePassInput vm, CancellationToken? cancellation = null);
 
-    Task<HttpResult<CyleVia.PortalApp.Models.Users.RensavikStaffByCs>> GetCs(CancellationToken? cancellation = null);
+    Task<HttpResult<CyleVia.PortalApp.Models.Users.VtrStaffByCs>> GetCs(CancellationToken? cancellation = null);
 
     Task<HttpResult<List<CyleVia.PortalApp.Models.Users.FactoryList>>> GetFactoryList(CancellationToken? cancellation = null);
 

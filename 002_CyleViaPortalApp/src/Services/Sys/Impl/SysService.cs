@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Sys;
 using CyleVia.PortalApp.Services.RequestProvider;
+using Location = CyleVia.PortalApp.Models.Sys.Location;
 
 
 namespace CyleVia.PortalApp.Services.Sys.Impl

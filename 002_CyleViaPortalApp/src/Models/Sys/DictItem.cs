@@ -1,11 +1,11 @@
 using System.Text.Json.Serialization;
 
-namespace CyleVia.PortalApp.Models
+namespace CyleVia.PortalApp.Models.Sys
 {
     /// <summary>
     /// These names bind only through System.Text.Json; Newtonsoft.Json ignores these attributes.
     /// </summary>
-    public class DictItemModel
+    public class DictItem
     {
         [JsonPropertyName("dictID")]
         public int DictID { get; set; }

@@ -1,11 +1,13 @@
-namespace CyleVia.PortalApp.Models
+namespace CyleVia.PortalApp.Models.Inspections
 {
     /// <summary>
     /// No JsonPropertyName attributes here, so property names reach the serializer as written.
     /// </summary>
-    public class DelInspAttachModel
+    public class DelInspAttachInput
     {
         public string InspectionId { get; set; }
         public string AttachId { get; set; }
+        public long Timestamp { get; set; }
+        public string Sign { get; set; }
     }
 }

@@ -1,12 +1,12 @@
 using System.Text.Json.Serialization;
 
-namespace CyleVia.PortalApp.Models
+namespace CyleVia.PortalApp.Models.Users
 {
     /// <summary>
     /// These names bind through System.Text.Json attributes, which match case-sensitively by
     /// default, so each must equal the service's field casing.
     /// </summary>
-    public class FactoryModel
+    public class Factory
     {
 
         /// <summary>
@@ -116,5 +116,12 @@ namespace CyleVia.PortalApp.Models
 
         [JsonPropertyName("contactId")]
         public string ContactId { get; set; }
+
+        [JsonPropertyName("canEdit")]
+        public bool CanEdit { get; set; }
+        [JsonPropertyName("contacts")]
+        public List<Contact> Contacts { get; set; }
+        [JsonPropertyName("location")]
+        public Sys.Location Location { get; set; }
     }
 }

@@ -1,11 +1,11 @@
 using System.Text.Json.Serialization;
 
-namespace CyleVia.PortalApp.Models;
+namespace CyleVia.PortalApp.Models.Oss;
 
 /// <summary>
 /// Temporary storage credentials; the attributes map these properties to camelCase JSON names.
 /// </summary>
-public class StsCredentalsModel {
+public class OssStsCredentals {
 
     [JsonPropertyName("accessKeyId")]
     public string? AccessKeyId { get; set; } = null;
@@ -27,4 +27,7 @@ public class StsCredentalsModel {
     /// </summary>
     [JsonPropertyName("expiration")]
     public double Expiration { get; set; } = 0;
+
+    [JsonPropertyName("area")]
+    public string? Area { get; set; } = null;
 }

@@ -1,0 +1,6 @@
+namespace CyleVia.PortalApp.Models.Enums;
+
+public enum ServiceTypeIdEnum
+{
+    LabTesting = 1476,
+}

@@ -1,0 +1,5 @@
+namespace CyleVia.PortalApp.Models.Inspections;
+
+public class GetInspOldPageInput
+{
+}

@@ -1,0 +1,5 @@
+namespace CyleVia.PortalApp.Models.Sys;
+
+public class GetLocationPageInput
+{
+}

@@ -1,0 +1,5 @@
+namespace CyleVia.PortalApp.Models.Users;
+
+public class UserEncryptKey
+{
+}
