@@ -1,0 +1,1 @@
+global using AppEnvironment = CyleVia.PortalApp.Services.AppEnvironment;
