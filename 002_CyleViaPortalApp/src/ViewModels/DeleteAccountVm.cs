@@ -6,21 +6,16 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Storage;
 using Sentry;
-using CyleVia.PortalApp.Pages;
-using CyleVia.PortalApp.PopUps;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
-using CyleVia.PortalApp.Services.FilePicker;
 using CyleVia.PortalApp.Services.Identity;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.Services.OpenUrl;
-using CyleVia.PortalApp.Services.PerformOneTime;
 using CyleVia.PortalApp.Services.RequestProvider;
 using CyleVia.PortalApp.Services.User;
 using System;
 using Microsoft.Extensions.DependencyInjection;
 using CyleVia.PortalApp.Helpers;
-using CyleVia.PortalApp.Entities.AppSettings;
 
 namespace CyleVia.PortalApp.ViewModels
 {

@@ -6,10 +6,8 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Reflection;
 using CyleVia.Portal.Common;
-using CyleVia.Portal.Common.Helpers.Download;
 using CyleVia.PortalApp.Core.Models.Entities;
 using CyleVia.PortalApp.Core.Services;
-using CyleVia.PortalApp.Core.SQLite;
 using CyleVia.PortalApp.Core.Views.InspectionSegmentViews;
 using CyleVia.PortalApp.Core.Views.InspectionSegmentViews.GuestBooking;
 using CyleVia.PortalApp.Helper;
@@ -17,19 +15,12 @@ using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Inspections;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
-using CyleVia.PortalApp.Services.AppEnvironment.Sql;
-using CyleVia.PortalApp.Services.Customers;
-using CyleVia.PortalApp.Services.Extensions.HttpClients.Inspection;
-using CyleVia.PortalApp.Services.Files;
 using CyleVia.PortalApp.Services.Identity;
 using CyleVia.PortalApp.Services.Inspections;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.Services.IServices;
 using CyleVia.PortalApp.ViewModels.Models;
-using CyleVia.PortalApp.Views.Components;
 using CyleVia.PortalApp.Views.Popup;
-using CyleVia.PortalApp.Views.Vendors;
-using CyleVia.PortalApp.Services.Utils;
 
 namespace CyleVia.PortalApp.ViewModels
 {
@@ -40,7 +31,7 @@ namespace CyleVia.PortalApp.ViewModels
         private readonly IInspectionSegmentServiceFactory inspectionSegmentServiceFactory;
         private readonly INavigationService navigationService;
         private readonly IInspectionService _inspService;
-        private Popup resultView;
+        private CommunityToolkit.Maui.Views.Popup resultView;
         public EditGuestInspectionPageViewModel(
             IAppEnvironmentService appEnvironmentService,
             INavigationService navigationService,

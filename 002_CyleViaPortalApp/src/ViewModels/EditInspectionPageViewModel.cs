@@ -16,19 +16,16 @@ using CyleVia.PortalApp.Helper;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Inspections;
 using CyleVia.PortalApp.Models.Users;
-using CyleVia.PortalApp.Resources.Languages;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using CyleVia.PortalApp.Services.IServices;
 using CyleVia.PortalApp.Services.Identity;
 using CyleVia.PortalApp.Services.Inspections;
-using CyleVia.PortalApp.Services.Messages;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.Services.User;
 using CyleVia.PortalApp.ViewModels.Models;
 using CyleVia.PortalApp.ViewModels.Popup;
 using CyleVia.PortalApp.Views.Popup;
-using CyleVia.Portal.Models;
 
 namespace CyleVia.PortalApp.ViewModels
 {

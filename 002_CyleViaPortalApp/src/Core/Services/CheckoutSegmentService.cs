@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;
-using CyleVia.PortalApp.Data.DB;
-using CyleVia.PortalApp.Data.Models;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
 using CyleVia.PortalApp.Services;
-using CyleVia.PortalApp.Messages;
-using CyleVia.PortalApp.Data.Manager;
-using CyleVia.PortalApp.Data.Api;
-using CyleVia.PortalApp.Data.Models.Checklists;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Services.Navigation;
 

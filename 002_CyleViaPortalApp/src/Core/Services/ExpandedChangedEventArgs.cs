@@ -8,22 +8,10 @@ using System.Data.Common;
 using System.Net.Http;
 using System.Security.Claims;
 using CyleVia.PortalApp.Core.ViewModels;
-using CyleVia.PortalApp.Core.InkCanvasCustom;
 using CyleVia.PortalApp.Core.Models;
-using CyleVia.PortalApp.Core.Views.CouncilMembers;
-using CyleVia.PortalApp.Core.Views.Pages;
-using CyleVia.PortalApp.Core.Views.Support;
 using CyleVia.PortalApp.Core.Views;
-using CyleVia.PortalApp.Core.Views.Common;
 using static System.Net.Mime.MediaTypeNames;
 using Newtonsoft.Json.Serialization;
-using CyleVia.PortalApp.Core.Views.PublicCore;
-using CyleVia.PortalApp.Core.CustomControl;
-using CyleVia.PortalApp.Core.Views.Onboarding;
-using static CyleVia.PortalApp.Core.Models.Common;
-using CyleVia.PortalApp.Core.Views.Forms;
-using static Android.Bluetooth.BluetoothClass;
-using CyleVia.PortalApp.Core.Helpers;
 
 namespace CyleVia.PortalApp.Core.Services
 {

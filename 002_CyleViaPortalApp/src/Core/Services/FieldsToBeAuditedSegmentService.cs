@@ -9,9 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Inspections;
-using CyleVia.PortalApp.Services.Api;
 using CyleVia.PortalApp.Services.Navigation;
-using CyleVia.PortalApp.ViewModels.Helpers;
 using CyleVia.PortalApp.ViewModels.Models;
 
 namespace CyleVia.PortalApp.Core.Services

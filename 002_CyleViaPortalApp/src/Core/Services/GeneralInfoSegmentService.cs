@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using Microsoft.Extensions.DependencyInjection;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using CyleVia.PortalApp.Core.Interfaces;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Inspections;
 using CyleVia.PortalApp.Models;
@@ -14,9 +13,7 @@ using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.ViewModels.Popup;
 using CyleVia.PortalApp.ViewModels;
 using CyleVia.PortalApp.ViewModels.Models;
-using CyleVia.PortalApp.ViewModels.Payment;
 using CyleVia.PortalApp.Views.Popup;
-using CyleVia.PortalApp.Interfaces;
 
 namespace CyleVia.PortalApp.Core.Services
 {

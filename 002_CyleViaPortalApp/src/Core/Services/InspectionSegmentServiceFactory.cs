@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 
 using Microsoft.Extensions.DependencyInjection;
-using CyleVia.PortalApp.Core.Abstractions.Api;
 using CyleVia.PortalApp.Services.Navigation;
 
 namespace CyleVia.PortalApp.Core.Services

@@ -7,7 +7,6 @@ using System.Data;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Inspections;
 using CyleVia.PortalApp.Services.AppEnvironment;
-using CyleVia.PortalApp.Services.Enums;
 using CyleVia.PortalApp.Services.Inspections;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.ViewModels;
@@ -16,8 +15,6 @@ using CyleVia.PortalApp.ViewModels.Popup;
 using CyleVia.PortalApp.Views.Popup;
 using System.Linq;
 using CommunityToolkit.Mvvm.Messaging;
-using CyleVia.PortalApp.Services.Messages;
-using CyleVia.PortalApp.Views.Inspections;
 using Microsoft.Maui.Dispatching;
 namespace CyleVia.PortalApp.Core.Services
 {

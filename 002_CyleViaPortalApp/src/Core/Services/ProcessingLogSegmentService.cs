@@ -9,7 +9,6 @@ using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.Inspections;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.ViewModels.Models;
-using SP = CyleVia.PortalApp.Services.ServiceProvider;
 using CyleVia.PortalApp.Helpers;
 
 namespace CyleVia.PortalApp.Core.Services

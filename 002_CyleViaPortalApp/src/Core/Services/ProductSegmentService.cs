@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Inspections;
-using CyleVia.PortalApp.Models.Tracking;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AliyunOssSdk;
 using CyleVia.PortalApp.Services.Inspections;
@@ -20,14 +19,13 @@ using CyleVia.PortalApp.ViewModels;
 using CyleVia.PortalApp.ViewModels.Models;
 using CyleVia.PortalApp.ViewModels.Popup;
 using CyleVia.PortalApp.Views.Popup;
-using CyleVia.PortalApp.Views.Tracking;
 
 namespace CyleVia.PortalApp.Core.Services;
 
 /// <summary>
 /// ProductSegmentService
 /// </summary>
-public class ProductSegmentService : InspectionSegmentService, IPopupContainerViewModelBase
+public partial class ProductSegmentService : InspectionSegmentService, IPopupContainerViewModelBase
 {
     /// <summary>
     /// EditTextView

@@ -6,7 +6,6 @@ using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models;
 using CyleVia.PortalApp.Models.Inspections;
 using CyleVia.PortalApp.Services;
-using CyleVia.PortalApp.Services.Interfaces;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.ViewModels.Models;
 

@@ -1,9 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using System.Runtime.CompilerServices;
-using CyleVia.PortalApp.Core.Res;
 using CyleVia.PortalApp.Core.Services;
-using CyleVia.PortalApp.Core.Utils;
-using CyleVia.PortalApp.Core.Views.Popup;
 using CyleVia.PortalApp.Core.ViewModels;
 
 namespace CyleVia.PortalApp.Core.Views;

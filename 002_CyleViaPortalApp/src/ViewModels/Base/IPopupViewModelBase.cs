@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls;
 using System.Linq.Expressions;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using Size = Microsoft.Maui.Graphics.Size;
-using static CyleVia.PortalApp.Constants.AppResources;
 
 namespace CyleVia.PortalApp.ViewModels.Base
 {

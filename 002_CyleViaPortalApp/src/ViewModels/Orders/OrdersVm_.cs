@@ -12,7 +12,6 @@ using CyleVia.PortalApp.Models.Inspections;
 using CyleVia.PortalApp.Models.Users;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
-using CyleVia.PortalApp.Services.Helpers;
 using CyleVia.PortalApp.Services.Identity;
 using CyleVia.PortalApp.Services.Inspections;
 using CyleVia.PortalApp.Services.Navigation;
@@ -701,7 +700,7 @@ namespace CyleVia.PortalApp.ViewModels.Orders
         {
             if (!this.IsBusy)
             {
-                await this.NavigationService.NavigateToAsync(nameof(Views.Inspections.EditInspectionPage), new Dictionary<string, object>
+                await this.NavigationService.NavigateToAsync(nameof(Views.EditInspectionPage), new Dictionary<string, object>
                 {
                     { "id", id }
                 });

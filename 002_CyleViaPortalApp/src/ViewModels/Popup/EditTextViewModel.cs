@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Collections.ObjectModel;
-using CyleVia.PortalApp.Helpers.Popup;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using CyleVia.PortalApp.Services.Identity;
 using CyleVia.PortalApp.Services.Navigation;

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CyleVia.PortalApp.Core.ViewModels;
 using CyleVia.PortalApp.Helpers;
-using CyleVia.PortalApp.IdentityServer;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using CyleVia.PortalApp.Services.Identity;

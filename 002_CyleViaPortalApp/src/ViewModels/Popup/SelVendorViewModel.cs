@@ -8,19 +8,15 @@ using Microsoft.Extensions.DependencyInjection;
 
 using System.Diagnostics.CodeAnalysis;
 using CyleVia.PortalApp.Helpers;
-using CyleVia.PortalApp.Models.Projects;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using CyleVia.PortalApp.Services.Identity;
-using CyleVia.PortalApp.Services.Order;
-using CyleVia.PortalApp.Services.Project;
 using CyleVia.PortalApp.Services.User;
 using CyleVia.PortalApp.ViewModels.Models;
 using CyleVia.PortalApp.ViewModels.Popup;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.Models.Users;
 using System.Runtime.CompilerServices;
-using CyleVia.PortalApp.ViewModels.Common;
 using CyleVia.PortalApp.Views.Popup;
 using CyleVia.PortalApp.ViewModels.Home;
 
@@ -34,7 +30,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
     public Command<object> EditVendorCommand { get; set; }
     public bool PopupLoading { get; set; }
     private readonly INavigationService navigationService;
-    private Popup editVendorView;
+    private CommunityToolkit.Maui.Views.Popup editVendorView;
     private readonly IServiceProvider serviceProvider;
     public SelVendorViewModel(IUserService iUserService
         , INavigationService navigationService

@@ -16,9 +16,9 @@ public partial class AboutViewModel : ViewModelBase, IPopupContainerViewModelBas
 {
     private readonly IUserService _iUserService;
     private readonly INavigationService navigationService;
-    private Popup editAboutView;
+    private CommunityToolkit.Maui.Views.Popup editAboutView;
     private readonly IServiceProvider serviceProvider;
-    private Popup resultView;
+    private CommunityToolkit.Maui.Views.Popup resultView;
 
     #region properties
     [ObservableProperty]

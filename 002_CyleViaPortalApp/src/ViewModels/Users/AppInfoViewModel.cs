@@ -16,8 +16,8 @@ namespace CyleVia.PortalApp.ViewModels.Users
         private readonly IUserService _iUserService;
         private readonly INavigationService navigationService;
         private readonly IServiceProvider serviceProvider;
-        private Popup editAppInfoView;
-        private Popup resultView;
+        private CommunityToolkit.Maui.Views.Popup editAppInfoView;
+        private CommunityToolkit.Maui.Views.Popup resultView;
 
         [ObservableProperty]
         public ObservableCollection<object> _versionList;

@@ -9,8 +9,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using VControl.Controls.Validations;
-using CyleVia.PortalApp.Commons;
-using CyleVia.PortalApp.Commons.AppMessages;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models.Users;
 using CyleVia.PortalApp.Services;

@@ -12,17 +12,14 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using CyleVia.PortalApp.Helpers;
 using CyleVia.PortalApp.Models;
-using CyleVia.PortalApp.Models.Orders;
 using CyleVia.PortalApp.Models.Users;
 using CyleVia.PortalApp.Services;
 using CyleVia.PortalApp.Services.AppEnvironment;
 using CyleVia.PortalApp.Services.Identity;
 using CyleVia.PortalApp.Services.Navigation;
 using CyleVia.PortalApp.Services.User;
-using CyleVia.PortalApp.ViewModels.Inspection;
 using CyleVia.PortalApp.ViewModels.Models;
 using CyleVia.PortalApp.ViewModels.Popup;
-using CyleVia.PortalApp.Views.Inspection;
 using CyleVia.PortalApp.Views.Popup;
 
 namespace CyleVia.PortalApp.ViewModels.Users
@@ -37,7 +34,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
         private readonly INavigationService navigationService;
         private readonly IServiceProvider serviceProvider;
 
-        private Popup editVendorView;
+        private CommunityToolkit.Maui.Views.Popup editVendorView;
 
 
 

@@ -8,7 +8,7 @@ namespace CyleVia.PortalApp.Views.Base;
 /// A popup sized by its view model. A list named SelCollectionView in the popup shows the view
 /// model's SelList and picks SelectedSelItem, loading the next page near its end.
 /// </summary>
-public class PopupContentPageBase : Popup
+public class PopupContentPageBase : CommunityToolkit.Maui.Views.Popup
 {
     public PopupContentPageBase(object viewModel)
     {

@@ -2,7 +2,6 @@ using CommunityToolkit.Maui.Core;
 
 using VControl.Controls;
 
-using static CyleVia.PortalApp.ApiHttpClient;
 using CyleVia.PortalApp.Views.Base;
 using CyleVia.PortalApp.ViewModels.Popup;
 using Microsoft.Maui.Controls;
