@@ -153,7 +153,7 @@ public partial class ForgotPasswordVm : ViewModelBase
             // The error flag is cleared before each attempt so an earlier message does not remain
             // while the new request runs.
             IsResultValid = true;
-            var result = await _iuserService.GetRetrievePassword(new Models.Users.UserRetrievePassInput { Email = YourEmail.Value, VerifyCode = ValCode.Value });
+            var result = await _iuserService.GetRetrievePassword(new UserRetrievePassInput { Email = YourEmail.Value, VerifyCode = ValCode.Value });
             if (result.Ok)
             {
                 IsShowSuccess = true;

@@ -371,9 +371,9 @@ namespace CyleVia.PortalApp.ViewModels.Orders
 
                     HttpPageResult<InspectionList> httpResult;
                     if (this.IsReportsView)
-                        httpResult = await _inspService.GetReportPage(getInspPageInput, page: index);
+                        httpResult = await _inspService.GetReportPage(getInspPageInput, index: index);
                     else
-                        httpResult = await _inspService.GetBookingPage(getInspPageInput, page: index);
+                        httpResult = await _inspService.GetBookingPage(getInspPageInput, index: index);
 
                     // A failed result with ErrorLevel.None ends the load silently: no alert, and
                     // loadError keeps its previous value.

@@ -194,7 +194,7 @@ namespace CyleVia.PortalApp.ViewModels.Popup
         private async Task InitCountryList()
         {
             List<PickerM> vendorCountryList = new List<PickerM>();
-            var countryList = await _iSysService.GetCountryList(3);
+            var countryList = await _iSysService.GetCountryList(3, "CountryName_En");
             if (countryList != null && countryList.Ok && countryList.Data != null)
             {
                 foreach (var item in countryList.Data)

@@ -147,7 +147,7 @@ namespace CyleVia.PortalApp.ViewModels.Popup
                 SelList[index] = model;
             }
             // Only the e-mail is sent, not the row Id.
-            var res = await _iUserService.SetContactEmail(new SetContactEmailInput() { Email =  model.Value});
+            var res = await _iUserService.SetContactEmail(new SetContactEmailInput() { Email =  model.Value}, CancellationTokenSource.Token);
             if (res == null)
             {
                 await ShowHelper.Tips("Data is empty");

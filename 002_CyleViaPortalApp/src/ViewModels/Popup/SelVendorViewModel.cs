@@ -87,7 +87,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
             // If no row matches, nothing is sent and the list is left as it is.
             if (removeItem is not null)
             {
-                var result = await _iUserService.DeleteInspFactory(removeItem.FactoryID);
+                var result = await _iUserService.DeleteInspFactory(removeItem.FactoryID, CancellationTokenSource.Token);
                 if (result is null)
                 {
                     await ShowHelper.Tips("Data is empty");
@@ -320,7 +320,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
             });
         }
 
-        var data = await _iUserService.SetInspFactory(ss);
+        var data = await _iUserService.SetInspFactory(ss, CancellationTokenSource.Token);
         if (data is null)
         {
             await ShowHelper.Tips("Data is empty");

@@ -67,7 +67,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
             {
                 KeyWord = this.SearchKeywords ?? "",
                 IsForOrder = 1,
-            }, pi: Indexs);
+            }, index: Indexs);
             return res;
 
         }
@@ -255,7 +255,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
                     IsPrimary = 0
                 });
             }
-            var res = await _iUserService.SetInspFactory(input);
+            var res = await _iUserService.SetInspFactory(input, CancellationTokenSource.Token);
             if (res == null)
             {
                 await ShowHelper.Tips("Data is empty");
@@ -316,7 +316,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
 
                 if (vendor != null)
                 {
-                    var res = await _iUserService.DeleteInspFactory(vendor.FactoryID);
+                    var res = await _iUserService.DeleteInspFactory(vendor.FactoryID, CancellationTokenSource.Token);
                     if (res == null)
                     {
                         await ShowHelper.Tips("Data is empty");
