@@ -21,6 +21,7 @@ public class MainActivity : MauiAppCompatActivity
 		base.OnCreate(savedInstanceState);
 		Microsoft.Maui.ApplicationModel.Platform.Init(this, savedInstanceState);
         UpdateFlowLauncher = RegisterForActivityResult(new StartIntentSenderForResult(), new ActivityResultCallback());
+        _ = IPlatformApplication.Current.Services.GetService<Services.SaveService>()?.UpdateApp();
 	}
 
 	

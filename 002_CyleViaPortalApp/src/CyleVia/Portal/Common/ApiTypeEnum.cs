@@ -41,31 +41,31 @@ namespace CyleVia.Portal.Common
         /// </summary>
         public enum AQLLevelEnum
         {
-            Level_I = 31,
-            Level_II = 32,
-            Level_III = 33,
-            S1 = 34,
-            S2 = 35,
-            S3 = 36,
-            S4 = 37,
-            General_I = 38,
-            General_II = 39,
-            General_III = 40,
+            Level_I = 42,
+            Level_II = 43,
+            Level_III = 44,
+            S1 = 45,
+            S2 = 46,
+            S3 = 47,
+            S4 = 48,
+            General_I = 1481,
+            General_II = 1482,
+            General_III = 1483,
         }
 
         public enum AQLCriticalEnum
         {
-            Not_Allowed = 90,
+            Not_Allowed = 51,
         }
 
         public enum AQLMajorEnum
         {
-            Value_2_5 = 108,
+            Value_2_5 = 87,
         }
 
         public enum AQLMinorEnum
         {
-            Value_4_0 = 119,
+            Value_4_0 = 100,
         }
 
         public enum RejectReasonType
