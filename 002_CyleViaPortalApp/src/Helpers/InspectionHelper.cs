@@ -426,7 +426,7 @@ public class InspectionHelper
     /// Returns the default level, critical, major and minor pickers and the custom flag for one
     /// service type. A null settings object yields the built-in defaults.
     /// </summary>
-    public static (PickerM, PickerM, PickerM, PickerM, bool) SetInspectionAqlDefaultValue(
+    public static (PickerM aqlLevelDV, PickerM aqlCriticalDV, PickerM aqlMajorDV, PickerM aqlMinorDV, bool isCustomAql) SetInspectionAqlDefaultValue(
         int moduleId,
         UserSetting? settings = null)
     {

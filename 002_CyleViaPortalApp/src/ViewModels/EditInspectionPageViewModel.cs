@@ -662,7 +662,7 @@ namespace CyleVia.PortalApp.ViewModels
                                 // statuses are 10401 and otherwise stays 0.
                                 var misStartDate = (insp.MisStartDate != null && insp.MisStartDate > DateTime.MinValue ? insp.MisStartDate : insp.InspectionDate);
                                 DateTime? date = misStartDate;
-                                var days = InspectionHelper.GetDaysBeforeInspecting(date);
+                                var days = InspectionHelper.GetDaysBeforeInspecting(date, null);
                                 if (days != null)
                                 {
                                     daysBeforeInspecting = (int)days;
