@@ -12,6 +12,7 @@ using CyleVia.PortalApp.ViewModels.Popup;
 using CyleVia.PortalApp.Views.Popup;
 namespace CyleVia.PortalApp.Core.Services
 {
+    using Models = CyleVia.PortalApp.Models;
     public partial class GeneralInfoForGuestSegmentService : InspectionSegmentService, IPopupContainerViewModelBase
     {
         private readonly INavigationService navigationService;

@@ -38,5 +38,6 @@ namespace CyleVia.PortalApp.Core.Services
         /// </summary>
         void Assembling(ref object obj);
         void Validate(ref bool isValid);
+        Task LoadAllLog();
     }
 }

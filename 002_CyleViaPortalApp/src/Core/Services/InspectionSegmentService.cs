@@ -104,6 +104,8 @@ namespace CyleVia.PortalApp.Core.Services
 
         protected abstract Task LoadDetails();
 
+        public virtual Task LoadAllLog() => Task.CompletedTask;
+
         public virtual void Assembling(ref object obj) { }
         public virtual void Validate(ref bool isValid) { }
 

@@ -37,6 +37,11 @@ namespace CyleVia.PortalApp.Core.Services
         }
 
         /// <summary>
+        /// Reloads the whole log each time the view is shown.
+        /// </summary>
+        public override Task LoadAllLog() => Insp == null ? Task.CompletedTask : LoadDetails();
+
+        /// <summary>
         /// Builds the timeline from the progress steps in server order. A step with Primary == 1
         /// starts a new entry, and later detail steps fold into the entry before them.
         /// </summary>
