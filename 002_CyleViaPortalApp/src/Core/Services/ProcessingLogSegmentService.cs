@@ -37,9 +37,22 @@ namespace CyleVia.PortalApp.Core.Services
         }
 
         /// <summary>
-        /// Reloads the whole log each time the view is shown.
+        /// Reloads the whole log each time the view is shown; a failed reload keeps the log shown
+        /// and is only reported.
         /// </summary>
-        public override Task LoadAllLog() => Insp == null ? Task.CompletedTask : LoadDetails();
+        public override async Task LoadAllLog()
+        {
+            if (Insp == null)
+                return;
+            try
+            {
+                await LoadDetails();
+            }
+            catch (Exception ex)
+            {
+                TextHelper.SendSentryException(ex, $"id={Id}");
+            }
+        }
 
         /// <summary>
         /// Builds the timeline from the progress steps in server order. A step with Primary == 1
