@@ -37,6 +37,24 @@ namespace CyleVia.PortalApp.Core.Services
         }
 
         /// <summary>
+        /// Reloads the whole log each time the view is shown; a failed reload keeps the log shown
+        /// and is only reported.
+        /// </summary>
+        public override async Task LoadAllLog()
+        {
+            if (Insp == null)
+                return;
+            try
+            {
+                await LoadDetails();
+            }
+            catch (Exception ex)
+            {
+                TextHelper.SendSentryException(ex, $"id={Id}");
+            }
+        }
+
+        /// <summary>
         /// Builds the timeline from the progress steps in server order. A step with Primary == 1
         /// starts a new entry, and later detail steps fold into the entry before them.
         /// </summary>
