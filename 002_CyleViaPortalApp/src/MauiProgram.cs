@@ -174,6 +174,7 @@ public static class MauiProgram
 	    builder.Services.AddTransientWithRoute<OrderDecisionEmailPage, OrderDecisionEmailVm>();
 	    builder.Services.AddTransientWithRoute<EditInspectionPage, EditInspectionPageViewModel>();
 	    builder.Services.AddTransientWithRoute<EditGuestInspectionPage, EditGuestInspectionPageViewModel>();
+	    Routing.RegisterRoute(nameof(EmailPage), typeof(EmailPage));
 
 		return builder;
 	}

@@ -1,5 +1,6 @@
 // Stand-in for CommunityToolkit.Maui's v1 popup API (Popup, PopupExtensions.ShowPopupAsync, the Opened/Closed
-// event args): a popup is shown as a modal page (PopupPage) holding the popup's content; the task of
+// event args): a popup is shown on a page of its own (PopupPage) laid over the current page, as the
+// toolkit's popup window is, so the page under it neither disappears nor appears again; the task of
 // ShowPopupAsync completes with the result when the popup is closed.
 using CommunityToolkit.Maui.Core;
 
@@ -60,9 +61,10 @@ namespace CommunityToolkit.Maui.Views
 			{
 				if (Content != null)
 					RemoveLogicalChild(Content);
-				Host = new PopupPage(this);
-				await page.Navigation.PushModalAsync(Host, false);
+				Host = new PopupPage(this) { Parent = page };
+				PopupPage.Shown.Add(Host);
 				Opened?.Invoke(this, new PopupOpenedEventArgs());
+				await Task.CompletedTask;
 			});
 			return await done.WaitAsync(token);
 		}
@@ -92,20 +94,22 @@ namespace CommunityToolkit.Maui.Views
 		Task OnMainThread(Func<Task> work) =>
 			Dispatcher?.IsDispatchRequired == true ? Dispatcher.DispatchAsync(work) : work();
 
-		async Task RemoveHostAsync(PopupPage host)
+		Task RemoveHostAsync(PopupPage host)
 		{
-			var stack = host.Navigation.ModalStack;
-			if (stack.Count > 0 && stack[^1] == host)
-				await host.Navigation.PopModalAsync(false);
+			PopupPage.Shown.Remove(host);
 			host.Content = null;
 			if (Content != null)
 				AddLogicalChild(Content);
+			return Task.CompletedTask;
 		}
 	}
 
-	/// <summary>The modal page a shown popup lives on; Popup gives the popup it shows (the device's hook).</summary>
+	/// <summary>The page a shown popup lives on; Popup gives the popup it shows, Shown the popups on
+	/// screen, the top one last (the device's hook).</summary>
 	public class PopupPage : ContentPage
 	{
+		public static List<PopupPage> Shown { get; } = [];
+
 		public PopupPage(Popup popup)
 		{
 			Popup = popup;

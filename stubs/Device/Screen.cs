@@ -18,9 +18,14 @@ public sealed class Screen(Phone phone)
 
 	public IReadOnlyList<Target> Targets => targets;
 
-	/// <summary>The page in front: the top modal page (a popup's page too), else the Shell's current page.</summary>
+	/// <summary>The page in front: the top popup, else the top modal page, else the Shell's current page.</summary>
 	public Page TopPage()
 	{
+		if (PopupPage.Shown.Count > 0)
+		{
+			return PopupPage.Shown[^1];
+		}
+
 		var root = phone.Window.Page;
 		var modals = root.Navigation.ModalStack;
 		if (modals.Count > 0)
@@ -28,7 +33,17 @@ public sealed class Screen(Phone phone)
 			return modals[^1];
 		}
 
-		return root is Shell shell ? shell.CurrentPage ?? shell : root;
+		if (root is not Shell shell)
+		{
+			return root;
+		}
+
+		if (shell.CurrentPage == null && shell.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content)
+		{
+			content.GetOrCreateContent();
+		}
+
+		return shell.CurrentPage ?? shell;
 	}
 
 	/// <summary>The screen as text; numbers the elements that can be touched.</summary>
@@ -40,7 +55,7 @@ public sealed class Screen(Phone phone)
 		var text = new StringBuilder();
 		var heading = page is PopupPage ? "Popup" : string.IsNullOrWhiteSpace(page.Title) ? page.GetType().Name : page.Title;
 		text.AppendLine($"=== {heading} ===");
-		if (page is not PopupPage && phone.Window.Page is Shell shell && page.Navigation.ModalStack.Count == 0 && Shell.GetTabBarIsVisible(page))
+		if (page is not PopupPage && phone.Window.Page is Shell shell && shell.Navigation.ModalStack.Count == 0 && Shell.GetTabBarIsVisible(page))
 		{
 			var tabs = Tabs(shell).Select(t => t == shell.CurrentItem?.CurrentItem?.CurrentItem ? $"[{t.Title}]" : t.Title);
 			text.AppendLine("Tabs: " + string.Join(" | ", tabs));
@@ -74,7 +89,7 @@ public sealed class Screen(Phone phone)
 	public static IEnumerable<ShellContent> Tabs(Shell shell) =>
 		shell.Items.SelectMany(i => i.Items).SelectMany(s => s.Items);
 
-	void Walk(Element element, StringBuilder text, int depth)
+	void Walk(Element element, StringBuilder text, int depth, bool summarized = false)
 	{
 		if (element == null || element is VisualElement { IsVisible: false })
 		{
@@ -86,6 +101,7 @@ public sealed class Screen(Phone phone)
 		{
 			Add(text, depth, "tap", element, Summary(element));
 			depth++;
+			summarized = true;
 		}
 
 		switch (element)
@@ -98,7 +114,7 @@ public sealed class Screen(Phone phone)
 					{
 						Add(text, depth, "tap", label, words);
 					}
-					else
+					else if (!summarized)
 					{
 						Line(text, depth, words);
 					}
@@ -173,7 +189,7 @@ public sealed class Screen(Phone phone)
 
 		foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
 		{
-			Walk(child, text, depth);
+			Walk(child, text, depth, summarized);
 		}
 	}
 
@@ -222,7 +238,7 @@ public sealed class Screen(Phone phone)
 			}
 			else
 			{
-				Walk(view, text, depth + (selectable ? 1 : 0));
+				Walk(view, text, depth + (selectable ? 1 : 0), selectable);
 			}
 		}
 
