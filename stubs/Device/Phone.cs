@@ -38,6 +38,8 @@ public sealed class Phone
 
 	public IMauiContext Context { get; private set; }
 
+	public IServiceProvider Services => IPlatformApplication.Current.Services;
+
 	/// <summary>What the app opened in the browser, launcher or mail app, in order.</summary>
 	public List<string> Opened { get; } = [];
 
@@ -145,6 +147,8 @@ public sealed class Phone
 			Notice("! " + (e is TargetInvocationException { InnerException: { } inner } ? inner.Message : e.Message));
 		}
 
+		await Loop.Settle(200);
+		await Loop.Invoke(() => { Attach(Screen.TopPage()); return 0; });
 		await Loop.Settle();
 		return await Loop.Invoke(Screen.Render);
 	}

@@ -13,6 +13,7 @@ public sealed class Screen(Phone phone)
 {
 	readonly ConditionalWeakTable<Element, Dictionary<object, Element>> itemViews = new();
 	readonly List<Target> targets = [];
+	string lastLabel;
 
 	public sealed record Target(string Kind, Element Element, string Text, object Item = null, Element List = null);
 
@@ -50,6 +51,7 @@ public sealed class Screen(Phone phone)
 	public string Render()
 	{
 		targets.Clear();
+		lastLabel = null;
 		var page = TopPage();
 		phone.Attach(page);
 		var text = new StringBuilder();
@@ -110,6 +112,7 @@ public sealed class Screen(Phone phone)
 				var words = LabelText(label);
 				if (!string.IsNullOrWhiteSpace(words))
 				{
+					lastLabel = words.Trim(' ', '*');
 					if (label.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
 					{
 						Add(text, depth, "tap", label, words);
@@ -128,10 +131,10 @@ public sealed class Screen(Phone phone)
 				Add(text, depth, "button", imageButton, $"image {Source(imageButton.Source)}");
 				return;
 			case Entry entry:
-				Add(text, depth, "entry", entry, $"{entry.Placeholder}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}{(entry.IsReadOnly ? " (read-only)" : "")}");
+				Add(text, depth, "entry", entry, $"{Name(entry.Placeholder)}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}{(entry.IsReadOnly ? " (read-only)" : "")}");
 				return;
 			case Editor editor:
-				Add(text, depth, "entry", editor, $"{editor.Placeholder}: {editor.Text}");
+				Add(text, depth, "entry", editor, $"{Name(editor.Placeholder)}: {editor.Text}");
 				return;
 			case SearchBar search:
 				Add(text, depth, "entry", search, $"search {search.Placeholder}: {search.Text}");
@@ -258,6 +261,9 @@ public sealed class Screen(Phone phone)
 		targets.Add(new Target(kind, element, words, item, list));
 		text.Append(new string(' ', depth * 2)).AppendLine($"[{targets.Count}] {words}");
 	}
+
+	/// <summary>A field is named by its placeholder, else by the label shown above it.</summary>
+	string Name(string placeholder) => string.IsNullOrWhiteSpace(placeholder) ? lastLabel : placeholder;
 
 	static void Line(StringBuilder text, int depth, string words) => text.Append(new string(' ', depth * 2)).AppendLine(words);
 
