@@ -373,7 +373,7 @@ public static class Inspections
             i = new JsonObject
             {
                 ["id"] = id, ["no"] = s.NextBookingNo(), ["companyId"] = companyId, ["userId"] = userId, ["created"] = J.Now, ["createdId"] = userId,
-                ["createdName"] = userName, ["runningStatus"] = 0, ["formType"] = 1, ["isDeleted"] = 0, ["isValid"] = 1, ["fromSite"] = 1,
+                ["createdName"] = userName, ["runningStatus"] = 0, ["formType"] = 2, ["isDeleted"] = 0, ["isValid"] = 1, ["fromSite"] = 5,
             };
             s.Inspections.Add(i);
             s.Log(id, 0, $"Booking created by {userName}");

@@ -42,6 +42,8 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
         this._iUserService = iUserService;
         this.navigationService = navigationService;
         this.serviceProvider = serviceProvider;
+        // The server pages vendors by 15 (UserService.GetFactoryPage).
+        Size = 15;
 
         // Add and Edit stay disabled while the edit popup is open, so a second tap cannot open a
         // second popup. Remove has no such guard.

@@ -51,6 +51,8 @@ namespace CyleVia.PortalApp.ViewModels.Users
             _iUserService = iUserService;
             this.navigationService = navigationService;
             this.serviceProvider = serviceProvider;
+            // The server pages vendors by 15 (UserService.GetFactoryPage).
+            Size = 15;
             // Add and edit are blocked while PopupLoading is set, so only one edit popup is open
             // at a time. Remove has no such guard.
             AddVendorCommand = new Command(AddVendorAction, canExecute: (o) => { return !PopupLoading; });

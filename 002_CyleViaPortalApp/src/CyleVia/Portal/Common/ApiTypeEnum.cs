@@ -76,7 +76,7 @@ namespace CyleVia.Portal.Common
 
         public enum ReportSampleFormTypes
         {
-            Inspection = 1,
+            Inspection = 2,
         }
 
         /// <summary>
