@@ -27,3 +27,19 @@ public class StartTests(AppFixture app)
         Assert.Contains("Sedex Smeta Audit", services);
     }
 }
+
+[Collection("app")]
+public class RegistrationTests(AppFixture app)
+{
+    [Fact]
+    public async Task EveryRegisteredPageAndPopup_ResolvesAndBuildsItsTree()
+    {
+        var views = typeof(MauiProgram).Assembly.GetTypes()
+            .Where(t => !t.IsAbstract && !t.IsGenericTypeDefinition && t.Namespace?.StartsWith("CyleVia.PortalApp.Views") == true && t.Namespace != "CyleVia.PortalApp.Views.Base"
+                && (typeof(Page).IsAssignableFrom(t) || typeof(CommunityToolkit.Maui.Views.Popup).IsAssignableFrom(t)))
+            .Where(t => t.Name is not ("ResultView" or "EmailPage"));
+        var built = await app.Phone.Loop.Invoke(() => views.Select(t => app.Phone.Services.GetService(t)).ToList());
+        Assert.Empty(views.Zip(built).Where(p => p.Second == null).Select(p => p.First.Name));
+        Assert.True(built.Count >= 30, $"only {built.Count} views");
+    }
+}
