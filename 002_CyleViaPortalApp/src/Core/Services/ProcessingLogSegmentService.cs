@@ -37,22 +37,9 @@ namespace CyleVia.PortalApp.Core.Services
         }
 
         /// <summary>
-        /// Reloads the whole log each time the view is shown; a failed reload keeps the log shown
-        /// and is only reported.
+        /// Reloads the whole log each time the view is shown.
         /// </summary>
-        public override async Task LoadAllLog()
-        {
-            if (Insp == null)
-                return;
-            try
-            {
-                await LoadDetails();
-            }
-            catch (Exception ex)
-            {
-                TextHelper.SendSentryException(ex, $"id={Id}");
-            }
-        }
+        public override Task LoadAllLog() => Insp == null ? Task.CompletedTask : LoadDetails();
 
         /// <summary>
         /// Builds the timeline from the progress steps in server order. A step with Primary == 1
