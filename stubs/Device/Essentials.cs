@@ -1,7 +1,8 @@
 // Stand-in for the platform part of MAUI Essentials on the phone: preferences kept in a file, the
 // app's folders, a phone display, Android device and app info, a browser and launcher that print
-// what they open, a file picker that asks for a path, e-mail composing, and granted permissions.
-// Essentials reaches them through its internal SetDefault/SetCurrent members, set by reflection.
+// what they open, a file picker that asks for a path and opens the picked file, e-mail composing,
+// and granted permissions. Essentials reaches them through its internal SetDefault/SetCurrent
+// members, set by reflection.
 using System.Reflection;
 using System.Text.Json;
 using HarmonyLib;
@@ -29,6 +30,8 @@ static class Essentials
 		Set(typeof(Browser), "SetDefault", new PhoneLauncher(phone));
 		Set(typeof(Launcher), "SetDefault", new PhoneLauncher(phone));
 		Set(typeof(FilePicker), "SetDefault", new PhoneFilePicker(phone));
+		new Harmony("device.files").Patch(AccessTools.Method(typeof(FileBase), "PlatformOpenReadAsync"),
+			prefix: new HarmonyMethod(typeof(Essentials).GetMethod(nameof(OpenFile), BindingFlags.Static | BindingFlags.NonPublic)));
 		Set(typeof(Email), "SetDefault", new PhoneEmail(phone));
 		typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
 			.Invoke(null, [new Func<bool>(() => phone.Loop.IsMainThread), new Action<Action>(a => phone.Loop.Dispatch(a))]);
@@ -53,6 +56,13 @@ static class Essentials
 	static bool Granted(ref Task<PermissionStatus> __result)
 	{
 		__result = Task.FromResult(PermissionStatus.Granted);
+		return false;
+	}
+
+	/// <summary>A picked file is read from its path.</summary>
+	static bool OpenFile(FileBase __instance, ref Task<Stream> __result)
+	{
+		__result = Task.FromResult<Stream>(File.OpenRead(__instance.FullPath));
 		return false;
 	}
 
