@@ -38,6 +38,7 @@ public sealed class AppFixture : IAsyncLifetime
     {
         await Phone.Loop.Invoke(async () =>
         {
+            await ((Shell)Phone.Window.Page).Navigation.PopToRootAsync();
             while (Phone.Dialog != null)
             {
                 Phone.Answer("no");
