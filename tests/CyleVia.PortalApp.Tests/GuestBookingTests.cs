@@ -40,6 +40,8 @@ public class GuestBookingTests(AppFixture app)
         await app.Run($"type \"Your Company Name\" {company}");
         await app.Run("type \"Your Name\" Ann Guest");
         await app.Run("type \"Your Email\" ann@example.com");
+        await app.Run($"type \"date {DateTime.UtcNow.AddHours(8).AddDays(3):yyyy-MM-dd}\" 2030-01-20");
+        await app.Run("type date 2030-01-10");
 
         await app.Run("tap \"Enter the vendor\"");
         await app.Phone.WaitFor("Vietnam");
@@ -82,6 +84,7 @@ public class GuestBookingTests(AppFixture app)
         var booking = app.Store.Inspections.Single(i => i["guest"].S("companyName") == company);
         Assert.Equal((10000, "Shenzhen Toys", "Germany", "Teddy bear"),
             (booking.I("runningStatus"), booking.S("factoryName"), booking.S("destinationCountryName_En"), booking.S("productName")));
+        Assert.Equal((new DateTime(2030, 1, 10), new DateTime(2030, 1, 20)), (booking.D("inspectionDate"), booking.D("shipmentDate")));
         Assert.Equal("ann@example.com", booking["guest"]["contacts"][0].S("Email"));
         Assert.Contains("boss@acme.example", booking.S("otherInfo"));
         Assert.Equal((booking.S("id"), 0), (Attachment(kept).S("inspectionId"), Attachment(kept).I("isDeleted")));
