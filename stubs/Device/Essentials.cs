@@ -36,15 +36,6 @@ static class Essentials
 		typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
 			.Invoke(null, [new Func<bool>(() => phone.Loop.IsMainThread), new Action<Action>(a => phone.Loop.Dispatch(a))]);
 		GrantPermissions();
-		new Harmony("device.files").Patch(AccessTools.Method(typeof(FileBase), "PlatformOpenReadAsync"),
-			prefix: new HarmonyMethod(typeof(Essentials).GetMethod(nameof(OpenFile), BindingFlags.Static | BindingFlags.NonPublic)));
-	}
-
-	/// <summary>A picked file is read from its path, as the phone's storage gives it.</summary>
-	static bool OpenFile(FileBase __instance, ref Task<Stream> __result)
-	{
-		__result = Task.FromResult<Stream>(File.OpenRead(__instance.FullPath));
-		return false;
 	}
 
 	static void Set(Type type, string method, object implementation) =>
