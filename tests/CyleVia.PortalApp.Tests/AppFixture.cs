@@ -66,7 +66,9 @@ public sealed class AppFixture : IAsyncLifetime
             }
             else
             {
-                await Phone.Loop.Invoke(() => { settings.ClearToken(); return 0; });
+                await Run("tab Account");
+                await Run("tap Logout");
+                await Run("answer Yes");
             }
         }
 
