@@ -16,6 +16,32 @@ static class BookingSteps
         return await app.Phone.WaitFor("+ Add a contact");
     }
 
+    /// <summary>The Bookings or Reports list of the Account tab, loaded.</summary>
+    public static async Task<string> Orders(this AppFixture app, string list = "Bookings")
+    {
+        await app.Home(signedIn: true);
+        await app.Run("tab Account");
+        await app.Run($"tap {list}");
+        return await app.Phone.WaitFor("more...");
+    }
+
+    /// <summary>Searches the list for a keyword that one booking holds.</summary>
+    public static async Task<string> Search(this AppFixture app, string keyword)
+    {
+        await app.Run($"type \"Product, PO\" {keyword}");
+        await app.Run("tap Search");
+        return await app.Phone.WaitFor("\n1 found\n");
+    }
+
+    /// <summary>Finds the booking by its number in the list and opens it.</summary>
+    public static async Task<string> Open(this AppFixture app, string no, string product, string list = "Bookings")
+    {
+        await app.Orders(list);
+        await app.Search(no);
+        await app.Run($"tap \"{product}\"");
+        return await app.Phone.WaitFor("Processing Log");
+    }
+
     /// <summary>The number of the first target after the line holding the words.</summary>
     public static string After(string screen, string words)
     {
@@ -110,16 +136,45 @@ public class BookingJobsTests(AppFixture app)
         Assert.Equal(booking.S("id"), attachment.S("inspectionId"));
         Assert.Equal(250_000, app.Store.Objects[attachment.S("pathAndName")].Data.Length);
 
-        await app.Run("tab Account");
-        await app.Run("tap Bookings");
-        await app.Run($"type \"Product, PO\" {reference}");
-        await app.Run("tap Search");
-        Assert.Contains("Teddy bear", await app.Phone.WaitFor("1 found"));
+        await app.Orders();
+        Assert.Contains("Teddy bear", await app.Search(reference));
         await app.Run("tap \"Teddy bear\"");
         Assert.Contains("Awaiting confirmation", await app.Phone.WaitFor("Processing Log"));
         Assert.Contains("Are you sure to dowmload this item?", await app.Run($"tap {file}"));
         await app.Run("answer Yes");
         await BookingSteps.Until(() => app.Phone.Opened.Any(o => o.EndsWith(file)));
+    }
+
+    [Fact]
+    public async Task AuditBooking_SubmitsItsAuditSegmentsAndShowsThemWithCheckoutAndRemarks()
+    {
+        await app.Home(signedIn: true);
+        await app.Run($"tap {BookingSteps.After(await app.Run("tab New"), "] Factory Audit")}");
+        var screen = await app.Phone.WaitFor("Fields To Be Audited");
+        Assert.Contains("Factory Audit Booking", screen);
+        Assert.Contains("A1.Legal Validity", screen);
+        var product = "Audit " + Guid.NewGuid().ToString("N")[..8];
+        await app.Run($"type \"Product Name\" {product}");
+        await app.Run("tap \"Select a Vendor\"");
+        await app.Phone.WaitFor("Shenzhen Minghui");
+        await app.Run("tap \"Shenzhen Minghui Toys Factory\"");
+        await app.Run("tap \"+ Add a requirement\"");
+        await app.Run("type \"Product Special Requirement\" Check the fire exits");
+        await app.Run("tap Save");
+        await app.Run("tap Submit");
+        await app.Run("answer Yes");
+        await app.Phone.WaitFor("Submitted successfully");
+        await app.Run("tap OK");
+
+        var booking = app.Store.Inspections.Single(i => i.S("productName") == product);
+        Assert.Equal((1243, 10000), (booking.I("serviceTypeId"), booking.I("runningStatus")));
+        Assert.Contains("<Instruction>Check the fire exits</Instruction>", booking.S("otherInfo"));
+        Assert.Contains("<LegalValidityWeight>10</LegalValidityWeight>", booking.S("otherInfo"));
+        screen = await app.Open(booking.S("no"), product);
+        foreach (var shown in new[] { "Product and Audit Requirement", "Specific Instruction", "Check the fire exits", "Checkout", "Remark", "Re-Edit" })
+        {
+            Assert.Contains(shown, screen);
+        }
     }
 
     [Fact]

@@ -29,30 +29,6 @@ public class OrdersJobsTests(AppFixture app)
         return booking;
     }
 
-    async Task<string> Orders(string list = "Bookings")
-    {
-        await app.Home(signedIn: true);
-        await app.Run("tab Account");
-        await app.Run($"tap {list}");
-        return await app.Phone.WaitFor("more...");
-    }
-
-    async Task<string> Search(string keyword)
-    {
-        await app.Run($"type \"Product, PO\" {keyword}");
-        await app.Run("tap Search");
-        return await app.Phone.WaitFor("\n1 found\n");
-    }
-
-    /// <summary>Finds the booking by its number in the list and opens it.</summary>
-    async Task<string> Open(string no, string product, string list = "Bookings")
-    {
-        await Orders(list);
-        await Search(no);
-        await app.Run($"tap \"{product}\"");
-        return await app.Phone.WaitFor("Processing Log");
-    }
-
     Task<string> Screen() => app.Phone.Loop.Invoke(app.Phone.Screen.Render);
 
     static int Items(string screen) => Regex.Matches(screen, "Your Ref:").Count;
@@ -63,7 +39,7 @@ public class OrdersJobsTests(AppFixture app)
         var added = Enumerable.Range(1, 11).Select(n => AddBooking($"Pager toy {n:D2}", 10401, DateTime.Today)).ToList();
         try
         {
-            var screen = await Orders();
+            var screen = await app.Orders();
             Assert.Equal(10, Items(screen));
             await app.Run("tap more...");
             await BookingSteps.Until(() => Items(Screen().Result) > 10);
@@ -88,11 +64,11 @@ public class OrdersJobsTests(AppFixture app)
             Assert.Contains("Pager toy 11", screen);
             Assert.DoesNotContain("Plush bear 30 cm", screen);
 
-            await Search(added[4].S("no"));
+            await app.Search(added[4].S("no"));
             await app.Run("tap \"Pager toy 05\"");
             Assert.Contains(added[4].S("no"), await app.Phone.WaitFor("Processing Log"));
 
-            screen = await Orders("Reports");
+            screen = await app.Orders("Reports");
             Assert.Contains("Plush bear 30 cm", screen);
             Assert.DoesNotContain("Pager toy", screen);
             await app.Run("tap Failed");
@@ -108,14 +84,14 @@ public class OrdersJobsTests(AppFixture app)
     [Fact]
     public async Task BookingDetail_PreviewLogReEditAndInspectAgain()
     {
-        var screen = await Open("BK2502030002", "Wooden puzzle set");
+        var screen = await app.Open("BK2502030002", "Wooden puzzle set");
         Assert.Contains("Scheduling", screen);
         Assert.Contains("Wooden puzzle 24 pcs", screen);
         Assert.DoesNotContain("Re-Edit", screen);
         Assert.DoesNotContain("] Submit", screen);
 
         var booking = AddBooking("Re-edit toy", 10000);
-        screen = await Open(booking.S("no"), "Re-edit toy");
+        screen = await app.Open(booking.S("no"), "Re-edit toy");
         Assert.Contains("Awaiting confirmation", screen);
         booking["runningStatus"] = 10400;
         Assert.Contains("Are you sure to re-edit this order?", await app.Run("tap Re-Edit"));
@@ -128,7 +104,7 @@ public class OrdersJobsTests(AppFixture app)
         Assert.Contains("] Submit", await app.Phone.WaitFor("] Submit"));
         Assert.Equal(0, booking.I("runningStatus"));
 
-        screen = await Open("BK2501150001", "Plush bear 30 cm");
+        screen = await app.Open("BK2501150001", "Plush bear 30 cm");
         Assert.Contains("Report sending", screen);
         Assert.Contains("the order contents you entered will be covered", await app.Run("tap \"Inspection Again\""));
         await app.Run("answer Yes");
@@ -149,7 +125,7 @@ public class OrdersJobsTests(AppFixture app)
         var report = app.Store.Reports.Single(r => r.S("reportNo") == "RP2501210001");
         try
         {
-            await Open("BK2501150001", "Plush bear 30 cm", "Reports");
+            await app.Open("BK2501150001", "Plush bear 30 cm", "Reports");
             report["status"] = "draft";
             await app.Run("tap \"PSI report - Plush bear 30 cm\"");
             Assert.Contains("This is a draft report and no pdf to download.", await app.Phone.WaitFor("draft report"));
@@ -178,7 +154,7 @@ public class OrdersJobsTests(AppFixture app)
         var booking = app.Store.Inspection(Psi);
         try
         {
-            await Open("BK2501150001", "Plush bear 30 cm", "Reports");
+            await app.Open("BK2501150001", "Plush bear 30 cm", "Reports");
             await app.Run("tap Approve");
             var screen = await app.Phone.WaitFor("Decided By: Demo User");
             Assert.Contains("Approve Inspection Result", screen);
@@ -213,7 +189,7 @@ public class OrdersJobsTests(AppFixture app)
             Assert.Equal("Approved", booking.S("clientConclusion"));
             Assert.Contains(app.Store.Outbox, m => m.To == "qa@demo.example.com;qa@demo.example.com" && m.Body.Contains("please arrange the shipment"));
 
-            await Open("BK2501150001", "Plush bear 30 cm", "Reports");
+            await app.Open("BK2501150001", "Plush bear 30 cm", "Reports");
             await app.Run("tap \"Change to Reject\"");
             Assert.Contains("You are going to change your decision from \"Approved\" to \"Rejected\"", await app.Phone.WaitFor("change your decision"));
             await app.Run("answer ok");
