@@ -130,7 +130,9 @@ public static class MauiProgram
         
 
         // real users api
-        mauiAppBuilder.Services.AddSingleton<IUserService, UserService>();
+        mauiAppBuilder.Services.AddSingleton<UserService>();
+        // what the pages get: the users api or UserMockService, as UseMocks picks it below
+        mauiAppBuilder.Services.AddTransient(serviceProvider => serviceProvider.GetRequiredService<IAppEnvironmentService>().UserService);
         
         mauiAppBuilder.Services.AddSingleton<Services.Inspections.IInspectionService, Services.Inspections.InspectionService>();
         mauiAppBuilder.Services.AddSingleton<Services.Sys.ISysService, Services.Sys.Impl.SysService>();
@@ -141,7 +143,7 @@ public static class MauiProgram
         mauiAppBuilder.Services.AddSingleton<IAppEnvironmentService, AppEnvironmentService>(serviceProvider =>
         {
 	        var requestProvider = serviceProvider.GetService<IRequestProvider>()!;
-	        var userService = serviceProvider.GetService<IUserService>()!;
+	        var userService = serviceProvider.GetService<UserService>()!;
 	        var appEnvironmentService = new AppEnvironmentService(new UserMockService(), userService);
 	        
 	        appEnvironmentService.UpdateDependencies(_appSetting.Settings!.UseMocks);

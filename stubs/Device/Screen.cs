@@ -140,7 +140,7 @@ public sealed class Screen(Phone phone)
 				Add(text, depth, "entry", search, $"search {search.Placeholder}: {search.Text}");
 				return;
 			case Picker picker:
-				Add(text, depth, "picker", picker, $"{picker.Title}: {picker.SelectedItem switch { null => "-", _ => picker.Items.ElementAtOrDefault(picker.SelectedIndex) }} ({string.Join(" | ", picker.Items)})");
+				Add(text, depth, "picker", picker, $"{Name(picker.Title)}: {picker.SelectedItem switch { null => "-", _ => picker.Items.ElementAtOrDefault(picker.SelectedIndex) }} ({string.Join(" | ", picker.Items)})");
 				return;
 			case DatePicker date:
 				Add(text, depth, "date", date, $"date {date.Date:yyyy-MM-dd}");
@@ -262,7 +262,7 @@ public sealed class Screen(Phone phone)
 		text.Append(new string(' ', depth * 2)).AppendLine($"[{targets.Count}] {words}");
 	}
 
-	/// <summary>A field is named by its placeholder, else by the label shown above it.</summary>
+	/// <summary>A field or picker is named by its placeholder or title, else by the label shown above it.</summary>
 	string Name(string placeholder) => string.IsNullOrWhiteSpace(placeholder) ? lastLabel : placeholder;
 
 	static void Line(StringBuilder text, int depth, string words) => text.Append(new string(' ', depth * 2)).AppendLine(words);
@@ -343,6 +343,12 @@ public sealed class Screen(Phone phone)
 				more.RemainingItemsThresholdReachedCommand.Execute(more.RemainingItemsThresholdReachedCommandParameter);
 				break;
 			case View view:
+				// A touch on what takes no taps itself (a read-only field) goes to the nearest element around it that does.
+				while (view is not Entry { IsReadOnly: false } && !view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && view.Parent is View around)
+				{
+					view = around;
+				}
+
 				foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
 				{
 					typeof(TapGestureRecognizer).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic).First(m => m.Name == "SendTapped")

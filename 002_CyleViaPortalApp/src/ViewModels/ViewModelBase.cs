@@ -82,14 +82,20 @@ namespace CyleVia.PortalApp.ViewModels
         public Task AlertOkayAsync(string message) => Ioc.Default.GetRequiredService<IDialogService>().ShowAlertAsync(message, "", "OK");
 
         /// <summary>
-        /// Shows the sign-in page over the app and, once it is closed, initializes this view model
-        /// again so it shows the signed-in state.
+        /// Shows the sign-in page over the app and, once it is closed (not merely covered by Forgot
+        /// Password or Register), initializes this view model again so it shows the signed-in state.
         /// </summary>
         public async Task PerformLogin()
         {
             var signInPage = Ioc.Default.GetRequiredService<SignInPage>();
             var closed = new TaskCompletionSource();
-            signInPage.Disappearing += (_, _) => closed.TrySetResult();
+            signInPage.Disappearing += (_, _) =>
+            {
+                if (!Shell.Current.Navigation.ModalStack.Contains(signInPage))
+                {
+                    closed.TrySetResult();
+                }
+            };
             await NavigationService.PushModalAsync(signInPage);
             await closed.Task;
             OnPropertyChanged(nameof(IsAuthenticated));

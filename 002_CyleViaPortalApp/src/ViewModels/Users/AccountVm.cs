@@ -47,7 +47,7 @@ public partial class AccountVm : ViewModelBase
     private async Task LoadUser()
     {
         var getUserResult = await _iUserService.GetUser();
-        if (!getUserResult.Ok)
+        if (getUserResult?.Ok == false)
         {
             // ErrorLevel.None marks a failure that should stay silent, so no alert is shown and
             // the name fields keep their previous values.

@@ -75,7 +75,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
         {
             var result = await _iuserService.GetUser();
 
-            if (!result.Ok)
+            if (result?.Ok == false)
             {
                 // A failed result with ErrorLevel.None ends quietly with no alert, and UserName
                 // keeps its previous value.
