@@ -56,6 +56,14 @@ public sealed class AppFixture : IAsyncLifetime
 
             await shell.GoToAsync("//HomePage");
         });
+
+        // Closing the sign-in page reloads the Account tab, which may alert a guest.
+        await Phone.Loop.Settle();
+        while (Phone.Dialog != null)
+        {
+            await Run("answer no");
+        }
+
         var settings = Phone.Services.GetRequiredService<Services.AppEnvironment.ISettingService>();
         if (settings.IsAuthenticated != signedIn)
         {
@@ -65,7 +73,10 @@ public sealed class AppFixture : IAsyncLifetime
             }
             else
             {
-                await Phone.Loop.Invoke(() => { settings.ClearToken(); return 0; });
+                // Signs out as a user does, so the Account tab shows the guest layout again.
+                await Run("tab Account");
+                await Run("tap Logout");
+                await Run("answer yes");
             }
         }
 
