@@ -78,6 +78,8 @@ public sealed class Phone
 		((IWindow)Window).Created();
 		((IWindow)Window).Activated();
 		Attach(Window.Page);
+		// As on a phone, a page gets its platform view when it is pushed, before it appears.
+		Window.DescendantAdded += (_, e) => Attach(e.Element);
 		typeof(Window).GetMethod("SendWindowAppearing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Window, null);
 	}
 
