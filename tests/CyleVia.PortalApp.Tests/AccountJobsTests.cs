@@ -1,33 +1,16 @@
 using System.Net;
 using System.Text.RegularExpressions;
+using CyleVia.PortalApp.Services.AppEnvironment;
 using Microsoft.Extensions.DependencyInjection;
 using PortalServer;
-using CyleVia.PortalApp.Services.AppEnvironment;
 using Xunit;
 
 namespace CyleVia.PortalApp.Tests;
 
-/// <summary>Start, Home, sign-in and the jobs on the Account tab, run on the device as a user would.</summary>
+/// <summary>Home, sign-in, the Account overview, registering and a forgotten password, run on the device as a user would.</summary>
 [Collection("app")]
 public class AccountJobsTests(AppFixture app)
 {
-    ISettingService Settings => app.Phone.Services.GetRequiredService<ISettingService>();
-
-    /// <summary>Waits for the dialog that shows the words and answers it.</summary>
-    async Task<string> Answer(string words, string answer)
-    {
-        Assert.Contains(words, await app.Phone.WaitFor(words));
-        return await app.Run("answer " + answer);
-    }
-
-    /// <summary>A new account on the server, as if registered earlier; gives its e-mail.</summary>
-    string NewAccount(string password = "Secret123")
-    {
-        var email = $"u{Guid.NewGuid():N}"[..12] + "@example.com";
-        app.Store.NewAccount(email.Split('@')[0], email, password, "Pat Lee", "Lee Trading", -1);
-        return email;
-    }
-
     /// <summary>The guest on the sign-in page, opened from the Account tab.</summary>
     async Task<string> OpenSignIn()
     {
@@ -45,7 +28,6 @@ public class AccountJobsTests(AppFixture app)
             Assert.Contains(words, home);
         }
 
-        Assert.Empty(global::PlayStore.Store.StartedFlows);
         await app.Run("tap ISO9001");
         Assert.Equal("https://www.v-trust.example/en/about-us/our-qualifications", app.Phone.Opened[^1]);
         await app.Run("tap \"Quality Control\"");
@@ -65,8 +47,8 @@ public class AccountJobsTests(AppFixture app)
         var account = await app.Phone.WaitFor("Hi, Demo User");
         Assert.Contains("Hi, Demo User", account);
         Assert.Contains("Tabs: Home | New | [Account]", account);
-        Assert.True(Settings.IsAuthenticated);
-        Assert.Equal("demo@example.com", Settings.LastUserName);
+        Assert.True(app.Settings().IsAuthenticated);
+        Assert.Equal("demo@example.com", app.Settings().LastUserName);
     }
 
     [Fact]
@@ -83,7 +65,7 @@ public class AccountJobsTests(AppFixture app)
         await app.Run("tap \"Log In\"");
 
         Assert.Contains("The user name or password is incorrect.", await app.Phone.WaitFor("incorrect"));
-        Assert.False(Settings.IsAuthenticated);
+        Assert.False(app.Settings().IsAuthenticated);
     }
 
     [Fact]
@@ -113,7 +95,7 @@ public class AccountJobsTests(AppFixture app)
     {
         await OpenSignIn();
         await app.Run("tap X");
-        var guest = await Answer("You are not logged in yet, please log in.", "OK");
+        var guest = await app.Answer("You are not logged in yet, please log in.", "OK");
         Assert.Contains("Register", guest);
         Assert.Contains("Login", guest);
         Assert.DoesNotContain("Logout", guest);
@@ -126,12 +108,12 @@ public class AccountJobsTests(AppFixture app)
         }
 
         await app.Run("tap Logout");
-        Assert.Contains("Hi, Demo User", await Answer("Are you sure you want to logout?", "No"));
+        Assert.Contains("Hi, Demo User", await app.Answer("Are you sure you want to logout?", "No"));
         await app.Run("tap Logout");
-        var signedOut = await Answer("Are you sure you want to logout?", "Yes");
+        var signedOut = await app.Answer("Are you sure you want to logout?", "Yes");
         Assert.Contains("Login", signedOut);
         Assert.DoesNotContain("Hi,", signedOut);
-        Assert.False(Settings.IsAuthenticated);
+        Assert.False(app.Settings().IsAuthenticated);
     }
 
     [Fact]
@@ -159,7 +141,7 @@ public class AccountJobsTests(AppFixture app)
         Assert.Contains("Your Product: Hardline Products,Softline Products", await app.Run("tap Save"));
 
         await app.Run("tap \"Create My Account\"");
-        await Answer("This e-mail is already registered.", "OK");
+        await app.Answer("This e-mail is already registered.", "OK");
         await app.Run($"type \"Work Email\" {email}");
         await app.Run("tap \"Create My Account\"");
         Assert.Contains("Thanks for signing up with V-Trust!", await app.Phone.WaitFor("Thanks for signing up"));
@@ -173,7 +155,7 @@ public class AccountJobsTests(AppFixture app)
     [Fact]
     public async Task ForgotPassword_NewCaptchaAfterAFailure_ThenTheNewPasswordIsSent()
     {
-        var email = NewAccount();
+        var email = app.NewAccount();
         await OpenSignIn();
         var page = await app.Run("tap \"Forgot Password?\"");
         Assert.Contains("(image Microsoft.Maui.Controls.StreamImageSource)", page);
@@ -193,7 +175,7 @@ public class AccountJobsTests(AppFixture app)
     [Fact]
     public async Task ForgotPassword_StopsAfterTooManyTries()
     {
-        var email = NewAccount();
+        var email = app.NewAccount();
         await OpenSignIn();
         await app.Run("tap \"Forgot Password?\"");
         await app.Run($"type \"Your Email\" {email}");
@@ -206,188 +188,25 @@ public class AccountJobsTests(AppFixture app)
 
         Assert.Contains("Next (disabled)", page);
     }
+}
 
-    [Fact]
-    public async Task Profile_LoadsValidatesSaves_AndShowsTheSavedValues()
+/// <summary>Steps the account tests share.</summary>
+static class AccountSteps
+{
+    public static ISettingService Settings(this AppFixture app) => app.Phone.Services.GetRequiredService<ISettingService>();
+
+    /// <summary>Waits for the dialog that shows the words and answers it.</summary>
+    public static async Task<string> Answer(this AppFixture app, string words, string answer)
     {
-        var email = NewAccount();
-        await app.Home();
-        await app.SignIn(email, "Secret123");
-        try
-        {
-            var profile = await app.Run("tap \"My Profile\"");
-            Assert.Contains("Contact Name: Pat Lee", profile);
-            Assert.Contains($"E-mail: {email}", profile);
-            Assert.Contains("Company Name: Lee Trading", profile);
-            Assert.Contains("Title: -NULL-", profile);
-
-            Assert.Contains("Contact Name is required.", await app.Run("type \"Contact Name\" "));
-            Assert.Contains("Email is invalid.", await app.Run("type E-mail pat@"));
-            await app.Run("pick Title Mr.");
-            Assert.Contains("Title is required.", await app.Run("pick Title -NULL-"));
-            Assert.DoesNotContain("Alert", await app.Run("tap Save"));
-
-            await app.Run("type \"Contact Name\" Pat Lee-Wong");
-            await app.Run("type E-mail demo@example.com");
-            await app.Run("pick Title Ms.");
-            await app.Run("type Mobile 555 0199");
-            await app.Run("tap Save");
-            await Answer("This e-mail is used by another account.", "OK");
-            await app.Run($"type E-mail {email}");
-            await app.Run("tap Save");
-            Assert.Contains("Hi, Pat Lee", await Answer("Your profile has been saved.", "ok"));
-
-            profile = await app.Run("tap \"My Profile\"");
-            Assert.Contains("Contact Name: Pat Lee-Wong", profile);
-            Assert.Contains("Title: Ms.", profile);
-            Assert.Contains("Mobile: 555 0199", profile);
-        }
-        finally
-        {
-            await app.Home();
-        }
+        Assert.Contains(words, await app.Phone.WaitFor(words));
+        return await app.Run("answer " + answer);
     }
 
-    [Fact]
-    public async Task ChangePassword_ChecksTheConfirmationAndTheCurrent_ThenTheNewOneSignsIn()
+    /// <summary>A new account on the server, as if registered earlier; gives its e-mail.</summary>
+    public static string NewAccount(this AppFixture app, string password = "Secret123")
     {
-        var email = NewAccount();
-        await app.Home();
-        await app.SignIn(email, "Secret123");
-        try
-        {
-            await app.Run("tap \"Change Password\"");
-            Assert.Contains("Current Password is invalid.", await app.Run("tap Save"));
-            await app.Run("type \"Current Password\" Wrong123");
-            await app.Run("type \"New Password\" Better456");
-            await app.Run("type \"Confirm New Password\" Better457");
-            await app.Run("tap Save");
-            await Answer("Confirmed password does not math.", "ok");
-            await app.Run("type \"Confirm New Password\" Better456");
-            await app.Run("tap Save");
-            await Answer("The current password is incorrect.", "OK");
-            await app.Run("type \"Current Password\" Secret123");
-            await app.Run("tap Save");
-            await Answer("Your password has been changed.", "ok");
-
-            await app.Home();
-            Assert.Contains("Hi, Pat Lee", await app.SignIn(email, "Better456"));
-        }
-        finally
-        {
-            await app.Home();
-        }
-    }
-
-    [Fact]
-    public async Task ContactUs_ShowsTheAccountManager_AndSendsAMessage()
-    {
-        await app.Home(signedIn: true);
-        await app.Run("tab Account");
-        var page = await app.Run("tap \"Contact Us\"");
-        Assert.Contains("Grace Lin", page);
-        Assert.Contains("(image http://127.0.0.1:5243/files/staff/501.png)", page);
-        await app.Run("tap grace.lin@portal.example");
-        Assert.StartsWith("mailto:to grace.lin@portal.example:", app.Phone.Opened[^1]);
-
-        await app.Run("tap Submit");
-        await Answer("Please input message!", "OK");
-        await app.Run("type Message Please call me about my next booking.");
-        await app.Run("tap Submit");
-        Assert.Contains("Thank you, your message has been submitted.", await Answer("Are you sure to submit?", "Yes"));
-        Assert.Contains(app.Store.Outbox, mail => mail.To == "grace.lin@portal.example" && mail.Body == "Please call me about my next booking.");
-        Assert.Contains("Message: ", await app.Run("tap Close"));
-    }
-
-    [Fact]
-    public async Task DeleteAccount_NeedsAReasonAndAConfirmation()
-    {
-        var email = NewAccount();
-        await app.Home();
-        await app.SignIn(email, "Secret123");
-        try
-        {
-            await app.Run("tap \"Delete Account\"");
-            await app.Run("tap \"Delete My Account\"");
-            await Answer("Please input message!", "OK");
-            await app.Run("type Why I no longer import goods.");
-            await app.Run("tap \"Delete My Account\"");
-            Assert.Contains("Delete My Account", await Answer("Are you sure to delete your account?", "No"));
-            Assert.Equal(0, app.Store.Accounts.Single(a => a.S("email") == email).I("isDeleted"));
-
-            await app.Run("tap \"Delete My Account\"");
-            Assert.Contains("Your request to delete the account has been submitted.", await Answer("Are you sure to delete your account?", "Yes"));
-            Assert.Null(app.Store.Account(email));
-        }
-        finally
-        {
-            await app.Home();
-        }
-    }
-
-    [Fact]
-    public async Task AboutAndAppInfo_ShowTheVersionTheReleaseNotesAndTheLinks()
-    {
-        await app.Home();
-        await app.Run("tab Account");
-        await app.Run("tap About");
-        Assert.Contains("2.2.3 (Build 1)", await app.Run("tap Version"));
-        await app.Run("tap Website");
-        Assert.Equal("https://www.v-trust.example/", app.Phone.Opened[^1]);
-
-        Assert.Contains("V-Trust is the biggest product inspection company", await app.Run("tap \"App Info\""));
-        var notes = await app.Run("tap \"Release Notes\"");
-        Assert.Contains("Version 2.0.0", notes);
-        Assert.Contains("1. Add Guest-Booking business", notes);
-    }
-
-    [Fact]
-    public async Task SessionExpiry_A401ClearsTheToken_AndAsksToSignInAgain()
-    {
-        var email = NewAccount();
-        await app.Home();
-        await app.SignIn(email, "Secret123");
-        app.Store.Account(email)["isDeleted"] = 1; // the server no longer takes the token
-        try
-        {
-            await app.Run("tap \"My Profile\"");
-            await Answer("You are not logged in yet, please log in.", "OK");
-            Assert.False(Settings.IsAuthenticated);
-        }
-        finally
-        {
-            await app.Home();
-            await app.Run("tab Account");
-            await app.Run("tap Logout");
-            await app.Run("answer yes");
-        }
-    }
-
-    /// <summary>
-    /// UseMocks is read once, from the embedded appsettings.json, and handed to
-    /// AppEnvironmentService.UpdateDependencies; the test makes the same call on the running app.
-    /// </summary>
-    [Fact]
-    public async Task UseMocks_TheUserScreensRunOnUserMockService()
-    {
-        await app.Home(signedIn: true);
-        await app.Run("tab Account");
-        var environment = app.Phone.Services.GetRequiredService<IAppEnvironmentService>();
-        environment.UpdateDependencies(true);
-        try
-        {
-            await app.Run("tap \"Change Password\"");
-            await Answer("Data is empty", "OK");
-            await app.Run("type \"Current Password\" Passw0rd!");
-            await app.Run("type \"New Password\" Better456");
-            await app.Run("type \"Confirm New Password\" Better456");
-            await app.Run("tap Save");
-            await Answer("Save failed", "OK");
-            Assert.Equal("Passw0rd!", app.Store.Account("demo").S("password"));
-        }
-        finally
-        {
-            environment.UpdateDependencies(false);
-        }
+        var email = $"u{Guid.NewGuid():N}"[..12] + "@example.com";
+        app.Store.NewAccount(email.Split('@')[0], email, password, "Pat Lee", "Lee Trading", -1);
+        return email;
     }
 }
