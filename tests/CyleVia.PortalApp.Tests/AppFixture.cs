@@ -38,7 +38,6 @@ public sealed class AppFixture : IAsyncLifetime
     {
         await Phone.Loop.Invoke(async () =>
         {
-            await ((Shell)Phone.Window.Page).Navigation.PopToRootAsync();
             while (Phone.Dialog != null)
             {
                 Phone.Answer("no");
@@ -50,11 +49,13 @@ public sealed class AppFixture : IAsyncLifetime
             }
 
             var shell = (Shell)Phone.Window.Page;
+            // One at a time, as the user closes them: each page under the top one appears again first.
             while (shell.Navigation.ModalStack.Count > 0)
             {
                 await shell.Navigation.PopModalAsync();
             }
 
+            await shell.Navigation.PopToRootAsync();
             await shell.GoToAsync("//HomePage");
         });
 
