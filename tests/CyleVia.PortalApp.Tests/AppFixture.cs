@@ -43,11 +43,6 @@ public sealed class AppFixture : IAsyncLifetime
                 Phone.Answer("no");
             }
 
-            foreach (var popup in PopupPage.Shown.ToList())
-            {
-                await popup.Popup.CloseAsync();
-            }
-
             var shell = (Shell)Phone.Window.Page;
             // One at a time, as the user closes them: each page under the top one appears again first.
             while (shell.Navigation.ModalStack.Count > 0)
@@ -56,6 +51,11 @@ public sealed class AppFixture : IAsyncLifetime
             }
 
             await shell.Navigation.PopToRootAsync();
+            foreach (var popup in PopupPage.Shown.ToList())
+            {
+                await popup.Popup.CloseAsync();
+            }
+
             await shell.GoToAsync("//HomePage");
         });
 
