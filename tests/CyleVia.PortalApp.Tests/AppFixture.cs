@@ -38,25 +38,34 @@ public sealed class AppFixture : IAsyncLifetime
     {
         await Phone.Loop.Invoke(async () =>
         {
-            await ((Shell)Phone.Window.Page).Navigation.PopToRootAsync();
             while (Phone.Dialog != null)
             {
                 Phone.Answer("no");
             }
 
-            foreach (var popup in PopupPage.Shown.ToList())
-            {
-                await popup.Popup.CloseAsync();
-            }
-
             var shell = (Shell)Phone.Window.Page;
+            // One at a time, as the user closes them: each page under the top one appears again first.
             while (shell.Navigation.ModalStack.Count > 0)
             {
                 await shell.Navigation.PopModalAsync();
             }
 
+            await shell.Navigation.PopToRootAsync();
+            foreach (var popup in PopupPage.Shown.ToList())
+            {
+                await popup.Popup.CloseAsync();
+            }
+
             await shell.GoToAsync("//HomePage");
         });
+
+        // Closing the sign-in page reloads the Account tab, which may alert a guest.
+        await Phone.Loop.Settle();
+        while (Phone.Dialog != null)
+        {
+            await Run("answer no");
+        }
+
         var settings = Phone.Services.GetRequiredService<Services.AppEnvironment.ISettingService>();
         if (settings.IsAuthenticated != signedIn)
         {
@@ -66,9 +75,10 @@ public sealed class AppFixture : IAsyncLifetime
             }
             else
             {
+                // Signs out as a user does, so the Account tab shows the guest layout again.
                 await Run("tab Account");
                 await Run("tap Logout");
-                await Run("answer Yes");
+                await Run("answer yes");
             }
         }
 
