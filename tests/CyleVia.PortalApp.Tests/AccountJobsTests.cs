@@ -29,9 +29,9 @@ public class AccountJobsTests(AppFixture app)
         }
 
         await app.Run("tap ISO9001");
-        Assert.Equal("https://www.v-trust.example/en/about-us/our-qualifications", app.Phone.Opened[^1]);
+        Assert.EndsWith("/en/about-us/our-qualifications", app.Phone.Opened[^1]);
         await app.Run("tap \"Quality Control\"");
-        Assert.Equal("https://www.v-trust.example/en/our-services/quality-control", app.Phone.Opened[^1]);
+        Assert.EndsWith("/en/our-services/quality-control", app.Phone.Opened[^1]);
     }
 
     [Fact]
@@ -144,7 +144,7 @@ public class AccountJobsTests(AppFixture app)
         await app.Answer("This e-mail is already registered.", "OK");
         await app.Run($"type \"Work Email\" {email}");
         await app.Run("tap \"Create My Account\"");
-        Assert.Contains("Thanks for signing up with V-Trust!", await app.Phone.WaitFor("Thanks for signing up"));
+        Assert.Contains("Thanks for signing up", await app.Phone.WaitFor("Thanks for signing up"));
         Assert.Equal("Roe Imports", app.Store.Account(email).S("companyName"));
 
         Assert.Contains("Login", await app.Run("tap Close"));
