@@ -2,9 +2,11 @@
 // Shell's current page and its tabs) as text, numbering what can be touched, and carries out taps,
 // typing, picking, tab changes, back, web view navigation, toasts and dialogs on it.
 using System.Collections;
+using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using CommunityToolkit.Maui.Views;
 
 namespace Device;
@@ -267,12 +269,19 @@ public sealed class Screen(Phone phone)
 
 	static void Line(StringBuilder text, int depth, string words) => text.Append(new string(' ', depth * 2)).AppendLine(words);
 
+	/// <summary>A label's text as shown: its spans joined, or an HTML label's text without its tags.</summary>
 	static string LabelText(Label label) =>
-		label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+		label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text))
+		: label.TextType == TextType.Html && label.Text != null ? WebUtility.HtmlDecode(Regex.Replace(label.Text, "<[^>]*>", "")) : label.Text;
 
 	/// <summary>The first words shown inside an element.</summary>
 	static string Summary(Element element)
 	{
+		if (element is VisualElement { IsVisible: false })
+		{
+			return "";
+		}
+
 		var words = element switch
 		{
 			Label label => LabelText(label),
@@ -280,9 +289,9 @@ public sealed class Screen(Phone phone)
 			Entry entry => entry.Text ?? entry.Placeholder,
 			_ => null,
 		};
-		if (!string.IsNullOrWhiteSpace(words) || element is VisualElement { IsVisible: false })
+		if (!string.IsNullOrWhiteSpace(words))
 		{
-			return words?.Trim() ?? "";
+			return words.Trim();
 		}
 
 		var parts = ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(Summary).Where(s => s.Length > 0);

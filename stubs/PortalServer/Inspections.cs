@@ -225,7 +225,7 @@ public static class Inspections
 
         // ---- reports and decisions ----
         p.MapGet("/inspections/{id:guid}/reports", (HttpContext c, Guid id) => Own(c, id.ToString()) is not { } i ? Fail("The booking was not found.")
-            : Ok(Of(s.Reports, i.S("id")).Where(r => r.S("status") == "completed").Select(r => new
+            : Ok(Of(s.Reports, i.S("id")).Select(r => new
             {
                 attachID = r.S("reportId"), inspectionID = i.S("id"), dataSourceType = "onlinerep", relatedGuidID = r.S("reportId"), title = r.S("title"),
                 fileHost = Base(c.Request), pathAndName = r.S("pdfPath"), fileSize = 0, fileType = ".pdf", createdUserId = 0, createdUserName = "",
@@ -283,7 +283,7 @@ public static class Inspections
                 s.Outbox.Add((string.Join(";", to, b.S("cc"), b.S("bcc")).Trim(';'), outp.subject, content));
                 if (i["sentReports"] is not JsonArray sent) i["sentReports"] = sent = [];
                 if (b.S("isShareReport") == "1")
-                    foreach (var r in Of(s.Reports, i.S("id")))
+                    foreach (var r in Of(s.Reports, i.S("id")).Where(r => r.S("status") == "completed"))
                         sent.Add(new JsonObject { ["attachName"] = r.S("reportNo") + ".pdf", ["sentAt"] = J.Now, ["deletedTime"] = null });
             }
             return Ok(outp, b.S("sendEmail") == "1" ? "The e-mail has been sent." : "Your decision has been saved.");

@@ -161,6 +161,7 @@ public class BookingJobsTests(AppFixture app)
         await app.Run("tap \"+ Add a requirement\"");
         await app.Run("type \"Product Special Requirement\" Check the fire exits");
         await app.Run("tap Save");
+        await app.Upload("audit-plan.pdf", 3000);
         await app.Run("tap Submit");
         await app.Run("answer Yes");
         await app.Phone.WaitFor("Submitted successfully");
@@ -175,6 +176,12 @@ public class BookingJobsTests(AppFixture app)
         {
             Assert.Contains(shown, screen);
         }
+
+        var attach = "";
+        await BookingSteps.Until(() => (attach = Regex.Match(app.Phone.WaitFor("").Result, @"\[(\d+)\] audit-plan\.pdf[^\[]*\[\d+\] Fields").Groups[1].Value) != "");
+        Assert.Contains("Are you sure to dowmload this item?", await app.Run($"tap {attach}"));
+        await app.Run("answer Yes");
+        await BookingSteps.Until(() => app.Phone.Opened.Any(o => o.EndsWith("audit-plan.pdf")));
     }
 
     [Fact]
@@ -189,6 +196,8 @@ public class BookingJobsTests(AppFixture app)
         var invalid = await app.Run("tap Submit");
         Assert.Contains("Some field values are invalid, please check and submit again.", invalid);
         Assert.DoesNotContain("Are you sure to submit?", invalid);
+        await app.Run("answer ok");
+        Assert.Contains("Value invalid.", await app.Run("tap Save"));
         await app.Run("answer ok");
 
         await app.Run($"type {BookingSteps.After(screen, "Shipment Date")} 2030-01-20");

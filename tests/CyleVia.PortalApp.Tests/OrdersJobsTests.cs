@@ -122,30 +122,19 @@ public class OrdersJobsTests(AppFixture app)
     [Fact]
     public async Task ReportPdf_DraftAndIncompleteRefused_ReadyOneSavedInTodaysFolderAndOpened()
     {
-        var report = app.Store.Reports.Single(r => r.S("reportNo") == "RP2501210001");
-        try
-        {
-            await app.Open("BK2501150001", "Plush bear 30 cm", "Reports");
-            report["status"] = "draft";
-            await app.Run("tap \"PSI report - Plush bear 30 cm\"");
-            Assert.Contains("This is a draft report and no pdf to download.", await app.Phone.WaitFor("draft report"));
-            await app.Run("answer ok");
-            report["status"] = "pending";
-            await app.Run("tap \"PSI report - Plush bear 30 cm\"");
-            Assert.Contains("The report is not completed. Please try again later.", await app.Phone.WaitFor("not completed"));
-            await app.Run("answer ok");
+        await app.Open("BK2501150001", "Plush bear 30 cm", "Reports");
+        await app.Run("tap \"PSI carton drop test - Plush bear 30 cm\"");
+        Assert.Contains("This is a draft report and no pdf to download.", await app.Phone.WaitFor("draft report"));
+        await app.Run("answer ok");
+        await app.Run("tap \"PSI lab test - Plush bear 30 cm\"");
+        Assert.Contains("The report is not completed. Please try again later.", await app.Phone.WaitFor("not completed"));
+        await app.Run("answer ok");
 
-            report["status"] = "completed";
-            await app.Run("tap \"PSI report - Plush bear 30 cm\"");
-            await BookingSteps.Until(() => app.Phone.Opened.Any(o => o.EndsWith("PSI report - Plush bear 30 cm")));
-            var pdf = app.Phone.Opened.Last(o => o.EndsWith("PSI report - Plush bear 30 cm"));
-            Assert.Contains(Path.Combine(DateTime.Now.ToString("yyyyMMdd"), "PSI report"), pdf);
-            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
-        }
-        finally
-        {
-            report["status"] = "completed";
-        }
+        await app.Run("tap \"PSI report - Plush bear 30 cm\"");
+        await BookingSteps.Until(() => app.Phone.Opened.Any(o => o.EndsWith("PSI report - Plush bear 30 cm")));
+        var pdf = app.Phone.Opened.Last(o => o.EndsWith("PSI report - Plush bear 30 cm"));
+        Assert.Contains(Path.Combine(DateTime.Now.ToString("yyyyMMdd"), "PSI report"), pdf);
+        Assert.StartsWith("%PDF", File.ReadAllText(pdf));
     }
 
     [Fact]

@@ -44,6 +44,7 @@ public class VendorJobsTests(AppFixture app)
         await app.Run("type \"Contact name\" Chen Jie");
         await app.Run("type Tel +86 574 1234");
         await app.Run("type Email chen@sunrise.example");
+        await app.Run("type Website www.sunrise.example");
         return await app.Run("tap Save");
     }
 
@@ -76,6 +77,7 @@ public class VendorJobsTests(AppFixture app)
             await app.Run($"type \"Vendor name\" {name} Ltd");
             await app.Run("tap Save");
             await app.Phone.WaitFor($"{name} Ltd");
+            Assert.Equal("www.sunrise.example", Vendor($"{name} Ltd").S("website"));
             Assert.Contains("Are you sure to delete this item?", await app.Run("tap Remove"));
             await app.Run("answer Yes");
             await BookingSteps.Until(() => !Screen().Result.Contains(name));
@@ -124,6 +126,7 @@ public class VendorJobsTests(AppFixture app)
             await app.Run("tap Save");
             await BookingSteps.Until(() => Vendor(name).A("contacts").Count == 2);
             Assert.Equal("wang@sunrise.example", Vendor(name).A("contacts")[1].S("email"));
+            Assert.Equal("www.sunrise.example", Vendor(name).S("website"));
 
             await app.Run("tap Remove");
             Assert.Contains(name, await app.Run("answer No"));

@@ -1383,7 +1383,9 @@ namespace CyleVia.PortalApp.ViewModels
                 // flagged in one pass.
                 foreach (var item in InspectionSegments)
                 {
-                    item.Validate(ref isValidation);
+                    var isSegmentValid = true;
+                    item.Validate(ref isSegmentValid);
+                    isValidation &= isSegmentValid;
                 }
                 if (!isValidation)
                 {

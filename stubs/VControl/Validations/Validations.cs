@@ -91,13 +91,11 @@ public class IsUserNameOrEmailRule<T> : IValidationRule<T>
 
 static class Rules
 {
-    static readonly Regex Email = new(@"^[0-9a-zA-Z]+[_.0-9a-zA-Z-]+@([0-9a-zA-Z][0-9a-zA-Z-]+\.){1,4}[a-zA-Z]{2,6}$");
+    // One @, no spaces, and a domain of dot-separated, non-empty parts.
+    static readonly Regex Email = new(@"^[^@\s]+@[^@\s.]+(\.[^@\s.]+)+$");
     static readonly Regex UserName = new(@"^[0-9a-zA-Z][0-9a-zA-Z_.\-]{2,20}[0-9a-zA-Z]$");
 
-    public static bool IsEmail(string s) =>
-        !string.IsNullOrWhiteSpace(s) && s.Length <= 100 && Email.IsMatch(s)
-        && !new[] { "..", "__", "_-", "-_" }.Any(s.Contains)
-        && s.Split('@', '.').All(p => p.Length > 0 && !"_-".Contains(p[0]) && !"_-".Contains(p[^1]));
+    public static bool IsEmail(string s) => Email.IsMatch(s);
 
     public static bool IsUserName(string s) =>
         !string.IsNullOrWhiteSpace(s) && UserName.IsMatch(s) && !new[] { "--", "..", "__" }.Any(s.Contains);

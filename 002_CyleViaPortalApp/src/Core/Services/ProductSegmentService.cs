@@ -899,7 +899,10 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
     [RelayCommand]
     protected virtual async Task DownloadBookingProAttach(object obj)
     {
-        await Task.Run(() => { });
+        if (obj is OrderProAttachM attach && await Shell.Current.DisplayAlert("", "Are you sure to dowmload this item?", "Yes", "No"))
+        {
+            await DownloadAttachAsync(attach);
+        }
     }
 
 

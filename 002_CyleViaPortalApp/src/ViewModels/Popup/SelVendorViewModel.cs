@@ -155,6 +155,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
                 FactoryName = item.FactoryName,
                 LocationName = (string.IsNullOrWhiteSpace(item.LocationName) ? "" : item.LocationName + ", ") + item.CountryName,
                 Address_En = item.Address_En,
+                Website = item.Website,
                 CanEdit = item.CanEdit,
                 IsMoreOther = false
             };

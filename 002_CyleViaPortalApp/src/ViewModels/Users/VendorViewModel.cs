@@ -96,6 +96,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
                     FactoryName = item.FactoryName,
                     LocationName = (string.IsNullOrWhiteSpace(item.LocationName) ? "" : item.LocationName + ", ") + (item.CountryName),
                     Address_En = item.Address_En,
+                    Website = item.Website,
                     CanEdit = item.CanEdit,
                     IsMoreOther = false,
                 };
