@@ -12,7 +12,8 @@ namespace CyleVia.PortalApp
 			{
                 ServerCertificateCustomValidationCallback = (message, cert, chain, errors) =>
 				{
-					if (cert!=null )
+					// The self-signed development certificates are trusted only on this machine.
+					if (cert!=null && message.RequestUri is { IsLoopback: true })
 					{
 						if (cert.Issuer.Equals("CN=localhost")|| cert.Issuer.Equals("CN=dev-server"))
 							return true;

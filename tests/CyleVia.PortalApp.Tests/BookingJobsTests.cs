@@ -185,6 +185,31 @@ public class BookingJobsTests(AppFixture app)
     }
 
     [Fact]
+    public async Task SmetaDraft_ReopensWithItsOtherFieldListed()
+    {
+        await app.Home(signedIn: true);
+        await app.Run($"tap {BookingSteps.After(await app.Run("tab New"), "] Sedex Smeta Audit")}");
+        await app.Phone.WaitFor("Guideline");
+        var other = "Night shifts " + Guid.NewGuid().ToString("N")[..6];
+        await app.Run($"type Other {other}");
+        await app.Run("pick \"Audit Type\" Announced audit");
+        await app.Run("pick \"Audited Factory\" Non-Sedex member");
+        await app.Run("tap \"Select a Vendor\"");
+        await app.Phone.WaitFor("Shenzhen Minghui");
+        await app.Run("tap \"Shenzhen Minghui Toys Factory\"");
+        await app.Run("tap Save");
+        await app.Run("answer Yes");
+        await app.Phone.WaitFor("Save successfully");
+        await app.Run("answer ok");
+
+        var booking = app.Store.Inspections.Single(i => i.S("otherInfo").Contains(other));
+        await app.Orders();
+        await app.Search(booking.S("no"));
+        await app.Run("tap \"SA -\"");
+        Assert.Contains($"\nOther: {other}\n", await app.Phone.WaitFor($"\nOther: {other}\n"));
+    }
+
+    [Fact]
     public async Task Booking_InvalidDatesAndServerRefusalsStopTheSubmit_DraftIsSaved()
     {
         var screen = await app.NewBooking();

@@ -11,13 +11,12 @@ namespace CyleVia.PortalApp.Tests;
 [Collection("app")]
 public class GuestBookingTests(AppFixture app)
 {
-    /// <summary>New tab, "Book as Guest", then Pre-Shipment Inspection's "Book".</summary>
-    async Task<string> OpenGuestBooking()
+    /// <summary>New tab, "Book as Guest", then the service's "Book" (Pre-Shipment Inspection's by default).</summary>
+    async Task<string> OpenGuestBooking(string service = "Pre-Shipment Inspection")
     {
         await app.Home();
         await app.Run("tab New");
-        await app.Run("tap \"Book as Guest\"");
-        await app.Run("tap Book");
+        await app.Run($"tap {BookingSteps.After(await app.Run("tap \"Book as Guest\""), $"] {service}")}");
         return await app.Phone.WaitFor("+ Add a contact");
     }
 
@@ -109,6 +108,10 @@ public class GuestBookingTests(AppFixture app)
 
         await app.Run("tap \"+ Add a contact\"");
         Assert.Contains("Please input email", await app.Run("tap Save"));
+
+        await OpenGuestBooking("Container Loading Supervision");
+        Assert.Contains("The total value can only be an integer.", await app.Run("type \"Other quantity\" 300"));
+        Assert.Contains("Some field values are invalid, please check and submit again.", await app.Run("tap Submit"));
     }
 
     [Fact]
@@ -151,6 +154,11 @@ public class GuestBookingTests(AppFixture app)
         screen = await app.Run("tap \"Product Details\"");
         Assert.Contains("Product Name", screen);
         Assert.DoesNotContain("Your Company Name", screen);
+
+        // A card's header row folds it too.
+        screen = await OpenGuestBooking("Factory Audit");
+        var header = int.Parse(Chevron(screen, "Product and Audit Requirement")) + 1;
+        Assert.DoesNotContain("Audit Requirements", await app.Run($"tap {header}"));
     }
 
     [Fact]

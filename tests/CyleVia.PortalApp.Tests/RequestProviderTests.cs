@@ -33,10 +33,11 @@ public class RequestProviderTests(AppFixture app) : IAsyncLifetime
         ["/token"] = (200, "application/json", """{"access_token":"a.b.c","refresh_token":"r1","token_type":"Bearer"}"""),
         ["/token-wrong"] = (400, "application/json", """{"error":"invalid_grant","error_description":"Wrong password"}"""),
         ["/token-html"] = (502, "text/html", "Bad gateway"),
+        ["/empty"] = (200, "application/json", ""),
     };
 
     WebApplication listener;
-    string url, authorization;
+    string url, authorization, caseHeader;
 
     IRequestProvider Provider => app.Phone.Services.GetRequiredService<IRequestProvider>();
 
@@ -49,6 +50,7 @@ public class RequestProviderTests(AppFixture app) : IAsyncLifetime
         listener.Run(async c =>
         {
             authorization = c.Request.Headers.Authorization;
+            caseHeader = c.Request.Headers["X-Case"];
             var (status, type, body) = Replies[c.Request.Path];
             c.Response.StatusCode = status;
             c.Response.ContentType = type;
@@ -70,6 +72,16 @@ public class RequestProviderTests(AppFixture app) : IAsyncLifetime
         var refused = await Provider.GetAsync<string>(url + "/refused");
         Assert.False(refused.Ok);
         Assert.Equal(("The booking is locked.", ErrorLevel.Wanring), (refused.Msg, refused.ErrorLevel));
+    }
+
+    [Fact]
+    public async Task EmptySuccess_IsAResult_AndACallsOwnHeadersGoWithItAlone()
+    {
+        var empty = await Provider.PostAsync<string>(url + "/empty", new { }, new Dictionary<string, string> { ["X-Case"] = "one" });
+        Assert.Equal((true, "one"), (empty.Ok, caseHeader));
+
+        await Provider.GetAsync<string>(url + "/page");
+        Assert.Null(caseHeader);
     }
 
     [Theory]
@@ -119,5 +131,9 @@ public class RequestProviderTests(AppFixture app) : IAsyncLifetime
 
         var down = await Provider.GetTokenAsync(url + "/token-html", "grant_type=password", "portal.app", "s3cret");
         Assert.Equal((false, "Request failed."), (down.Ok, down.Error));
+
+        // The client secret goes with its own token call only.
+        await Provider.GetTokenAsync(url + "/token", "grant_type=refresh_token", null, null);
+        Assert.DoesNotContain("Basic", authorization ?? "");
     }
 }

@@ -98,6 +98,7 @@ public class VendorJobsTests(AppFixture app)
     public async Task MyVendors_ListedPagedSearchedAddedEditedAndDeleted()
     {
         var added = AddVendors("Page pager");
+        added[6]["factoryName"] = "Page pager 07 local";
         try
         {
             await app.Home(signedIn: true);
@@ -138,6 +139,17 @@ public class VendorJobsTests(AppFixture app)
             await app.Run("type \"search Vendor\" Page pager 07");
             await BookingSteps.Until(() => !Screen().Result.Contains("Page pager 08"));
             Assert.Contains("Page pager 07", await Screen());
+
+            // Another country drops the old province and city; the local name stays.
+            await app.Run("tap Edit");
+            await app.Phone.WaitFor("City: Shenzhen");
+            await BookingSteps.Until(() => !Screen().Result.Contains("(busy)"));
+            await app.Run("pick 2 Vietnam");
+            await app.Run("tap Remove");
+            await app.Run("tap Save");
+            await BookingSteps.Until(() => Screen().Result.Contains("Page pager 07 Vietnam"));
+            var moved = Vendor("Page pager 07");
+            Assert.Equal((-1, -1, "Page pager 07 local"), (moved.I("province"), moved.I("city"), moved.S("factoryName")));
         }
         finally
         {

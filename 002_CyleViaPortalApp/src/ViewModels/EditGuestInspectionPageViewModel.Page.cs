@@ -40,6 +40,7 @@ namespace CyleVia.PortalApp.ViewModels
         GeneralInfoForGuest,
         VendorInfo,
         ProductDetail,
+        ProductAndAuditReq,
         FieldsToBeAudited,
         SampleCollection,
         Optional,

@@ -98,7 +98,8 @@ namespace CyleVia.PortalApp.ViewModels
         {
             foreach (IInspectionSegmentService v in InspectionSegments)
             {
-                SelectedInspectionSegments.Add(v);
+                if (!SelectedInspectionSegments.Contains(v))
+                    SelectedInspectionSegments.Add(v);
             }
         }
         private void RemoveSelectedSegmentAction(object obj)
@@ -652,9 +653,8 @@ namespace CyleVia.PortalApp.ViewModels
                 }
                 Model.ModType = tempModType;
                 var result = await _inspService.SetGuestBooking(Model, CancellationTokenSource.Token);
-                // Reads result.Ok without a null check, even though the failure branch does check
-                // for null. A null result would throw here.
-                if (result.Ok)
+                // A null result goes to the failure branch, which shows "Submit failed".
+                if (result != null && result.Ok)
                 {
                     // The after-submit hooks run only when the server accepts the booking, and
                     // they run before the result popup and the navigation back.

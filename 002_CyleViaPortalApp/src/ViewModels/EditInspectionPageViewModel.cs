@@ -617,8 +617,10 @@ namespace CyleVia.PortalApp.ViewModels
         {
             try
             {
-                // Orders with FromSite 1 get no buttons. CanInspectionAgain, CanReEdit and
-                // CanNotEditRemark keep whatever values they already hold.
+                // Orders with FromSite 1 get no buttons. The buttons and remark of an order loaded
+                // before this one are cleared first.
+                CanInspectionAgain = CanReEdit = false;
+                CanNotEditRemark = "";
                 if (insp.FromSite == 1)
                 {
                     return;
@@ -712,11 +714,11 @@ namespace CyleVia.PortalApp.ViewModels
         }
 
         /// <summary>
-        /// This method is async void, so callers do not wait for it. Each segment runs Create and
+        /// Callers that do not await it carry on before it finishes. Each segment runs Create and
         /// then CreateAsync one after another, and InspectionSegments is swapped in a single
         /// assignment only after all of them finish. The UI never sees a half-built list.
         /// </summary>
-        private async void InitInspectionSegments(IEnumerable<InspectionSegment> inspectionSegments)
+        private async Task InitInspectionSegments(IEnumerable<InspectionSegment> inspectionSegments)
         {
             var segs = inspectionSegments.Select(GetInspectionSegmentViewModel);
 
@@ -879,16 +881,9 @@ namespace CyleVia.PortalApp.ViewModels
                         DisposeAllSegments();
                         _isCreatingReInspection = true;
                         LoadInspectionSegments(insp);
-                        InitInspectionSegments(_originInspectionSegments.Where(c => c.Type != "ProcessingLogSegment" && c.Type != "SpecificInstructionSegment" && c.Type != "CheckoutSegment" && c.Type != "RemarkSegment"));
-
-                        // InitInspectionSegments is not awaited, so at this point
-                        // InspectionSegments may still be the disposed old list or the new one.
-                        // Whichever is current runs Create and CreateAsync again here.
-                        foreach (var item in InspectionSegments)
-                        {
-                            item.Create.Execute(null);
-                            await item.CreateAsync.ExecuteAsync(null);
-                        }
+                        // Awaited, so the new segments are created once, each while
+                        // _isCreatingReInspection is still set.
+                        await InitInspectionSegments(_originInspectionSegments.Where(c => c.Type != "ProcessingLogSegment" && c.Type != "SpecificInstructionSegment" && c.Type != "CheckoutSegment" && c.Type != "RemarkSegment"));
                         LoadButtons(insp);
 
                         IsEditable = true;
@@ -929,13 +924,16 @@ namespace CyleVia.PortalApp.ViewModels
             // and IsCollapsedAll.
             if (inspectionSegment is IExpandableInspectionSegment exp)
             {
-                exp.OnExpandedChanged += (o, e) =>
-                {
-                    UpdateExpandedState();
-                };
+                exp.OnExpandedChanged += Segment_OnExpandedChanged;
             }
             return inspectionSegment;
         }
+
+        /// <summary>
+        /// One named handler, so DisposeAllSegments can detach what GetInspectionSegmentViewModel
+        /// attached.
+        /// </summary>
+        private void Segment_OnExpandedChanged(object sender, ExpandedChangedEventArgs e) => UpdateExpandedState();
 
         public string InspectionId
         {
@@ -1489,10 +1487,7 @@ namespace CyleVia.PortalApp.ViewModels
                 {
                     if (item is IExpandableInspectionSegment exp)
                     {
-                        exp.OnExpandedChanged -= (o, e) =>
-                        {
-                            UpdateExpandedState();
-                        };
+                        exp.OnExpandedChanged -= Segment_OnExpandedChanged;
                     }
                     item.Dispose();
                 }

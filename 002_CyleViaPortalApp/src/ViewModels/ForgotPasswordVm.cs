@@ -86,11 +86,11 @@ public partial class ForgotPasswordVm : ViewModelBase
     }
 
     /// <summary>
-    /// Both rules are evaluated before IsValid is set, because &amp;&amp; stops at the first false,
-    /// so a bad email skips ValCode.Validate().
+    /// Both rules are evaluated before IsValid is set (&amp; does not stop at the first false), so
+    /// each field shows its own message.
     /// </summary>
     void Validate()
-        => IsValid = YourEmail.Validate() && ValCode.Validate();
+        => IsValid = YourEmail.Validate() & ValCode.Validate();
 
     #endregion
 

@@ -100,7 +100,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -137,7 +137,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -174,7 +174,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -211,7 +211,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -235,6 +235,8 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
 
                             label.Bind(VisualElement.ForegroundProperty, static (EditInspectionViewModel model) => model.IsRequesting, converter: (Application.Current!.Resources["Dark"] as BrushValueConverterSet)!.Create);
 
+                            mainLayout.GestureRecognizers.Add(new TapGestureRecognizer { Command = CoordinatorCollapseSegmentCommand, CommandParameter = SegmentType.ProductAndAuditReq });
+
                             return mainLayout;
                         }));
 
@@ -246,7 +248,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -283,7 +285,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -320,7 +322,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -357,7 +359,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -394,7 +396,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -431,7 +433,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -469,7 +471,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()
@@ -506,7 +508,7 @@ public partial class EditGuestInspectionPage : ContentPageBase<EditGuestInspecti
                                 VerticalOptions = LayoutOptions.Center,
                                 Padding = new Thickness(5),
                                 RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } },
+                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } },
                             };
 
                             var label = new Label()

@@ -201,6 +201,9 @@ namespace CyleVia.PortalApp.Core.Services
                 else if (Insp.ServiceTypeId == 157) // SMETA/SA8000
                 {
                     string smetaOther = XmlHelper.GetNodeValue("Root/Smeta/Other");
+                    // This is set before either path, so Assembling always has the "Other" text to
+                    // write and the SMETA item list below is rebuilt with it.
+                    SmetaOther = smetaOther;
                     // If IsSedex is false, the weighted SA8000 list is used. If it is true, the
                     // SMETA guideline picker is used.
                     if (!IsSedex)
@@ -273,14 +276,9 @@ namespace CyleVia.PortalApp.Core.Services
                         }
                         // The lookup needs an exact, case-sensitive id match. An unknown id gives
                         // null. Assigning a new value raises PropertyChanged, and the handler
-                        // rebuilds the item list. That rebuild reads SmetaOther, which is set only
-                        // on the next line, so the list reflects the value SmetaOther held before
-                        // this load.
+                        // rebuilds the item list, which reads the SmetaOther set above.
                         CurrentSmetaGuideline = FieSmetaGuidelineList.FirstOrDefault(c => c.Id == pillar);
                     }
-                    // This is set on both the SA8000 and SMETA paths, so Assembling always has the
-                    // "Other" text to write.
-                    SmetaOther = smetaOther;
                 }
             });
         }

@@ -181,6 +181,7 @@ namespace CyleVia.PortalApp.Core.Services
                 if (AnnounceType != null)
                 {
                     HasExpectedAuditEndDate = AnnounceType.Id == "5";
+                    IsSedexAnnounce = AnnounceType.Id == "5";
                     // Ids are compared as strings, so "05" would match no branch and would leave
                     // the name unchanged.
                     if (AnnounceType.Id == 1.ToString())
@@ -204,6 +205,7 @@ namespace CyleVia.PortalApp.Core.Services
                 if (MemberType != null)
                 {
                     HasSedexMember = MemberType.Id == "1";
+                    IsSedexMember = MemberType.Id == "1";
                     if (MemberType.Id == "1")
                     {
                         MemberTypeName = " Sedex member";
@@ -278,13 +280,13 @@ namespace CyleVia.PortalApp.Core.Services
         }
         public override void Validate(ref bool isValid)
         {
-            // The booking is invalid for service type 1241 when ContainerOtherQty is a decimal
-            // that is not a whole number, or when all three picked counts and the other quantity
+            // The booking is invalid for service type 1241 when ContainerOtherQty is a number
+            // that is not a whole count from 0 to 255, or when all three picked counts and the other quantity
             // are empty or zero. It is also invalid for any type that fails the shipment date
             // check. This repeats the test in OnClsContainerChanged, so a change to one must be
             // matched in the other.
             if ((Insp.ServiceTypeId == 1241
-                && ((ValidataionHelper.IsDecimal(ContainerOtherQty) && !ValidataionHelper.IsInt(ContainerOtherQty))
+                && ((ValidataionHelper.IsDecimal(ContainerOtherQty) && !(ValidataionHelper.IsInt(ContainerOtherQty) && byte.TryParse(ContainerOtherQty, out _)))
                 || ((ClsTwentyContainer == null || ClsTwentyContainer.Value == "" || ClsTwentyContainer.Value == "0")
                 && (ClsFortyContainer == null || ClsFortyContainer.Value == "" || ClsFortyContainer.Value == "0")
                 && (ClsFortyHQContainer == null || ClsFortyHQContainer.Value == "" || ClsFortyHQContainer.Value == "0")
@@ -409,8 +411,9 @@ namespace CyleVia.PortalApp.Core.Services
         }
         public void OnClsContainerChanged(object newValue)
         {
-            // A decimal that is not whole takes priority over the zero-total message.
-            if (ValidataionHelper.IsDecimal(ContainerOtherQty) && !ValidataionHelper.IsInt(ContainerOtherQty))
+            // A number that is not a whole count from 0 to 255 (the byte the booking sends) takes
+            // priority over the zero-total message.
+            if (ValidataionHelper.IsDecimal(ContainerOtherQty) && !(ValidataionHelper.IsInt(ContainerOtherQty) && byte.TryParse(ContainerOtherQty, out _)))
             {
                 HasCQValErrorMsg = true;
                 CQValErrorMsg = "The total value can only be an integer.";

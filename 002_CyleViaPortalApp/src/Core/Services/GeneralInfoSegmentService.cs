@@ -259,14 +259,13 @@ namespace CyleVia.PortalApp.Core.Services
                     // Only announce type "5" asks for an expected audit end date. Ids outside 1, 5
                     // and 10 leave the label unchanged.
                     HasExpectedAuditEndDate = AnnounceType.Id == "5";
+                    IsSedexAnnounce = AnnounceType.Id == "5";
                     if (AnnounceType.Id == "1")
                     {
                         AnnounceTypeName = "Announced audit";
                     }
                     else if (AnnounceType.Id == "5")
                     {
-                        // IsSedexAnnounce is only ever set to true here; choosing another type or
-                        // clearing the selection does not reset it.
                         IsSedexAnnounce = true;
                         AnnounceTypeName = "Semi-announced audit";
                     }
@@ -288,6 +287,7 @@ namespace CyleVia.PortalApp.Core.Services
                     // Only member id "1" shows the member number fields. An id other than "1" or
                     // "0" keeps the previous label.
                     HasSedexMember = MemberType.Id == "1";
+                    IsSedexMember = MemberType.Id == "1";
                     if (MemberType.Id == "1")
                     {
                         MemberTypeName = " Sedex member";
@@ -502,14 +502,15 @@ namespace CyleVia.PortalApp.Core.Services
         }
 
         /// <summary>
-        /// The checks go in this order: a decimal that is not an integer reports first, then
+        /// The checks go in this order: a number that is not a whole count from 0 to 255 (the
+        /// byte the booking sends) reports first, then
         /// all-empty containers. For example, "2.5" gives the integer message, and all pickers at
         /// "0" with no quantity give the zero message. This mirrors the container part of Validate,
         /// so any change to one must be made to the other.
         /// </summary>
         public void OnClsContainerChanged(object newValue)
         {
-            if (ValidataionHelper.IsDecimal(ContainerOtherQty) && !ValidataionHelper.IsInt(ContainerOtherQty))
+            if (ValidataionHelper.IsDecimal(ContainerOtherQty) && !(ValidataionHelper.IsInt(ContainerOtherQty) && byte.TryParse(ContainerOtherQty, out _)))
             {
                 HasCQValErrorMsg = true;
                 CQValErrorMsg = "The total value can only be an integer.";
@@ -649,7 +650,7 @@ namespace CyleVia.PortalApp.Core.Services
                         // is shown as "start ~ end". No dates at all gives "To be confirmed".
                         if (Insp.MisEndDate != null)
                         {
-                            if(Insp.MisStartDate.Value != Insp.MisEndDate.Value)
+                            if(Insp.MisStartDate != Insp.MisEndDate)
                                 MisDate = Insp.MisStartDate?.ToString("yyyy-MM-dd") + " ~ " + Insp.MisEndDate.Value.ToString("yyyy-MM-dd");
                             else
                                 MisDate = Insp.MisStartDate?.ToString("yyyy-MM-dd");
@@ -744,7 +745,7 @@ namespace CyleVia.PortalApp.Core.Services
                         if (Insp.MisEndDate != null)
                         {
                             // Same as the date range above, but written in the month-name format.
-                            if (Insp.MisStartDate.Value != Insp.MisEndDate.Value)
+                            if (Insp.MisStartDate != Insp.MisEndDate)
                                 MisDate = Insp.MisStartDate?.ToString("MMM/dd/yyyy") + " ~ " + Insp.MisEndDate.Value.ToString("MMM/dd/yyyy");
                             else
                                 MisDate = Insp.MisStartDate?.ToString("MMM/dd/yyyy");
@@ -774,7 +775,7 @@ namespace CyleVia.PortalApp.Core.Services
                         }
                         if (Insp.MisEndDate != null)
                         {
-                            if (Insp.MisStartDate.Value != Insp.MisEndDate.Value)
+                            if (Insp.MisStartDate != Insp.MisEndDate)
                                 MisDate = Insp.MisStartDate?.ToString("MMM/dd/yyyy") + " ~ " + Insp.MisEndDate.Value.ToString("MMM/dd/yyyy");
                             else
                                 MisDate = Insp.MisStartDate?.ToString("MMM/dd/yyyy");

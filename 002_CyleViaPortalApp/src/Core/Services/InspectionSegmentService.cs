@@ -223,6 +223,9 @@ namespace CyleVia.PortalApp.Core.Services
             //被拖拽的对象、容器等都不存在，不向下运行。
             if (draggedSegment == null || draggedSegment == this)
             {
+                // Dropped back onto itself: the drag is over without a move.
+                IsBeingDragged = IsBeingDraggedOver = false;
+                DraggedItem = null;
                 return;
             }
 
@@ -230,8 +233,6 @@ namespace CyleVia.PortalApp.Core.Services
             var currentIndex = this.Container.InspectionSegments.IndexOf(this);
             this.Container.InspectionSegments.Insert(currentIndex, draggedSegment);
 
-            // The flags are cleared only after a real move; dropping onto itself or with no source
-            // returns earlier and leaves them set.
             draggedSegment.IsBeingDragged = false;
             IsBeingDraggedOver = false;
             DraggedItem = null;

@@ -552,7 +552,7 @@ namespace CyleVia.PortalApp.Core.Services
                             // Units are collected once each, joined with "/", so "pcs" and "sets"
                             // give "pcs/sets". Contains is a substring test, so a unit that is
                             // part of an earlier one is not added again.
-                            if (!aQLAllowingNumText.Contains(item.Unit))
+                            if (!aQLAllowingNumText.Contains(item.Unit ?? ""))
                             {
                                 aQLAllowingNumText = aQLAllowingNumText + "/" + item.Unit;
                             }

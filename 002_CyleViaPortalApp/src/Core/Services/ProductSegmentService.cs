@@ -209,7 +209,7 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
             {
                 return new TextM()
                 {
-                    Id = currentText.Id,
+                    Id = id,
                     Content = currentText != null ? currentText.Text : "",
                     Title = "Product Special Requirement",
                 };
@@ -721,7 +721,7 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
         // index runs from 1 and is the part number sent to storage.
         while (allCount >= index)
         {
-            stream.Read(buffer, 0, partsize);
+            stream.ReadExactly(buffer, 0, partsize);
             // The last part sets isAllUploaded, which makes UploadProAttach complete the multipart
             // upload and call SetInspAttach.
             if (index == allCount)
@@ -850,7 +850,7 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
             // id.
             if (!ValidataionHelper.IsGuid(Id))
             {
-                return (null, $"InspectionId Faild", result);
+                return (null, "", $"InspectionId Faild");
             }
 
             var (timestamp, sign) = GetGuestBookingSign();

@@ -17,8 +17,8 @@ namespace CyleVia.PortalApp.Services.RequestProvider;
 public class RequestProvider : IRequestProvider
 {
     /// <summary>
-    /// One HttpClient is built on first use and shared by every call, so headers set on it carry
-    /// over to later requests.
+    /// One HttpClient is built on first use and shared by every call. Only the bearer token is set
+    /// on it; headers for one call, and the token call's client credentials, go on that request.
     /// </summary>
     private readonly Lazy<HttpClient> _httpClient = new(() =>
     {
@@ -156,16 +156,17 @@ public class RequestProvider : IRequestProvider
         HttpResult<TResult> returnRes = await HandleRequestAsync<HttpResult<TResult>>(uri, async (requestId) =>
         {
             var httpClient = GetOrCreateHttpClient();
+            var request = new HttpRequestMessage(HttpMethod.Post, uri);
 
-            // Headers are written to the shared client's defaults, not to this request alone.
-            if (headers is not null) AddHeaderParameter(httpClient, headers);
+            if (headers is not null) AddHeaderParameter(request, headers);
 
             StringContent content = new StringContent(data);
             content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+            request.Content = content;
 
             HttpResponseMessage response = cancellation == null
-                ? await httpClient.PostAsync(uri, content).ConfigureAwait(false)
-                : await httpClient.PostAsync(uri, content, cancellation.Value).ConfigureAwait(false);
+                ? await httpClient.SendAsync(request).ConfigureAwait(false)
+                : await httpClient.SendAsync(request, cancellation.Value).ConfigureAwait(false);
 
             HttpResult<TResult> result = await HandleResponse<HttpResult<TResult>>(requestId, response).ConfigureAwait(false);
             return result;
@@ -179,15 +180,17 @@ public class RequestProvider : IRequestProvider
         HttpResult<TResult> returnRes = await HandleRequestAsync<HttpResult<TResult>>(uri, async (requestId) =>
         {
             var httpClient = GetOrCreateHttpClient();
+            var request = new HttpRequestMessage(HttpMethod.Put, uri);
 
-            if (headers is not null) AddHeaderParameter(httpClient, headers);
+            if (headers is not null) AddHeaderParameter(request, headers);
 
             StringContent content = new StringContent(JsonConvert.SerializeObject(data));
             content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+            request.Content = content;
 
             HttpResponseMessage response = cancellation == null
-                ? await httpClient.PutAsync(uri, content).ConfigureAwait(false)
-                : await httpClient.PutAsync(uri, content, cancellation.Value).ConfigureAwait(false);
+                ? await httpClient.SendAsync(request).ConfigureAwait(false)
+                : await httpClient.SendAsync(request, cancellation.Value).ConfigureAwait(false);
 
             HttpResult<TResult> result = await HandleResponse<HttpResult<TResult>>(requestId, response).ConfigureAwait(false);
             return result;
@@ -220,20 +223,23 @@ public class RequestProvider : IRequestProvider
     {
         DebugInfo("PostTokenAsync: " + uri);
         var httpClient = GetOrCreateHttpClient(addBearerToken: false);
+        var request = new HttpRequestMessage(HttpMethod.Post, uri);
 
-        // Basic authentication is added only when both the client id and the secret are non-blank.
+        // Basic authentication is added, to this request alone, only when both the client id and
+        // the secret are non-blank.
         if (!string.IsNullOrWhiteSpace(clientId) && !string.IsNullOrWhiteSpace(clientSecret))
         {
-            AddBasicAuthenticationHeader(httpClient, clientId, clientSecret);
+            AddBasicAuthenticationHeader(request, clientId, clientSecret);
         }
 
         // Sent exactly as given, so the caller must pass an already form-encoded body.
         StringContent content = new StringContent(data);
         content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+        request.Content = content;
 
         var response = cancellation == null
-            ? await httpClient.PostAsync(uri, content).ConfigureAwait(false)
-            : await httpClient.PostAsync(uri, content, cancellation.Value).ConfigureAwait(false);
+            ? await httpClient.SendAsync(request).ConfigureAwait(false)
+            : await httpClient.SendAsync(request, cancellation.Value).ConfigureAwait(false);
 
         HttpTokenResult result = await HandleTokenResponse<HttpTokenResult>(response).ConfigureAwait(false);
 
@@ -242,9 +248,9 @@ public class RequestProvider : IRequestProvider
 
     #region Private methods
 
-    private static void AddBasicAuthenticationHeader(HttpClient httpClient, string clientId, string clientSecret)
+    private static void AddBasicAuthenticationHeader(HttpRequestMessage request, string clientId, string clientSecret)
     {
-        if (httpClient == null)
+        if (request == null)
         {
             return;
         }
@@ -254,7 +260,7 @@ public class RequestProvider : IRequestProvider
             return;
         }
 
-        httpClient.DefaultRequestHeaders.Authorization = new BasicAuthenticationHeaderValue(clientId, clientSecret);
+        request.Headers.Authorization = new BasicAuthenticationHeaderValue(clientId, clientSecret);
     }
 
     /// <summary>
@@ -492,9 +498,9 @@ public class RequestProvider : IRequestProvider
         if (response.IsSuccessStatusCode)
         {
             // The success body is returned as parsed, without the empty-message default applied to
-            // error bodies below.
+            // error bodies below. An empty body, such as a 204, is a success with no data.
             var result = JsonConvert.DeserializeObject<TResult>(resJson);
-            return result;
+            return result ?? new TResult { Ok = true };
         }
 
         if (response.StatusCode == HttpStatusCode.NotFound)
@@ -564,7 +570,7 @@ public class RequestProvider : IRequestProvider
         if (response.IsSuccessStatusCode)
         {
             var result = JsonConvert.DeserializeObject<HttpAjaxResult>(resJson);
-            return result;
+            return result ?? new HttpAjaxResult { Success = true };
         }
 
         if (response.StatusCode == HttpStatusCode.NotFound)
@@ -605,12 +611,11 @@ public class RequestProvider : IRequestProvider
     }
 
     /// <summary>
-    /// Writes onto the shared client's default headers, so the values stay for later calls until
-    /// overwritten.
+    /// Writes onto this request's headers alone; the shared client's defaults are left as they are.
     /// </summary>
-    private static void AddHeaderParameter(HttpClient httpClient, Dictionary<string, string> headers)
+    private static void AddHeaderParameter(HttpRequestMessage request, Dictionary<string, string> headers)
     {
-        if (httpClient == null)
+        if (request == null)
         {
             return;
         }
@@ -624,8 +629,8 @@ public class RequestProvider : IRequestProvider
         {
             // Add would append a second value to an existing header, so the old one is removed
             // first.
-            httpClient.DefaultRequestHeaders.Remove(param.Key);
-            httpClient.DefaultRequestHeaders.Add(param.Key, param.Value);
+            request.Headers.Remove(param.Key);
+            request.Headers.Add(param.Key, param.Value);
         }
     }
 

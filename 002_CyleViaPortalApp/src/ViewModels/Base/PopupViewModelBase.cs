@@ -32,6 +32,19 @@ namespace CyleVia.PortalApp.ViewModels.Base
             SetSize(info);
         }
 
+        /// <summary>
+        /// Follows display changes only while a popup shows this view model, so a closed one is
+        /// not kept alive by the app-wide display event.
+        /// </summary>
+        public void FollowDisplay(bool follow)
+        {
+            deviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChanged;
+            if (follow)
+            {
+                deviceDisplay.MainDisplayInfoChanged += DeviceDisplay_MainDisplayInfoChanged;
+            }
+        }
+
         private void DeviceDisplay_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
         {
             var display = e.DisplayInfo;

@@ -190,6 +190,7 @@ namespace CyleVia.PortalApp.ViewModels.Orders
         public async Task CloseAllPopup()
         {
             await this.NavigationService.HidePopupAsync(this.selDecisionContactView);
+            await this.NavigationService.HidePopupAsync(this.editDecisionMessageView);
         }
 
         /// <inheritdoc/>

@@ -559,7 +559,7 @@ namespace CyleVia.PortalApp.ViewModels.Orders
                 {
                     // A non-empty booker list is treated as permission to see the Completed
                     // status, so the settings request is skipped.
-                    hasBookingBy = true;
+                    hasBookingBy = httpResult.Data.Count > 0;
                     foreach (var o in httpResult.Data)
                     {
                         this.BookedByList.Add(new PickerM

@@ -53,16 +53,15 @@ public abstract partial class EditPopupViewModelBase<T> : PopupViewModelBase whe
     {
     }
 
+    /// <summary>
+    /// A view model that follows its item attaches CurrentItem_PropertyChanged itself; the item it
+    /// leaves is let go here.
+    /// </summary>
     partial void OnCurrentItemChanged(T oldValue, T newValue)
     {
         if (oldValue is INotifyPropertyChanged oldItem)
         {
             oldItem.PropertyChanged -= CurrentItem_PropertyChanged;
-        }
-
-        if (newValue is INotifyPropertyChanged newItem)
-        {
-            newItem.PropertyChanged += CurrentItem_PropertyChanged;
         }
     }
 

@@ -127,7 +127,7 @@ namespace CyleVia.PortalApp.ViewModels.Popup
                                     }
                                 });
                             }
-                        });
+                        }).Unwrap();
                     }
 
                 }
@@ -148,12 +148,17 @@ namespace CyleVia.PortalApp.ViewModels.Popup
                     CanAddOtherContact = true;
                     HasOtherVendorContact = false;
                 }
-            }).ContinueWith(e =>
+            }).ContinueWith(async e =>
             {
                 // Runs once the load task finishes, whether it succeeded or threw, so Loading
-                // always returns to false.
+                // always returns to false; a failure is reported and shown.
                 Loading = false;
-            });
+                if (e.Exception != null)
+                {
+                    TextHelper.SendSentryException(e.Exception, "");
+                    await ShowHelper.Tips("Failed to load the vendor.");
+                }
+            }).Unwrap();
 
         }
         /// <summary>
@@ -168,9 +173,12 @@ namespace CyleVia.PortalApp.ViewModels.Popup
                 {
                     if (VendorCountry != null)
                     {
-                        // Picking a country reloads the provinces; the old VendorProvince and
-                        // VendorCity stay set here until the user picks again.
+                        // Picking a country clears the old province and city and reloads the
+                        // provinces; the city list stays empty until a province is picked.
+                        VendorProvince = null;
+                        VendorCity = null;
                         await InitProvinceList();
+                        await InitCityList();
                         CurrentItem.CountryId = VendorCountry?.Id;
                     }
                 }
@@ -178,6 +186,7 @@ namespace CyleVia.PortalApp.ViewModels.Popup
                 {
                     if (VendorProvince != null)
                     {
+                        VendorCity = null;
                         await InitCityList();
                         CurrentItem.ProvinceId = VendorProvince?.Id;
                     }

@@ -96,7 +96,8 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
             {
                 foreach (var item in data.Data)
                 {
-                    SelList.Add(item);
+                    // The bound list is changed on the main thread only.
+                    await MainThread.InvokeOnMainThreadAsync(() => SelList.Add(item));
                 }
                 // Only updated when data came back; on failure the previous page count stays.
                 IndexCount = Convert.ToInt32(Math.Ceiling(data.count / Convert.ToDouble(Size)));
@@ -114,19 +115,17 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
     {
 
         // A failure with no error level is treated as silent: nothing is shown.
-        if (!selListModel.Ok && selListModel.ErrorLevel == ErrorLevel.None)
+        if (selListModel != null && !selListModel.Ok && selListModel.ErrorLevel == ErrorLevel.None)
         {
             return (null, 0);
         }
 
-        if (!selListModel.Ok && !string.IsNullOrWhiteSpace(selListModel.Msg))
+        if (selListModel != null && !selListModel.Ok && !string.IsNullOrWhiteSpace(selListModel.Msg))
         {
             await ShowHelper.Tips(selListModel.Msg);
             return (null, 0);
         }
 
-        // This check comes after members of selListModel are read, so a null result fails before
-        // reaching it.
         if (selListModel == null)
         {
             await ShowHelper.Tips("Data is empty");

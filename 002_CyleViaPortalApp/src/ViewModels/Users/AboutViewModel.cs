@@ -62,8 +62,8 @@ public partial class AboutViewModel : ViewModelBase, IPopupContainerViewModelBas
 
     public async Task CloseAllPopup()
     {
-        // This hides editAboutView, but AddAboutAction stores its popup in resultView.
-        await navigationService.HidePopupAsync(this.editAboutView);
+        // Hides the result popup that AddAboutAction opened.
+        await navigationService.HidePopupAsync(this.resultView);
     }
 
     public Command<string> AddAboutCommand { get; set; }

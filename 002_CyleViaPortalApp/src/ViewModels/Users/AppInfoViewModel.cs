@@ -85,11 +85,11 @@ namespace CyleVia.PortalApp.ViewModels.Users
         public string _content = "V-Trust is the biggest product inspection company from Asia, using full-time inspectors only, providing quality control, supplier evaluation and lab testing services to overseas buyers.\r\n\r\nOur user-friendly app assists you to:\r\n● Swiftly book inspections or audits with minimal order details.\r\n● Effortlessly track the progress and schedules of your inspection orders.\r\n● Instantly access reports and make informed decisions on shipment approvals or rejections, right from your mobile device.\r\nWhether you're an existing V-Trust client or new to our services, logging in is a breeze. Simply use your current account credentials or quickly create a new account within the app.";
 
         /// <summary>
-        /// Only editAppInfoView is passed to HidePopupAsync here; resultView is not.
+        /// Hides the result popup that the add command opened.
         /// </summary>
         public async Task CloseAllPopup()
         {
-            await navigationService.HidePopupAsync(editAppInfoView);
+            await navigationService.HidePopupAsync(resultView);
         }
 
         /// <summary>

@@ -146,6 +146,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
             {
                 if (getCsResult.ErrorLevel == ErrorLevel.None)
                 {
+                    IsLodingCs = false;
                     return;
                 }
                 await AlertErrorAsync(getCsResult.Msg);

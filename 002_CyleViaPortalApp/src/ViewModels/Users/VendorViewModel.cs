@@ -226,7 +226,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
             var input = new SetInspFactoryInput()
             {
                 FactoryId = !ValidataionHelper.IsGuid(args.FactoryID) ? null : new Guid(args.FactoryID),
-                FactoryName = args.FactoryName_En ?? "",
+                FactoryName = args.FactoryName ?? args.FactoryName_En ?? "",
                 FactoryNameEn = args.FactoryName_En ?? "",
                 CountryId = args.CountryId != null && ValidataionHelper.IsInt(args.CountryId) ? Convert.ToInt32(args.CountryId) : -1,
                 Address = args.Address_En ?? "",

@@ -24,9 +24,11 @@ public class PopupContentPageBase : CommunityToolkit.Maui.Views.Popup
 
         Opened += (sender, e) =>
         {
+            (viewModel as PopupViewModelBase)?.FollowDisplay(true);
             BindSelCollectionView(this.FindByName<CollectionView>("SelCollectionView"));
             PopupBase_Opened(sender, e);
         };
+        Closed += (sender, e) => (viewModel as PopupViewModelBase)?.FollowDisplay(false);
     }
 
     public virtual void PopupBase_Opened(object sender, PopupOpenedEventArgs e)

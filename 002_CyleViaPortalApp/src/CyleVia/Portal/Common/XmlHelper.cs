@@ -318,14 +318,14 @@ namespace CyleVia.Portal.Common
         {
 
             if (string.IsNullOrWhiteSpace(path)) return;
-            string parentPath = path.Substring(0, path.LastIndexOf("/"));
+            string parentPath = path.LastIndexOf("/") > 0 ? path.Substring(0, path.LastIndexOf("/")) : "/";
             XmlNode parentnode = this.ObjXmlDoc.SelectSingleNode(parentPath);
             XmlNodeList childList = this.ObjXmlDoc.SelectNodes(path);
             if (childList != null && parentnode != null && childList.Count > 0)
             {
                 foreach (XmlNode childnode in childList)
                 {
-                    parentnode.RemoveChild(childnode);
+                    childnode.ParentNode.RemoveChild(childnode);
                 }
             }
 
@@ -401,7 +401,7 @@ namespace CyleVia.Portal.Common
                 childNode = parentNode.AppendChild(xml.CreateElement(xmlNodeName));
             }
             childNode.InnerText = innerText ?? string.Empty;
-            childNode.InnerText = Regex.Replace((innerText ?? string.Empty), @"", " ").Trim();
+            childNode.InnerText = Regex.Replace((innerText ?? string.Empty), @"[\x00-\x08\x0B\x0C\x0E-\x1F]", " ").Trim();
         }
 
         /// <summary>
