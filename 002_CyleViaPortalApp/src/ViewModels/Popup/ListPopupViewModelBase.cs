@@ -94,11 +94,14 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
             var data = await NormalizeData(_selListModel);
             if (data.Data != null)
             {
-                foreach (var item in data.Data)
+                // The bound list is changed on the main thread only, in one hop for the page.
+                await MainThread.InvokeOnMainThreadAsync(() =>
                 {
-                    // The bound list is changed on the main thread only.
-                    await MainThread.InvokeOnMainThreadAsync(() => SelList.Add(item));
-                }
+                    foreach (var item in data.Data)
+                    {
+                        SelList.Add(item);
+                    }
+                });
                 // Only updated when data came back; on failure the previous page count stays.
                 IndexCount = Convert.ToInt32(Math.Ceiling(data.count / Convert.ToDouble(Size)));
             }
