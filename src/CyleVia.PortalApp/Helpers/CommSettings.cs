@@ -223,15 +223,6 @@ namespace CyleVia.PortalApp.Helpers
         OTH = 1239,
         //初期生产检验FAI
         FAI = 156,
-        // Names the guest booking uses for the ids above
-        SEDEX_SMETAAudit_RecordOnly = 1243,
-        Pre_ShipmentTestAndInspection = 1431,
-        SEDEX_SMETAAudit_RecordOnly_v2 = 157,
-        AQL_Child = 1241,
-        slowClimaticroom = 1236,
-        HomeLaundry = 1245,
-        electricalTest_UL = 1423,
-        Audit = 1425,
     }
 
     /// <summary>

@@ -162,13 +162,13 @@ namespace CyleVia.PortalApp.ViewModels
                             // IsAudit must be set before SetDefaultAQLForNewInspection and before
                             // the segment services are created, because both read it.
                             IsAudit = InspectionHelper.IsAudit(serviceTypeId);
-                            // The value 1247 is mapped onto SEDEX_SMETAAudit_RecordOnly_v2 and
+                            // The value 1247 is mapped onto SA and
                             // sets IsSedex. The display name further down depends on IsSedex, so
                             // this step has to come first.
-                            if (NewServiceType == 1247)
+                            if (NewServiceType == (int)ApiTypeEnum.Audits.SedexSMetaAudit)
                             {
                                 IsSedex = true;
-                                serviceTypeId = (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly_v2;
+                                serviceTypeId = (int)EnumServiceType.SA;
                             }
                             // A fresh InspectionId is made for every booking, and it is sent with
                             // the submit as a Guid.
@@ -181,8 +181,8 @@ namespace CyleVia.PortalApp.ViewModels
                             SetDefaultAQLForNewInspection(ref Insp);
                             LoadInspectionSegments(Insp);
                             // Processing Log, Specific Instruction, Checkout and Remark sections
-                            // are built but then left out of the guest form. So for Sedex and
-                            // Pre-Shipment the "instruction" part of ModType has no matching
+                            // are built but then left out of the guest form. So for FA, FAS and
+                            // SA the "instruction" part of ModType has no matching
                             // section on screen.
                             InitInspectionSegments(_originInspectionSegments.Where(c => c.Type != "ProcessingLogSegment" &&
                                                                                         c.Type != "SpecificInstructionSegment" &&
@@ -192,7 +192,7 @@ namespace CyleVia.PortalApp.ViewModels
                                 RefNo = Insp.InspectionNo;
                             ServiceTypeId = Insp.ServiceTypeId;
                             ServiceTypeName = InspectionHelper.GetServiceTypeName(Insp.ServiceTypeId);
-                            if (Insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly_v2 && IsSedex)
+                            if (Insp.ServiceTypeId == (int)EnumServiceType.SA && IsSedex)
                             {
                                 ServiceTypeName = "Sedex SMETA Audit";
                             }
@@ -293,7 +293,7 @@ namespace CyleVia.PortalApp.ViewModels
                 // The Report section is added only when RunningStatus is above 10405. A new
                 // booking starts at the default RunningStatus, so this applies only to inspections
                 // loaded with a status already set.
-                if (insp.RunningStatus > 10405)
+                if (insp.RunningStatus > (int)ApiTypeEnum.RunningStatus.InspectionReportConfirm)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -310,7 +310,7 @@ namespace CyleVia.PortalApp.ViewModels
                 });
 
                 // Product And Audit Req Segment
-                if (insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly || insp.ServiceTypeId == (int)EnumServiceType.Pre_ShipmentTestAndInspection || insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly_v2)
+                if (insp.ServiceTypeId == (int)EnumServiceType.FA || insp.ServiceTypeId == (int)EnumServiceType.FAS || insp.ServiceTypeId == (int)EnumServiceType.SA)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -329,9 +329,9 @@ namespace CyleVia.PortalApp.ViewModels
                     });
                 }
 
-                // Fields To Be Audited is shown only for the two SEDEX types, not for
-                // Pre-Shipment.
-                if (insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly || insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly_v2)
+                // Fields To Be Audited is shown only for FA and SA, not for
+                // FAS.
+                if (insp.ServiceTypeId == (int)EnumServiceType.FA || insp.ServiceTypeId == (int)EnumServiceType.SA)
                 {
                     _originInspectionSegments.Add(new InspectionSegment()
                     {
@@ -341,7 +341,7 @@ namespace CyleVia.PortalApp.ViewModels
                     });
                 }
 
-                if (insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly || insp.ServiceTypeId == (int)EnumServiceType.Pre_ShipmentTestAndInspection || insp.ServiceTypeId == (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly_v2)
+                if (insp.ServiceTypeId == (int)EnumServiceType.FA || insp.ServiceTypeId == (int)EnumServiceType.FAS || insp.ServiceTypeId == (int)EnumServiceType.SA)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -403,21 +403,21 @@ namespace CyleVia.PortalApp.ViewModels
         /// </summary>
         private IInspectionSegmentService GetInspectionSegmentViewModel(InspectionSegment c)
         {
-            var insp = inspectionSegmentServiceFactory.GetInspectionSegmentService(new InspectionSegmentServiceConfig()
+            var segmentService = inspectionSegmentServiceFactory.GetInspectionSegmentService(new InspectionSegmentServiceConfig()
             {
                 InspectionSegment = c,
                 IsAudit = IsAudit,
                 IsSedex = IsSedex,
                 XmlHelper = this.XmlHelper
             });
-            insp.Container = this;
-            insp.InspectionSegmentState = InspectionSegmentState;
+            segmentService.Container = this;
+            segmentService.InspectionSegmentState = InspectionSegmentState;
 
-            if (insp is IExpandableInspectionSegment)
+            if (segmentService is IExpandableInspectionSegment)
             {
-                (insp as IExpandableInspectionSegment).OnExpandedChanged += (o, e) => UpdateExpandedState();
+                (segmentService as IExpandableInspectionSegment).OnExpandedChanged += (o, e) => UpdateExpandedState();
             }
-            return insp;
+            return segmentService;
         }
         #region Source List
         [ObservableProperty]
@@ -634,18 +634,18 @@ namespace CyleVia.PortalApp.ViewModels
                 // not listed here it is sent as an empty string.
                 switch (ServiceTypeId)
                 {
-                    case (int)EnumServiceType.slowClimaticroom:
-                    case (int)EnumServiceType.HomeLaundry:
-                    case (int)EnumServiceType.electricalTest_UL:
-                    case (int)EnumServiceType.Audit:
+                    case (int)EnumServiceType.PSI:
+                    case (int)EnumServiceType.DPI:
+                    case (int)EnumServiceType.PM:
+                    case (int)EnumServiceType.FI:
                         tempModType = "general,factory,product,optional";
                         break;
-                    case (int)EnumServiceType.AQL_Child:
+                    case (int)EnumServiceType.CLS:
                         tempModType = "general,factory,product,optional";
                         break;
-                    case (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly:
-                    case (int)EnumServiceType.Pre_ShipmentTestAndInspection:
-                    case (int)EnumServiceType.SEDEX_SMETAAudit_RecordOnly_v2:
+                    case (int)EnumServiceType.FA:
+                    case (int)EnumServiceType.FAS:
+                    case (int)EnumServiceType.SA:
                         tempModType = "general,factory,audit-field,instruction,optional";
                         break;
                     default:

@@ -210,8 +210,7 @@ namespace CyleVia.PortalApp.ViewModels
         /// </summary>
         private async void PopupSelServiceTypeAction(object obj)
         {
-            var a = await Shell.Current.DisplayAlert("", "After you click Yes, the order contents you entered will be covered. Do you confirm?", "Yes", "No");
-            if (a)
+            if (await Shell.Current.DisplayAlert("", "After you click Yes, the order contents you entered will be covered. Do you confirm?", "Yes", "No"))
             {
                 PopupLoading = true;
                 // Disabling the command before the popup opens blocks repeat taps. It is
@@ -296,7 +295,7 @@ namespace CyleVia.PortalApp.ViewModels
                             XmlHelper = new XmlHelper(insp.OtherInfo);
                             var saStandard = InspectionHelper.ParseSAStandard(XmlHelper);
 
-                            IsSedex = insp.ServiceTypeId == 157 && saStandard == "SMETA";
+                            IsSedex = insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit && saStandard == "SMETA";
 
                             if(IsCopyInspection)
                             {
@@ -323,7 +322,7 @@ namespace CyleVia.PortalApp.ViewModels
                                 // is FormType 1 with service type 1241, 1243, 1431 or 157. Any
                                 // other not-yet-created order falls back to PreView.
                                 if ((insp.FormType == 2) ||
-                                    (insp.FormType == 1 && (insp.ServiceTypeId == 1241 || insp.ServiceTypeId == 1243 || insp.ServiceTypeId == 1431 || insp.ServiceTypeId == 157)))
+                                    (insp.FormType == 1 && (insp.ServiceTypeId == (int)ApiTypeEnum.Inspections.ContainerLoadingSupervision || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.FactoryAudit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Simple_Factory_Audit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit)))
                                 {
                                     InspectionSegmentState = InspectionSegmentState.Edit;
                                     LoadInspectionSegments(insp);
@@ -361,7 +360,7 @@ namespace CyleVia.PortalApp.ViewModels
                             _shadowServiceTypeId = ServiceTypeId;
                             ServiceTypeName = InspectionHelper.GetServiceTypeName(insp.ServiceTypeId);
 
-                            if (insp.ServiceTypeId == 157 && IsSedex)
+                            if (insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit && IsSedex)
                             {
                                 ServiceTypeName = "Sedex SMETA Audit";
                             }
@@ -396,10 +395,10 @@ namespace CyleVia.PortalApp.ViewModels
                             // 1247 is not stored as its own service type. The order is built as
                             // 157 with IsSedex forced true, so later checks against 157 && IsSedex
                             // pick the Sedex name and segments.
-                            if (NewServiceType == 1247)
+                            if (NewServiceType == (int)ApiTypeEnum.Audits.SedexSMetaAudit)
                             {
                                 IsSedex = true;
-                                serviceTypeId = 157;
+                                serviceTypeId = (int)ApiTypeEnum.Audits.Social_Compliance_Audit;
                             }
 
                             var insp = new Inspection()
@@ -434,7 +433,7 @@ namespace CyleVia.PortalApp.ViewModels
                             _shadowServiceTypeId = ServiceTypeId;
                             ServiceTypeName = InspectionHelper.GetServiceTypeName(insp.ServiceTypeId);
 
-                            if (insp.ServiceTypeId == 157 && IsSedex)
+                            if (insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit && IsSedex)
                             {
                                 ServiceTypeName = "Sedex SMETA Audit";
                             }
@@ -524,7 +523,7 @@ namespace CyleVia.PortalApp.ViewModels
                 });
                 // The Report segment is added only when RunningStatus is strictly above 10405. An
                 // order at 10405 or lower never shows it.
-                if (insp.RunningStatus > 10405)
+                if (insp.RunningStatus > (int)ApiTypeEnum.RunningStatus.InspectionReportConfirm)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -552,7 +551,7 @@ namespace CyleVia.PortalApp.ViewModels
 
                 // The segment order built here is the order shown on screen and the order in which
                 // Assembling fills the booking input on save or submit.
-                if (insp.ServiceTypeId == 1243 || insp.ServiceTypeId == 1431 || insp.ServiceTypeId == 157)
+                if (insp.ServiceTypeId == (int)ApiTypeEnum.Audits.FactoryAudit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Simple_Factory_Audit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -572,7 +571,7 @@ namespace CyleVia.PortalApp.ViewModels
                 }
                 // Only 1243 and 157 get FieldsToBeAuditedSegment, but 1431 shares the audit
                 // product segment and SpecificInstructionSegment with them.
-                if (insp.ServiceTypeId == 1243 || insp.ServiceTypeId == 157)
+                if (insp.ServiceTypeId == (int)ApiTypeEnum.Audits.FactoryAudit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -582,7 +581,7 @@ namespace CyleVia.PortalApp.ViewModels
                     });
                 }
 
-                if (insp.ServiceTypeId == 1243 || insp.ServiceTypeId == 1431 || insp.ServiceTypeId == 157)
+                if (insp.ServiceTypeId == (int)ApiTypeEnum.Audits.FactoryAudit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Simple_Factory_Audit || insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit)
                 {
                     _originInspectionSegments.Add(new InspectionSegment
                     {
@@ -629,7 +628,7 @@ namespace CyleVia.PortalApp.ViewModels
                     InspectionHelper.AppCanEditService(insp.ServiceTypeId);
                 // Inspect-again needs three things together: RunningStatus of at least 10404,
                 // FromSite 5, and permission from both the role check and the service check.
-                if ((insp.RunningStatus >= 10404 && insp.FromSite == 5) && roleCanEdit)
+                if ((insp.RunningStatus >= (int)ApiTypeEnum.RunningStatus.InspectionReportEdit && insp.FromSite == 5) && roleCanEdit)
                 {
                     CanInspectionAgain = true;
                 }
@@ -637,40 +636,39 @@ namespace CyleVia.PortalApp.ViewModels
                 var canReEdit = false;
                 // Re-edit is considered only for a dated order with RunningStatus at most 10403
                 // that is not deleted, completed, or cancelled with IsCanceled 1 or 5.
-                if (insp.InspectionDate != null && insp.InspectionDate > DateTime.MinValue && insp.RunningStatus <= 10403
+                if (insp.InspectionDate != null && insp.InspectionDate > DateTime.MinValue && insp.RunningStatus <= (int)ApiTypeEnum.RunningStatus.BaseData
                         && insp.IsDeleted != 1 && insp.IsCanceled != 1 && insp.IsCompleted != 1 && insp.IsCanceled != 5)
                 {
                     switch (insp.RunningStatus)
                     {
-                        case 10402:
+                        case (int)ApiTypeEnum.RunningStatus.ScheduleConfirmed:
                             break;
-                        case 10000:
-                        case 10400:
+                        case (int)ApiTypeEnum.RunningStatus.ClientPricing:
+                        case (int)ApiTypeEnum.RunningStatus.InspectionArrange:
                             canReEdit = true;
                             break;
-                        case 10401:
-                        case 10403:
+                        case (int)ApiTypeEnum.RunningStatus.InspectionRelease:
+                        case (int)ApiTypeEnum.RunningStatus.BaseData:
                             // In this branch RunningStatus is 10401 or 10403. The check therefore
                             // stops re-edit for 10403 whenever MisRunningStatus is 10401 or
                             // higher.
-                            if (insp.RunningStatus >= 10403 && insp.MisRunningStatus >= 10401)
+                            if (insp.RunningStatus >= (int)ApiTypeEnum.RunningStatus.BaseData && insp.MisRunningStatus >= (int)ApiTypeEnum.RunningStatus.InspectionRelease)
                             {
                                 break;
                             }
-                            if (insp.RunningStatus == 10401 && insp.MisRunningStatus == 10401)
+                            if (insp.RunningStatus == (int)ApiTypeEnum.RunningStatus.InspectionRelease && insp.MisRunningStatus == (int)ApiTypeEnum.RunningStatus.InspectionRelease)
                             {
                                 // MisStartDate is used when it holds a real date, otherwise
                                 // InspectionDate. daysBeforeInspecting is only computed when both
                                 // statuses are 10401 and otherwise stays 0.
-                                var misStartDate = (insp.MisStartDate != null && insp.MisStartDate > DateTime.MinValue ? insp.MisStartDate : insp.InspectionDate);
-                                DateTime? date = misStartDate;
-                                var days = InspectionHelper.GetDaysBeforeInspecting(date, null);
+                                var misStartDate = insp.MisStartDate != null && insp.MisStartDate > DateTime.MinValue ? insp.MisStartDate : insp.InspectionDate;
+                                var days = InspectionHelper.GetDaysBeforeInspecting(misStartDate, null);
                                 if (days != null)
                                 {
                                     daysBeforeInspecting = (int)days;
                                 }
                             }
-                            if (insp.MisRunningStatus == 10400)
+                            if (insp.MisRunningStatus == (int)ApiTypeEnum.RunningStatus.InspectionArrange)
                             {
                                 canReEdit = true;
                             }
@@ -737,10 +735,10 @@ namespace CyleVia.PortalApp.ViewModels
             InspectionSegments = new ObservableCollection<IInspectionSegmentService>(inspectionSegmentServices);
         }
 
-        private async void OnReferenceInspectionSelected(string e)
+        private async void OnReferenceInspectionSelected(string referenceInspectionId)
         {
             // Choosing the order that is already open does nothing.
-            if (e != InspectionId)
+            if (referenceInspectionId != InspectionId)
             {
                 await IsBusyFor(async () =>
                 {
@@ -752,7 +750,7 @@ namespace CyleVia.PortalApp.ViewModels
                         // return below clears it for that reason.
                         _suppressInspectionIdChangeNotification = true;
 
-                        var oldInspection = await GetInspection(e);
+                        var oldInspection = await GetInspection(referenceInspectionId);
                         if (oldInspection is null)
                         {
                             _suppressInspectionIdChangeNotification = false;
@@ -873,7 +871,7 @@ namespace CyleVia.PortalApp.ViewModels
                         IsAudit = InspectionHelper.IsAudit(insp.ServiceTypeId);
                         XmlHelper = new XmlHelper(insp.OtherInfo);
                         var saStandard = InspectionHelper.ParseSAStandard(XmlHelper);
-                        IsSedex = insp.ServiceTypeId == 157 && saStandard == "SMETA";
+                        IsSedex = insp.ServiceTypeId == (int)ApiTypeEnum.Audits.Social_Compliance_Audit && saStandard == "SMETA";
 
                         // The old segments are disposed before the list is rebuilt.
                         // _isCreatingReInspection is read by GetInspectionSegmentViewModel, so it
@@ -1148,14 +1146,14 @@ namespace CyleVia.PortalApp.ViewModels
         {
             try
             {
-                var a = await Shell.Current.DisplayAlert("", "Are you sure to re-edit this order?", "Yes", "No");
+                var confirmed = await Shell.Current.DisplayAlert("", "Are you sure to re-edit this order?", "Yes", "No");
                 // Re-edit is sent only when InspectionId parses as a Guid. Otherwise confirming
                 // does nothing.
-                if (a && ValidataionHelper.IsGuid(InspectionId))
+                if (confirmed && ValidataionHelper.IsGuid(InspectionId))
                 {
                     // The current RunningStatus is sent with the re-edit request. On success only
                     // the local state changes to Edit, and the order is not reloaded.
-                    var hr = await _inspService.ReEdit(InspectionId.ToString(), RunningStatus, CancellationTokenSource.Token);
+                    var hr = await _inspService.ReEdit(InspectionId, RunningStatus, CancellationTokenSource.Token);
 
                     if (hr.Ok)
                     {
@@ -1177,7 +1175,7 @@ namespace CyleVia.PortalApp.ViewModels
             }
             catch (Exception ex)
             {
-                TextHelper.SendSentryException(ex, ValidataionHelper.IsGuid(InspectionId) ? "id=" + InspectionId.ToString() : "");
+                TextHelper.SendSentryException(ex, ValidataionHelper.IsGuid(InspectionId) ? "id=" + InspectionId : "");
                 await Shell.Current.DisplayAlert("", "Failed to re-edit.", "ok");
             }
         }
@@ -1188,12 +1186,12 @@ namespace CyleVia.PortalApp.ViewModels
         {
             // These service types first ask the user for a target service type through the popup.
             // The chosen type then drives CopyInspection. All other types are copied as they are.
-            if (ServiceTypeId == 1236 ||
-                ServiceTypeId == 1423 ||
-                ServiceTypeId == 1245 ||
-                ServiceTypeId == 1425 ||
-                ServiceTypeId == 1243 ||
-                ServiceTypeId == 1431)
+            if (ServiceTypeId == (int)ApiTypeEnum.Inspections.PreShipmentInspection ||
+                ServiceTypeId == (int)ApiTypeEnum.Inspections.ProductionMonitoringInspection ||
+                ServiceTypeId == (int)ApiTypeEnum.Inspections.DuringProductionInspection ||
+                ServiceTypeId == (int)ApiTypeEnum.Inspections.Full_Inspection ||
+                ServiceTypeId == (int)ApiTypeEnum.Audits.FactoryAudit ||
+                ServiceTypeId == (int)ApiTypeEnum.Audits.Simple_Factory_Audit)
             {
                 // CanExecute is false while PopupLoading is set, so a second tap cannot open a
                 // second popup.
@@ -1212,8 +1210,7 @@ namespace CyleVia.PortalApp.ViewModels
 
         private async Task CopyInspection()
         {
-            var a = await Shell.Current.DisplayAlert("", "Are you sure you want to copy?", "Yes", "No");
-            if (a)
+            if (await Shell.Current.DisplayAlert("", "Are you sure you want to copy?", "Yes", "No"))
             {
                 try
                 {
@@ -1256,7 +1253,7 @@ namespace CyleVia.PortalApp.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    TextHelper.SendSentryException(ex, ValidataionHelper.IsGuid(InspectionId) ? "id=" + InspectionId.ToString() : "");
+                    TextHelper.SendSentryException(ex, ValidataionHelper.IsGuid(InspectionId) ? "id=" + InspectionId : "");
                     await Shell.Current.DisplayAlert("", "Failed to inspection again.", "ok");
                 }
             }
@@ -1327,15 +1324,14 @@ namespace CyleVia.PortalApp.ViewModels
 
                     return;
                 }
-                var b = await Shell.Current.DisplayAlert("", "Are you sure to submit?", "Yes", "No");
-                if (b)
+                if (await Shell.Current.DisplayAlert("", "Are you sure to submit?", "Yes", "No"))
                 {
                     // Segments fill the booking input in list order. The page then sets SaveType,
                     // InspectionId and ServiceTypeId last, which overrides anything a segment
                     // wrote to those fields.
                     setBookingInput = (await _SumitAction(setBookingInput, "submit")) as SetBookingInput;
 
-                    var hr = await _inspService.SetBooking(setBookingInput as SetBookingInput, CancellationTokenSource.Token);
+                    var hr = await _inspService.SetBooking(setBookingInput, CancellationTokenSource.Token);
 
                     if (hr.Ok)
                     {
@@ -1391,12 +1387,11 @@ namespace CyleVia.PortalApp.ViewModels
                     return;
                 }
 
-                var b = await Shell.Current.DisplayAlert("", "Are you sure to save?", "Yes", "No");
-                if (b)
+                if (await Shell.Current.DisplayAlert("", "Are you sure to save?", "Yes", "No"))
                 {
                     setBookingInput = (await _SumitAction(setBookingInput, "save")) as SetBookingInput;
 
-                    var hr = await _inspService.SetBooking(setBookingInput as SetBookingInput, CancellationTokenSource.Token);
+                    var hr = await _inspService.SetBooking(setBookingInput, CancellationTokenSource.Token);
 
                     if (hr.Ok)
                     {
@@ -1441,20 +1436,20 @@ namespace CyleVia.PortalApp.ViewModels
 
             switch (ServiceTypeId)
             {
-                case 1236:
-                case 1245:
-                case 1423:
-                case 1425:
+                case (int)ApiTypeEnum.Inspections.PreShipmentInspection:
+                case (int)ApiTypeEnum.Inspections.DuringProductionInspection:
+                case (int)ApiTypeEnum.Inspections.ProductionMonitoringInspection:
+                case (int)ApiTypeEnum.Inspections.Full_Inspection:
                     modtype = "general,factory,product,optional";
                     break;
-                case 1241:
+                case (int)ApiTypeEnum.Inspections.ContainerLoadingSupervision:
                     modtype = "general,factory,product,optional";
                     break;
                 // Audit types send audit-field and instruction sections in place of product,
                 // matching the segments LoadInspectionSegments builds for them.
-                case 157:
-                case 1243:
-                case 1431:
+                case (int)ApiTypeEnum.Audits.Social_Compliance_Audit:
+                case (int)ApiTypeEnum.Audits.FactoryAudit:
+                case (int)ApiTypeEnum.Audits.Simple_Factory_Audit:
                     modtype = "general,factory,audit-field,instruction,optional";
                     break;
             }
@@ -1512,20 +1507,20 @@ namespace CyleVia.PortalApp.ViewModels
 
             // The helper returns four picker items (level, critical, major, minor) plus a custom
             // flag. Each Id must convert to an int.
-            var (i1, i2, i3, i4, isCustomAQL) = InspectionHelper.SetInspectionAqlDefaultValue(insp.ServiceTypeId, userSetting);
+            var (aqlLevel, aqlCritical, aqlMajor, aqlMinor, isCustomAQL) = InspectionHelper.SetInspectionAqlDefaultValue(insp.ServiceTypeId, userSetting);
 
             // For audits the sampling-level fields are left alone. The custom flag and
             // NotMetMinQty are still applied.
             if (IsAudit == false)
             {
-                insp.AQLLevelId = Convert.ToInt32(i1.Id);
-                insp.AQLLevel = i1.Value;
-                insp.AQLCriticalId = Convert.ToInt32(i2.Id);
-                insp.AQLCritical = i2.Value;
-                insp.AQLMajorId = Convert.ToInt32(i3.Id);
-                insp.AQLMajor = i3.Value;
-                insp.AQLMinorId = Convert.ToInt32(i4.Id);
-                insp.AQLMinor = i4.Value;
+                insp.AQLLevelId = Convert.ToInt32(aqlLevel.Id);
+                insp.AQLLevel = aqlLevel.Value;
+                insp.AQLCriticalId = Convert.ToInt32(aqlCritical.Id);
+                insp.AQLCritical = aqlCritical.Value;
+                insp.AQLMajorId = Convert.ToInt32(aqlMajor.Id);
+                insp.AQLMajor = aqlMajor.Value;
+                insp.AQLMinorId = Convert.ToInt32(aqlMinor.Id);
+                insp.AQLMinor = aqlMinor.Value;
             }
 
             // IsCustomAQL is only ever set to 1 here. A false flag leaves the order's existing

@@ -141,17 +141,17 @@ namespace CyleVia.PortalApp.ViewModels
                 {
                     // The login-key endpoint returns the PEM public key in Msg when Ok; when not
                     // Ok, Msg is shown as the login error instead.
-                    HttpResult<ResponseResult> rtnRL = await _requestProvider.GetAsync<ResponseResult>(_appSetting.Auth.LoginKeyEndpoint);
-                    if (!rtnRL.Ok)
+                    HttpResult<ResponseResult> loginKeyResult = await _requestProvider.GetAsync<ResponseResult>(_appSetting.Auth.LoginKeyEndpoint);
+                    if (!loginKeyResult.Ok)
                     {
                         IsResultValid = false;
-                        LoginResult = rtnRL.Msg;
+                        LoginResult = loginKeyResult.Msg;
                         return;
                     }
 
                     // The password never goes out in plain text; it is RSA-encrypted with the key
                     // fetched just above, so a fresh key is fetched on every attempt.
-                    newPassword = EncryptPassword(Password.Value, rtnRL.Msg);
+                    newPassword = EncryptPassword(Password.Value, loginKeyResult.Msg);
                     tokenResult = await _identityService.GetTokenByOwnerPwdAsync(UserName.Value, newPassword,CancellationTokenSource.Token);
                     if (tokenResult.Ok)
                     {

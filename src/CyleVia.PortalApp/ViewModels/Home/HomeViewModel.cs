@@ -111,9 +111,9 @@ public partial class HomeViewModel : ViewModelBase
     }
 
     [RelayCommand]
-    async Task GoUri(object obj)
+    async Task GoUri(object jumpToUrl)
     {
-        await CommonHelper.GoUri(domain + obj?.ToString());
+        await CommonHelper.GoUri(domain + jumpToUrl?.ToString());
     }
 
 }

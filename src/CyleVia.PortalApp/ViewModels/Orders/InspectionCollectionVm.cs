@@ -31,7 +31,7 @@ public partial class InspectionCollectionVm : ViewModelBase, IInspectionCollecti
         this.serviceProvider = serviceProvider;
         // Each Sid must match an EnumServiceType member name, because AddAsync parses the received
         // string with Enum.Parse.
-        var list = new List<InspectionItemM>()
+        var inspectionItems = new List<InspectionItemM>()
         {
                 new InspectionItemM() { Title = "Pre-Shipment Inspection", Sid = "PSI",
                     Info = "A Pre-Shipment Inspection (PSI) is usually carried out when the production is at least 80% packed and 100% production finished. You may define your own production and packing status request in the booking form if you have different requirements." +
@@ -47,7 +47,7 @@ public partial class InspectionCollectionVm : ViewModelBase, IInspectionCollecti
                 new InspectionItemM() { Title = "Container Loading Supervision", Sid = "CLS",
                     Info = "During a container loading supervision (CLS), V-Trust’s inspector monitors the loading process, verifying product quantity, container condition and ensuring the proper handling of your cargo. Quality spot-checks are performed before loading but only on limited samples, so this check is not as detailed as a Pre-Shipment Inspection."},
                 };
-        var list2 = new List<InspectionItemM>()
+        var supplierEvaluationItems = new List<InspectionItemM>()
         {
                 new InspectionItemM() { Title = "Factory Audit", Sid = "FA", Info = "A Factory Audit can uncover problems before production so you have an exact understanding of your supplier’s capabilities, systems, management and operating procedures."},
                 new InspectionItemM() { Title = "Simple Factory Audit", Sid = "FAS", Info = "A Simple Factory Audit's main purpose is to visit the factory and check if it really exists. The auditor will check and verify the factory's business license, human resources and workshop production facilities."},
@@ -55,8 +55,8 @@ public partial class InspectionCollectionVm : ViewModelBase, IInspectionCollecti
                 new InspectionItemM() { Title = "Sedex Smeta Audit", Sid = "SAS", Info = "", HasInfo=false}
         };
 
-        InspectionList = new ObservableCollection<InspectionItemM>(list);
-        SupplierEvaluationInspectionList = new ObservableCollection<InspectionItemM>(list2);
+        InspectionList = new ObservableCollection<InspectionItemM>(inspectionItems);
+        SupplierEvaluationInspectionList = new ObservableCollection<InspectionItemM>(supplierEvaluationItems);
 
         // Only items present at construction are subscribed; items added later, or collections
         // assigned later, do not take part in the one-open rule.

@@ -249,8 +249,7 @@ namespace CyleVia.PortalApp.ViewModels.Orders
                     var pattern = @"[\w\.-]+@[\w\.-]+\.\w+";
                     this.SelEmailList = new ObservableCollection<PickerM>(data.Data.ContactMailDict.Select(s =>
                     {
-                        var str = s.Value;
-                        MatchCollection emails = Regex.Matches(str, pattern);
+                        MatchCollection emails = Regex.Matches(s.Value, pattern);
                         string email = emails.FirstOrDefault()?.Value;
                         return new PickerM()
                         {

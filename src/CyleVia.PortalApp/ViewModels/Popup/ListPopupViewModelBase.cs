@@ -49,7 +49,7 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
     public ListPopupViewModelBase(INavigationService navigationService, AppEnvironment.ISettingService settingService, IIdentityService identityService) : base(navigationService, settingService, identityService)
     {
         SearchCommand = new Command(SearchAction);
-        PropertyChanged += SelOrderListMPageViewModel_PropertyChangedAsync;
+        PropertyChanged += ListPopupViewModelBase_PropertyChangedAsync;
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
         }
     }
 
-    public virtual async void SearchAction(object obj)
+    public virtual async void SearchAction(object parameter)
     {
         // Writes the field, not the property, so resetting to page 1 raises no change and does not
         // trigger a second load.
@@ -134,8 +134,7 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
             await ShowHelper.Tips("Data is empty");
             return (null, 0);
         }
-        var result = await HandleData(selListModel);
-        return result;
+        return await HandleData(selListModel);
 
     }
 
@@ -147,7 +146,7 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
     {
         if (IsPagenation(selListModel))
         {
-            var result = (selListModel as HttpPageResult<TData>);
+            var result = selListModel as HttpPageResult<TData>;
             if (result.Data == null || result.Data.Result == null)
             {
                 await ShowHelper.Tips("Data is empty");
@@ -155,13 +154,12 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
             }
             var pageResult = new List<TData>();
             pageResult = new List<TData>(result.Data.Result);
-            var tempData = (pageResult).Select(MapData());
-            return (tempData, result.Data.RecordCount);
+            return (pageResult.Select(MapData()), result.Data.RecordCount);
 
         }
         else if (selListModel is HttpResult<List<TData>>)
         {
-            var result = (selListModel as HttpResult<List<TData>>);
+            var result = selListModel as HttpResult<List<TData>>;
             if (result.Data == null)
             {
                 await ShowHelper.Tips("Data is empty");
@@ -172,8 +170,8 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
             // Keyword filter applies only when T can hold a PickerM, matching on Value
             // case-insensitively.
             var list = typeof(T).IsAssignableFrom(typeof(PickerM)) && !string.IsNullOrWhiteSpace(SearchKeywords)
-                 ? (pageResult).Select(MapData()).Where(s => (s as PickerM).Value.Contains(SearchKeywords, StringComparison.CurrentCultureIgnoreCase))
-                 : (pageResult).Select(MapData());
+                 ? pageResult.Select(MapData()).Where(s => (s as PickerM).Value.Contains(SearchKeywords, StringComparison.CurrentCultureIgnoreCase))
+                 : pageResult.Select(MapData());
             // Page 2 at Size 20 skips 20 and takes up to 20; the count returned is the filtered
             // total, not the page length.
             var data = list.Skip((Indexs - 1) * Size).Take(Size).ToList();
@@ -187,7 +185,7 @@ public abstract partial class ListPopupViewModelBase<T, TData> : PopupViewModelB
         return selListModel is HttpPageResult<TData>;
     }
 
-    public virtual async void SelOrderListMPageViewModel_PropertyChangedAsync(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    public virtual async void ListPopupViewModelBase_PropertyChangedAsync(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         // Reports a pick, then clears the selection so choosing the same item again raises another
         // change.

@@ -33,32 +33,29 @@ namespace CyleVia.PortalApp.ViewModels.Popup
         public override async Task<HttpResultBase> GetListData()
         {
             // Loads the saved contact e-mails. The base class maps them through MapData.
-            var res = await _iUserService.GetContactEmail();
-            return res;
+            return await _iUserService.GetContactEmail();
         }
 
         public override Func<UserContactList, PickerM> MapData()
         {
-            Func<UserContactList, PickerM> func = new Func<UserContactList, PickerM>(item =>
+            return new Func<UserContactList, PickerM>(item =>
             {
                 // ContactID becomes the picker Id. Delete and edit find rows by that Id.
-                var model = new PickerM() { Id = item.ContactID, Value = item.Email };
-                return model;
+                return new PickerM() { Id = item.ContactID, Value = item.Email };
             });
-            return func;
         }
 
-        private  async void RemoveSendCopyAction(object obj)
+        private  async void RemoveSendCopyAction(object parameter)
         {
             var confirm = await Shell.Current.DisplayAlert("", "Are you sure to delete this item?", "Yes", "No");
             if (confirm)
             {
                 PickerM model = null;
-                if (obj is string strr)
+                if (parameter is string id)
                 {
                     // A row is found only when the parameter is a string equal to a row Id.
                     // Anything else leaves model null and nothing is deleted.
-                    model = SelList.FirstOrDefault(c => c.Id == strr as string);
+                    model = SelList.FirstOrDefault(c => c.Id == id);
                 }
                 if (model != null)
                 {
@@ -93,16 +90,16 @@ namespace CyleVia.PortalApp.ViewModels.Popup
             }
         }
 
-        private async void AddSendCopyAction(object obj)
+        private async void AddSendCopyAction(object parameter)
         {
             PopupLoading = true;
             AddSendCopyCommand.ChangeCanExecute();
             var viewModel = serviceProvider.GetRequiredService<EditContactViewModel>();
-            if (obj is string strr)
+            if (parameter is string id)
             {
                 // With a string parameter this edits an existing row. Without one it adds a new
                 // contact with an empty Id.
-                var currentText = SelList.FirstOrDefault(c => c.Id == strr as string);
+                var currentText = SelList.FirstOrDefault(c => c.Id == id);
                 // currentText.Id is read without the null check used for Content, so an Id that
                 // matches no row fails when GetData runs.
                 viewModel.GetData = () => { return new TextM() { Content = currentText != null ? currentText.Value : "", Title = "Send Copy To", Id = currentText.Id }; };

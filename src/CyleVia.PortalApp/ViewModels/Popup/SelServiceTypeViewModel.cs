@@ -36,19 +36,19 @@ namespace CyleVia.PortalApp.ViewModels.Popup
                 List<PickerM> pickers = new List<PickerM>();
                 // The current type picks the group offered. Any type in the first group lists that
                 // group plus 1241, yet 1241 itself matches neither branch.
-                if(serviceType == 1236 || serviceType == 1423 || serviceType == 1245 || serviceType == 1425)
+                if(serviceType == (int)EnumServiceType.PSI || serviceType == (int)EnumServiceType.PM || serviceType == (int)EnumServiceType.DPI || serviceType == (int)EnumServiceType.FI)
                 {
-                    pickers.Add(new PickerM() { Id = 1236.ToString(), Value = InspectionHelper.GetServiceTypeName(1236) });
-                    pickers.Add(new PickerM() { Id = 1423.ToString(), Value = InspectionHelper.GetServiceTypeName(1423)});
-                    pickers.Add(new PickerM() { Id = 1245.ToString(), Value = InspectionHelper.GetServiceTypeName(1245) });
-                    pickers.Add(new PickerM() { Id = 1425.ToString(), Value = InspectionHelper.GetServiceTypeName(1425) });
-                    pickers.Add(new PickerM() { Id = 1241.ToString(), Value = InspectionHelper.GetServiceTypeName(1241) });
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.PSI).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.PSI) });
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.PM).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.PM)});
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.DPI).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.DPI) });
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.FI).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.FI) });
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.CLS).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.CLS) });
                     ServiceTitle = "Quality Control";
                 }
-                else if (serviceType == 1243 || serviceType == 1431)
+                else if (serviceType == (int)EnumServiceType.FA || serviceType == (int)EnumServiceType.FAS)
                 {
-                    pickers.Add(new PickerM() { Id = 1243.ToString(), Value = InspectionHelper.GetServiceTypeName(1243) });
-                    pickers.Add(new PickerM() { Id = 1431.ToString(), Value = InspectionHelper.GetServiceTypeName(1431) });
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.FA).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.FA) });
+                    pickers.Add(new PickerM() { Id = ((int)EnumServiceType.FAS).ToString(), Value = InspectionHelper.GetServiceTypeName((int)EnumServiceType.FAS) });
                     ServiceTitle = "Supplier Evaluation";
                 }
                 // Wrapped as a successful result so the base class treats it like a server
@@ -58,11 +58,10 @@ namespace CyleVia.PortalApp.ViewModels.Popup
         }
         public override Func<PickerM, PickerM> MapData()
         {
-            Func<PickerM, PickerM> func = new Func<PickerM, PickerM>(item =>
+            return new Func<PickerM, PickerM>(item =>
             {
                 return item;
             });
-            return func;
         }
         public bool PopupLoading { get; set; }
     }

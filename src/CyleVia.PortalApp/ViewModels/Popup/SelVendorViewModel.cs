@@ -59,30 +59,30 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
     }
 
     /// <summary>
-    /// obj is either a factory id string or a row. A row with no id is matched by both names, so
+    /// parameter is either a factory id string or a row. A row with no id is matched by both names, so
     /// two rows with the same names resolve to the first one.
     /// </summary>
-    private async void RemoveVendorAction(object obj)
+    private async void RemoveVendorAction(object parameter)
     {
         var isDelete = await Shell.Current.DisplayAlert("", "Are you sure to delete this item?", "Yes", "No");
         if (isDelete)
         {
             SelVendorListM removeItem = null;
-            if (obj is string)
+            if (parameter is string)
             {
-                removeItem = this.SelList.FirstOrDefault(c => c.FactoryID == obj as string);
+                removeItem = this.SelList.FirstOrDefault(c => c.FactoryID == parameter as string);
             }
-            else if (obj is SelVendorListM)
+            else if (parameter is SelVendorListM vendor)
             {
-                var factoryId = (obj as SelVendorListM).FactoryID;
+                var factoryId = vendor.FactoryID;
 
                 if (!string.IsNullOrEmpty(factoryId))
                 {
-                    removeItem = this.SelList.FirstOrDefault(c => c.FactoryID == (obj as SelVendorListM).FactoryID);
+                    removeItem = this.SelList.FirstOrDefault(c => c.FactoryID == vendor.FactoryID);
                 }
                 else
                 {
-                    removeItem = this.SelList.FirstOrDefault(c => c.FactoryName == (obj as SelVendorListM).FactoryName && c.FactoryName_En == (obj as SelVendorListM).FactoryName_En);
+                    removeItem = this.SelList.FirstOrDefault(c => c.FactoryName == vendor.FactoryName && c.FactoryName_En == vendor.FactoryName_En);
                 }
             }
 
@@ -127,13 +127,11 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
     {
         // A null keyword is sent as an empty string. IsForOrder=1 is sent on every request from
         // this popup.
-        var load = await _iUserService.GetFactoryPage(new GetFactoryPageInput()
+        return await _iUserService.GetFactoryPage(new GetFactoryPageInput()
         {
             KeyWord = this.SearchKeywords ?? "",
             IsForOrder=1
         }, null, Indexs);
-
-        return load;
     }
 
     public override Func<Factory, SelVendorListM> MapData()
@@ -190,47 +188,44 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
         };
     }
 
-    private async void EditVendorAction(object obj)
+    private async void EditVendorAction(object parameter)
     {
         PopupLoading = true;
         AddVendorCommand.ChangeCanExecute();
         EditVendorCommand.ChangeCanExecute();
         // Each open gets a fresh view model from the container.
         var editVendorViewModel = serviceProvider.GetRequiredService<EditVendorViewModel>();
-        if (obj is string)
+        if (parameter is string)
         {
             // GetData looks up the row when it is called, not now. It returns null if the list has
             // been reloaded without that row.
             editVendorViewModel.GetData = () =>
             {
-                var nowItem = this.SelList.FirstOrDefault(c => c.FactoryID == obj as string);
-                return nowItem;
+                return this.SelList.FirstOrDefault(c => c.FactoryID == parameter as string);
             };
         }
-        else if (obj is SelVendorListM)
+        else if (parameter is SelVendorListM vendor)
         {
-            var factoryId = (obj as SelVendorListM).FactoryID;
+            var factoryId = vendor.FactoryID;
 
             if (!string.IsNullOrEmpty(factoryId))
             {
                 editVendorViewModel.GetData = () =>
                 {
-                    var nowItem = this.SelList.FirstOrDefault(c => c.FactoryID == (obj as SelVendorListM).FactoryID);
-                    return nowItem;
+                    return this.SelList.FirstOrDefault(c => c.FactoryID == vendor.FactoryID);
                 };
             }
             else
             {
                 editVendorViewModel.GetData = () =>
                 {
-                    var nowItem = this.SelList.FirstOrDefault(c => c.FactoryName == (obj as SelVendorListM).FactoryName && c.FactoryName_En == (obj as SelVendorListM).FactoryName_En);
-                    return nowItem;
+                    return this.SelList.FirstOrDefault(c => c.FactoryName == vendor.FactoryName && c.FactoryName_En == vendor.FactoryName_En);
                 };
             }
         }
         await _AddOrEditVendor(editVendorViewModel);
     }
-    private async void AddVendorAction(object obj)
+    private async void AddVendorAction(object parameter)
     {
         PopupLoading = true;
         AddVendorCommand.ChangeCanExecute();
@@ -284,7 +279,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
             this.SelList[nowIndex] = args;
         }
 
-        var ss = new SetInspFactoryInput()
+        var factoryInput = new SetInspFactoryInput()
         {
             FactoryId = !ValidataionHelper.IsGuid(args.FactoryID) ? null : new Guid(args.FactoryID),
             FactoryName = args.FactoryName ?? args.FactoryName_En ?? "",
@@ -312,7 +307,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
         // always sent as primary.
         if(args.IsMoreOther && !string.IsNullOrEmpty( args.ConOtherEnglishName))
         {
-            ss.Contacts.Add(new SetContactInput()
+            factoryInput.Contacts.Add(new SetContactInput()
             {
                 ContactId = args.ConOtherId,
                 ContactName = args.ConOtherEnglishName,
@@ -323,7 +318,7 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
             });
         }
 
-        var data = await _iUserService.SetInspFactory(ss, CancellationTokenSource.Token);
+        var data = await _iUserService.SetInspFactory(factoryInput, CancellationTokenSource.Token);
         if (data is null)
         {
             await ShowHelper.Tips("Data is empty");
@@ -361,8 +356,8 @@ public partial class SelVendorViewModel : ListPopupViewModelBase<SelVendorListM,
     }
 
     [RelayCommand]
-    private void SelectionChanged(object obj)
+    private void SelectionChanged(object item)
     {
-        SelectedSelItem = obj as SelVendorListM;
+        SelectedSelItem = item as SelVendorListM;
     }
 }

@@ -135,10 +135,9 @@ namespace CyleVia.PortalApp.ViewModels.Users
                 // six digits, so 42 becomes "000042".
                 int sixDigitNumber = rnd.Next(1000000);
                 string sixDigitString = sixDigitNumber.ToString("D6");
-                var randamNum= sixDigitString;
                 // The account name joins the cleaned local part and the padded number, as in
                 // "j_doe_x_000042".
-                var account = acId + "_" + randamNum;
+                var account = acId + "_" + sixDigitString;
                 var inputM = new SetRegisterInput()
                 {
                     ContactName = ContactName.Value??"",
@@ -192,7 +191,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
         }
         void LoadAreYouInContactList()
         {
-            var _areYouInContactList = new List<SearchItemM>
+            var areYouInContactItems = new List<SearchItemM>
             {
                 new SearchItemM
                 {
@@ -206,7 +205,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
                 },
             };
             // The list holds two choices, "No" first and then "Yes".
-            AreYouInContactList = new ObservableCollection<SearchItemM>(_areYouInContactList);
+            AreYouInContactList = new ObservableCollection<SearchItemM>(areYouInContactItems);
         }
         void UpdateHasExsitsCs()
         {

@@ -94,7 +94,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
                     LocationId = item.LocationID,
                     FullLocationId = item.Location?.FullLocationID,
                     FactoryName = item.FactoryName,
-                    LocationName = (string.IsNullOrWhiteSpace(item.LocationName) ? "" : item.LocationName + ", ") + (item.CountryName),
+                    LocationName = (string.IsNullOrWhiteSpace(item.LocationName) ? "" : item.LocationName + ", ") + item.CountryName,
                     Address_En = item.Address_En,
                     Website = item.Website,
                     CanEdit = item.CanEdit,
@@ -184,7 +184,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
             // The handler is attached before the popup opens and is detached when the popup
             // closes, so edits from an old popup cannot reach this list.
             editVendorView = new EditVendorView(editVendorViewModel);
-            (((BindableObject)editVendorView).BindingContext as EditVendorViewModel).OnFinishedEdit += EditVendorViewModel_OnFinishedChooise;
+            (editVendorView.BindingContext as EditVendorViewModel).OnFinishedEdit += EditVendorViewModel_OnFinishedChooise;
 
             // The continuation runs off the UI thread, which is why the flag reset and the
             // CanExecute refresh are sent back to the main thread.
@@ -193,7 +193,7 @@ namespace CyleVia.PortalApp.ViewModels.Users
 
                 if (editVendorView != null)
                 {
-                    (((BindableObject)editVendorView).BindingContext as EditVendorViewModel).OnFinishedEdit -= EditVendorViewModel_OnFinishedChooise;
+                    (editVendorView.BindingContext as EditVendorViewModel).OnFinishedEdit -= EditVendorViewModel_OnFinishedChooise;
                     editVendorView = null;
                 }
                 MainThread.BeginInvokeOnMainThread(() =>
@@ -294,8 +294,8 @@ namespace CyleVia.PortalApp.ViewModels.Users
 
         private async void RemoveVendorAction(object obj)
         {
-            var o = await Shell.Current.DisplayAlert("", $"Are you sure to delete this item?", "Yes", "No");
-            if (o)
+            var confirmed = await Shell.Current.DisplayAlert("", $"Are you sure to delete this item?", "Yes", "No");
+            if (confirmed)
             {
                 // Rows are resolved the same way as in EditVendorAction, and nothing is sent when
                 // no row matches.

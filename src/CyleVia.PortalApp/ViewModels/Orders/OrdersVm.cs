@@ -225,9 +225,8 @@ namespace CyleVia.PortalApp.ViewModels.Orders
                 // The decision counts as an active filter only when it is something other than the
                 // first "All" entry. The null-conditional counts make the total null if any
                 // selected list is null.
-                int notAllPick = ((SelectedDecision != null && SelectedDecision != DecisionList?.FirstOrDefault()) ? 1 : 0);
-                int? decCount = notAllPick + SelectedResultList?.Count() + SelectedStatusList?.Count() + SelectedServiceTypeList?.Count() + (StartDate != null ? 1 : 0) + (EndDate != null ? 1 : 0);
-                return decCount;
+                int notAllPick = (SelectedDecision != null && SelectedDecision != DecisionList?.FirstOrDefault()) ? 1 : 0;
+                return notAllPick + SelectedResultList?.Count() + SelectedStatusList?.Count() + SelectedServiceTypeList?.Count() + (StartDate != null ? 1 : 0) + (EndDate != null ? 1 : 0);
             }
         }
 
@@ -414,7 +413,7 @@ namespace CyleVia.PortalApp.ViewModels.Orders
                             InspectionNo = o.InspectionNo,
                             Ref = TextHelper.ShortNoTitle(InspectionHelper.ShowYourRefOrPONo(o.ClientReference, o.OrderNo, o.IsOldData), 30),
                             Vendor = TextHelper.ShortTitle(o.FactoryName_En, 30),
-                            Date = InspectionHelper.ShowInspectionDateString(o.InspectionDate, o.MisStartDate, (int)o.RunningStatus),
+                            Date = InspectionHelper.ShowInspectionDateString(o.InspectionDate, o.MisStartDate, o.RunningStatus),
                             Status = InspectionHelper.GetRunningStatusNameForList(o.RunningStatus, o.IsCanceled, o.InspectionID, o.OtherInfo),
                             InspectionID = o.InspectionID.ToString(),
                             ProductPicUrl = o.ProductPicUrl,
