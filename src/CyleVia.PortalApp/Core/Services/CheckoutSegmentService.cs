@@ -37,11 +37,11 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 // Ids 1243, 1431 and 157 are the audit kinds, matching the Service label below;
                 // other ids show the sample size, except 1241, which shows neither.
-                if(Insp.ServiceTypeId != 1243 
-                    && Insp.ServiceTypeId != 1431 
-                    && Insp.ServiceTypeId != 157)
+                if(Insp.ServiceTypeId != (int)EnumServiceType.FA 
+                    && Insp.ServiceTypeId != (int)EnumServiceType.FAS 
+                    && Insp.ServiceTypeId != (int)EnumServiceType.SA)
                 {
-                    if(Insp.ServiceTypeId != 1241) {
+                    if(Insp.ServiceTypeId != (int)EnumServiceType.CLS) {
                         HasSampleSize = true;
                     }
                 }
@@ -49,7 +49,7 @@ namespace CyleVia.PortalApp.Core.Services
                 {
                     // Among audits, 1431 shows no worker count; flags are only ever set to true
                     // here, never reset.
-                    HasNbOfWorkers = Insp.ServiceTypeId != 1431;
+                    HasNbOfWorkers = Insp.ServiceTypeId != (int)EnumServiceType.FAS;
                 }
                 string orderUnit = "";
                 // Any unit containing "other", in any case, takes the free-text OrderUnitOther; a
@@ -65,9 +65,9 @@ namespace CyleVia.PortalApp.Core.Services
                 // reads "Inspect 80 pcs out of 1000 pcs".
                 SampleSize = $"Inspect <span style='color:#ed6103;'>{Insp.SampleSize}</span> {orderUnit} out of <span style='color:#ed6103;'>{Insp.OrderQty}</span> {orderUnit}";
                 NbOfWorkers = Insp.FactoryNumberOfWorkers;
-                Service = Insp.ServiceTypeId == 1243 
-                    || Insp.ServiceTypeId == 1431 
-                    || Insp.ServiceTypeId == 157
+                Service = Insp.ServiceTypeId == (int)EnumServiceType.FA 
+                    || Insp.ServiceTypeId == (int)EnumServiceType.FAS 
+                    || Insp.ServiceTypeId == (int)EnumServiceType.SA
                     ? "Audit" : "Inspection";
                 // A missing man-day value shows as "0".
                 Manday = Insp.ManDay.GetValueOrDefault().ToString();

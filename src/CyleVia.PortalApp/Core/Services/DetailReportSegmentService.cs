@@ -208,8 +208,7 @@ public partial class DetailReportSegmentService : ProductSegmentService
         var decisionDate = xmlHelper.GetNodeValue("Root/Forms/ClientConclusionDateTime");
         // A false result means the change window has closed. The user is warned and no navigation
         // happens.
-        var isOverDate = Helpers.InspectionHelper.CheckClientConclusionDate(Insp.ClientConclusion, decisionDate);
-        if (!isOverDate)
+        if (!Helpers.InspectionHelper.CheckClientConclusionDate(Insp.ClientConclusion, decisionDate))
         {
             await Shell.Current.DisplayAlert("", "This shipment was approved more than 2 days ago (conclusion date: " + decisionDate + "), "
                 + "it is probably too late to change your decision. Please check with the vendor urgently if the goods have been shipped or not.", "ok");

@@ -25,7 +25,7 @@ namespace CyleVia.PortalApp.Core.Services
         {
             // The service listens to its own property changes so that picking a guideline rebuilds
             // the item list. Dispose removes this handler again.
-            this.PropertyChanged += FieldsToBeAuditedSegmentViewModel_PropertyChanged;
+            this.PropertyChanged += FieldsToBeAuditedSegmentService_PropertyChanged;
             this.navigationService = navigationService;
             this.serviceProvider = serviceProvider;
         }
@@ -35,7 +35,7 @@ namespace CyleVia.PortalApp.Core.Services
         /// flags as they were. InitFieSmetaGuidelineItemList still builds the extensive list for
         /// them, with Environment (extensive) and Business Ethics.
         /// </summary>
-        private async void FieldsToBeAuditedSegmentViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private async void FieldsToBeAuditedSegmentService_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(CurrentSmetaGuideline))
             {
@@ -82,7 +82,7 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 // This branch fills FaAuditFieldList, and SetBookingAuditFieldInput sends that
                 // list when the service type is the same.
-                if (Insp.ServiceTypeId == 1243)
+                if (Insp.ServiceTypeId == (int)EnumServiceType.FA)
                 {
                     List<AuditFieldItem> lstFieldItem = new List<AuditFieldItem>();
                     HasFaFieldsToBeAudited = true;
@@ -198,7 +198,7 @@ namespace CyleVia.PortalApp.Core.Services
                     }
                     FaAuditFieldList = new ObservableCollection<AuditFieldItem>(lstFieldItem);
                 }
-                else if (Insp.ServiceTypeId == 157) // SMETA/SA8000
+                else if (Insp.ServiceTypeId == (int)EnumServiceType.SA) // SMETA/SA8000
                 {
                     string smetaOther = XmlHelper.GetNodeValue("Root/Smeta/Other");
                     // This is set before either path, so Assembling always has the "Other" text to
@@ -212,8 +212,8 @@ namespace CyleVia.PortalApp.Core.Services
                         HasSaFieldsToBeAudited = true;
                         var pillar = XmlHelper.GetNodeValue("Root/Sa8000/Pillar") ?? "";
                         // The comparison ignores case, so "4Pillar" also counts. Any other value,
-                        // including empty, shows "Standard (2-Pillar)". Lines 202, 203, 217 and
-                        // 218 compare against the exact text "4-Pillar".
+                        // including empty, shows "Standard (2-Pillar)". The checks below compare
+                        // against the exact text "4-Pillar".
                         PillarText = pillar.Equals("4pillar", StringComparison.OrdinalIgnoreCase) ? "4-Pillar" : "Standard (2-Pillar)";
                         // The column names read below must match what ParseSa8000FieldsOfSA
                         // produces.
@@ -232,7 +232,7 @@ namespace CyleVia.PortalApp.Core.Services
                             lstFieldItem.Add(new AuditFieldItem() { Description = PillarText == "4-Pillar" ? "Environment (extensive)" : "Environment (simplified)", Weight = saRow["EnvironmentalWeight"].ToString() });
                             // Business Ethics stays in the list in every case, so its weight is
                             // always sent. Only its visibility depends on the pillar.
-                            lstFieldItem.Add(new AuditFieldItem() { IsShow = (PillarText == "4-Pillar") ? true : false, Description = "Business Ethics", Weight = saRow["BusinessEthicWeight"].ToString() });
+                            lstFieldItem.Add(new AuditFieldItem() { IsShow = PillarText == "4-Pillar", Description = "Business Ethics", Weight = saRow["BusinessEthicWeight"].ToString() });
                             // This last hidden entry carries the stored pillar value in its Weight
                             // slot rather than a weight.
                             lstFieldItem.Add(new AuditFieldItem() { Description = "", Weight = saRow["Pillar"].ToString(), IsShow = false });
@@ -251,7 +251,7 @@ namespace CyleVia.PortalApp.Core.Services
                             lstFieldItem.Add(new AuditFieldItem() { Description = "Working Hours", Weight = "12" });
                             lstFieldItem.Add(new AuditFieldItem() { Description = "Remuneration", Weight = "12" });
                             lstFieldItem.Add(new AuditFieldItem() { Description = PillarText == "4-Pillar" ? "Environment (extensive)" : "Environment (simplified)", Weight = "7" });
-                            lstFieldItem.Add(new AuditFieldItem() { IsShow = (PillarText == "4-Pillar") ? true : false, Description = "Business Ethics", Weight = "" });
+                            lstFieldItem.Add(new AuditFieldItem() { IsShow = PillarText == "4-Pillar", Description = "Business Ethics", Weight = "" });
                             lstFieldItem.Add(new AuditFieldItem() { Description = "", Weight = "", IsShow = false });
                         }
                         SaAuditFieldList = new ObservableCollection<AuditFieldItem>(lstFieldItem);
@@ -297,12 +297,12 @@ namespace CyleVia.PortalApp.Core.Services
                 // Sedex, Smeta stays "".
                 smeta = TextHelper.ListToString(FieSmetaGuidelineItemList.Select(s => s.Id).ToList(), ",");
             }
-            if (obj is SetBookingInput)
+            if (obj is SetBookingInput bookingInput)
             {
-                (obj as SetBookingInput).Smeta = smeta;
-                (obj as SetBookingInput).Pillar = IsSedex ? (CurrentSmetaGuideline?.Id ?? "") : "";
-                (obj as SetBookingInput).SmetaOther = SmetaOther;
-                (obj as SetBookingInput).AuditFieldList = SetBookingAuditFieldInput();
+                bookingInput.Smeta = smeta;
+                bookingInput.Pillar = IsSedex ? (CurrentSmetaGuideline?.Id ?? "") : "";
+                bookingInput.SmetaOther = SmetaOther;
+                bookingInput.AuditFieldList = SetBookingAuditFieldInput();
             }
         }
 
@@ -312,13 +312,13 @@ namespace CyleVia.PortalApp.Core.Services
         /// </summary>
         private List<AuditFieldItem>? SetBookingAuditFieldInput()
         {
-            if (Insp.ServiceTypeId == 1243)
+            if (Insp.ServiceTypeId == (int)EnumServiceType.FA)
             {
                 // ToList copies the items into a new list, so later changes to the collection do
                 // not alter the booking input. The items themselves are shared, not copied.
                 return FaAuditFieldList?.ToList();
             }
-            if (Insp.ServiceTypeId == 157 && !IsSedex)
+            if (Insp.ServiceTypeId == (int)EnumServiceType.SA && !IsSedex)
             {
                 return SaAuditFieldList?.ToList();
             }
@@ -438,7 +438,7 @@ namespace CyleVia.PortalApp.Core.Services
             base.Dispose();
             // The base class disposes first, and the handler is then removed so that no more
             // rebuilds run from property changes.
-            this.PropertyChanged -= FieldsToBeAuditedSegmentViewModel_PropertyChanged;
+            this.PropertyChanged -= FieldsToBeAuditedSegmentService_PropertyChanged;
         }
         /// <summary>
         /// Groups follow the order in which each Group value first appears. Items from the

@@ -152,7 +152,7 @@ namespace CyleVia.PortalApp.Core.Services
             // Both popup commands can run only while no popup is opening or open.
             AddVendorCommand = new Command<string>(AddVendorAction, o => !PopupLoading);
             PopupSelCountry = new Command(PopupSelCountryAction, o => !PopupLoading);
-            PropertyChanged += GeneralInfoForGuestSegmentViewModel_PropertyChanged;
+            PropertyChanged += GeneralInfoForGuestSegmentService_PropertyChanged;
             this.navigationService = navigationService;
             this.serviceProvider = serviceProvider;
         }
@@ -168,7 +168,7 @@ namespace CyleVia.PortalApp.Core.Services
                 DesCountry = string.Join(',', DesCountryList.Select(c => c.Value));
             }
         }
-        private async void GeneralInfoForGuestSegmentViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private async void GeneralInfoForGuestSegmentService_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // When any container input changes, the inline error is recomputed so it tracks what
             // Validate will decide.
@@ -184,14 +184,14 @@ namespace CyleVia.PortalApp.Core.Services
                     IsSedexAnnounce = AnnounceType.Id == "5";
                     // Ids are compared as strings, so "05" would match no branch and would leave
                     // the name unchanged.
-                    if (AnnounceType.Id == 1.ToString())
+                    if (AnnounceType.Id == "1")
                         AnnounceTypeName = "Announced audit";
-                    else if (AnnounceType.Id == 5.ToString())
+                    else if (AnnounceType.Id == "5")
                     {
                         IsSedexAnnounce = true;
                         AnnounceTypeName = "Semi-announced audit";
                     }
-                    else if (AnnounceType.Id == 10.ToString())
+                    else if (AnnounceType.Id == "10")
                         AnnounceTypeName = "Unannounced audit";
                 }
                 else
@@ -261,7 +261,7 @@ namespace CyleVia.PortalApp.Core.Services
                 if (IsAudit)
                 {
                     ServiceType = "Audit";
-                    if (Insp.ServiceTypeId == 157 && IsSedex)
+                    if (Insp.ServiceTypeId == (int)EnumServiceType.SA && IsSedex)
                     {
                         HasSedexGeneralInfo = true;
                     }
@@ -270,7 +270,7 @@ namespace CyleVia.PortalApp.Core.Services
                 else
                 {
                     ServiceType = "Inspection";
-                    if (Insp.ServiceTypeId == 1241)
+                    if (Insp.ServiceTypeId == (int)EnumServiceType.CLS)
                     {
                         HasClsGeneralInfo = true;
                         HasShipmentDate = false;
@@ -285,7 +285,7 @@ namespace CyleVia.PortalApp.Core.Services
             // are empty or zero. It is also invalid for any type that fails the shipment date
             // check. This repeats the test in OnClsContainerChanged, so a change to one must be
             // matched in the other.
-            if ((Insp.ServiceTypeId == 1241
+            if ((Insp.ServiceTypeId == (int)EnumServiceType.CLS
                 && ((ValidataionHelper.IsDecimal(ContainerOtherQty) && !(ValidataionHelper.IsInt(ContainerOtherQty) && byte.TryParse(ContainerOtherQty, out _)))
                 || ((ClsTwentyContainer == null || ClsTwentyContainer.Value == "" || ClsTwentyContainer.Value == "0")
                 && (ClsFortyContainer == null || ClsFortyContainer.Value == "" || ClsFortyContainer.Value == "0")
@@ -329,30 +329,30 @@ namespace CyleVia.PortalApp.Core.Services
             string name = TextHelper.ListToString(DesCountryList.Select(s => s.Value).ToList(), ",");
             string nameEn = TextHelper.ListToString(DesCountryList.Select(s => s.Value).ToList(), ",");
 
-            if (obj is Models.Inspections.SetGuestBookingInput)
+            if (obj is Models.Inspections.SetGuestBookingInput guestBookingInput)
             {
-                (obj as Models.Inspections.SetGuestBookingInput).InspectionDate = InspectionDate;
-                (obj as Models.Inspections.SetGuestBookingInput).InspectionType = 1;
-                (obj as Models.Inspections.SetGuestBookingInput).ClientReference = ClientReference;
-                (obj as Models.Inspections.SetGuestBookingInput).NotAllowedChangeDate = Convert.ToByte(IsNotAllowChangeDate ? 1 : 0);
-                (obj as Models.Inspections.SetGuestBookingInput).ShipmentDate = HasShipmentDate ? ShipmentDate : null;
-                (obj as Models.Inspections.SetGuestBookingInput).DestCountryId = ValidataionHelper.IsIntArrayString(id, ',') ? id : "";
-                (obj as Models.Inspections.SetGuestBookingInput).DestCountryName = ValidataionHelper.IsIntArrayString(id, ',') ? name : "";
-                (obj as Models.Inspections.SetGuestBookingInput).DestCountryNameEn = ValidataionHelper.IsIntArrayString(id, ',') ? nameEn : "";
-                (obj as Models.Inspections.SetGuestBookingInput).Container20 = HasClsGeneralInfo && ClsTwentyContainer != null && ValidataionHelper.IsInt(ClsTwentyContainer.Value) ? Convert.ToByte(ClsTwentyContainer.Value) : null;
-                (obj as Models.Inspections.SetGuestBookingInput).Container40 = HasClsGeneralInfo && ClsFortyContainer != null && ValidataionHelper.IsInt(ClsFortyContainer.Value) ? Convert.ToByte(ClsFortyContainer.Value) : null;
-                (obj as Models.Inspections.SetGuestBookingInput).Container40HQ = HasClsGeneralInfo && ClsFortyHQContainer != null && ValidataionHelper.IsInt(ClsFortyHQContainer.Value) ? Convert.ToByte(ClsFortyHQContainer.Value) : null;
-                (obj as Models.Inspections.SetGuestBookingInput).ContainerOtherQty = HasClsGeneralInfo && ValidataionHelper.IsInt(ContainerOtherQty) ? Convert.ToByte(ContainerOtherQty) : null;
-                (obj as Models.Inspections.SetGuestBookingInput).ContainerOther = HasClsGeneralInfo ? ContainerOther : null;
-                (obj as Models.Inspections.SetGuestBookingInput).AuditStandard = IsSedex ? "SMETA" : "SA8000";
-                (obj as Models.Inspections.SetGuestBookingInput).InspectionEndDate = InspectionEndDate;
-                (obj as Models.Inspections.SetGuestBookingInput).AnnouncedType = AnnounceType != null ? AnnounceType.Id : "";
-                (obj as Models.Inspections.SetGuestBookingInput).MemberType = MemberType != null ? MemberType.Id : "";
-                (obj as Models.Inspections.SetGuestBookingInput).SedexCompanyNo = SedexCompanyNo;
-                (obj as Models.Inspections.SetGuestBookingInput).SedexSiteNo = SedexSiteNo;
-                (obj as Models.Inspections.SetGuestBookingInput).CompanyName = CompanyName;
-                (obj as Models.Inspections.SetGuestBookingInput).Representatives = Representatives;
-                (obj as Models.Inspections.SetGuestBookingInput).CompanyName = CompanyName;
+                guestBookingInput.InspectionDate = InspectionDate;
+                guestBookingInput.InspectionType = 1;
+                guestBookingInput.ClientReference = ClientReference;
+                guestBookingInput.NotAllowedChangeDate = Convert.ToByte(IsNotAllowChangeDate ? 1 : 0);
+                guestBookingInput.ShipmentDate = HasShipmentDate ? ShipmentDate : null;
+                guestBookingInput.DestCountryId = ValidataionHelper.IsIntArrayString(id, ',') ? id : "";
+                guestBookingInput.DestCountryName = ValidataionHelper.IsIntArrayString(id, ',') ? name : "";
+                guestBookingInput.DestCountryNameEn = ValidataionHelper.IsIntArrayString(id, ',') ? nameEn : "";
+                guestBookingInput.Container20 = HasClsGeneralInfo && ClsTwentyContainer != null && ValidataionHelper.IsInt(ClsTwentyContainer.Value) ? Convert.ToByte(ClsTwentyContainer.Value) : null;
+                guestBookingInput.Container40 = HasClsGeneralInfo && ClsFortyContainer != null && ValidataionHelper.IsInt(ClsFortyContainer.Value) ? Convert.ToByte(ClsFortyContainer.Value) : null;
+                guestBookingInput.Container40HQ = HasClsGeneralInfo && ClsFortyHQContainer != null && ValidataionHelper.IsInt(ClsFortyHQContainer.Value) ? Convert.ToByte(ClsFortyHQContainer.Value) : null;
+                guestBookingInput.ContainerOtherQty = HasClsGeneralInfo && ValidataionHelper.IsInt(ContainerOtherQty) ? Convert.ToByte(ContainerOtherQty) : null;
+                guestBookingInput.ContainerOther = HasClsGeneralInfo ? ContainerOther : null;
+                guestBookingInput.AuditStandard = IsSedex ? "SMETA" : "SA8000";
+                guestBookingInput.InspectionEndDate = InspectionEndDate;
+                guestBookingInput.AnnouncedType = AnnounceType != null ? AnnounceType.Id : "";
+                guestBookingInput.MemberType = MemberType != null ? MemberType.Id : "";
+                guestBookingInput.SedexCompanyNo = SedexCompanyNo;
+                guestBookingInput.SedexSiteNo = SedexSiteNo;
+                guestBookingInput.CompanyName = CompanyName;
+                guestBookingInput.Representatives = Representatives;
+                guestBookingInput.CompanyName = CompanyName;
                 // The first contact is always sent, even when its name and email are empty. A
                 // second contact is added only when it has a name.
                 List<Models.Inspections.SetBookingContactInput> contacts = new()
@@ -363,11 +363,11 @@ namespace CyleVia.PortalApp.Core.Services
                 {
                     contacts.Add(new Models.Inspections.SetBookingContactInput() { Name = ConOtherEnglishName, Email = ConOtherEmail });
                 }
-                (obj as Models.Inspections.SetGuestBookingInput).UserContact = contacts;
-                (obj as Models.Inspections.SetGuestBookingInput).Factory = FactoryInput;
+                guestBookingInput.UserContact = contacts;
+                guestBookingInput.Factory = FactoryInput;
                 (long timestamp, string sign) = GetGuestBookingSign();
-                (obj as Models.Inspections.SetGuestBookingInput).Timestamp = timestamp;
-                (obj as Models.Inspections.SetGuestBookingInput).Sign = sign;
+                guestBookingInput.Timestamp = timestamp;
+                guestBookingInput.Sign = sign;
             }
         }
         void InitAnnounceTypeList()
@@ -456,8 +456,8 @@ namespace CyleVia.PortalApp.Core.Services
             // Shows the notice when shipment is no more than two days after inspection. With
             // inspection on day 10, shipment on day 12 shows it and shipment on day 13 hides it.
             DateTime? validDate = InspectionDate?.Date.AddDays(2);
-            DateTime? shipDate2 = ShipmentDate?.Date;
-            if (validDate != null && shipDate2 != null && validDate >= shipDate2)
+            DateTime? shipmentDate = ShipmentDate?.Date;
+            if (validDate != null && shipmentDate != null && validDate >= shipmentDate)
             {
                 ShowInfoShipmentDate = true;
             }
@@ -478,13 +478,13 @@ namespace CyleVia.PortalApp.Core.Services
                
                 // This only selects the lower-case wording; the cases below pick which sections
                 // are shown.
-                ServiceLower = Insp.ServiceTypeId == 1243
-                    || Insp.ServiceTypeId == 1431
-                    || Insp.ServiceTypeId == 157
+                ServiceLower = Insp.ServiceTypeId == (int)EnumServiceType.FA
+                    || Insp.ServiceTypeId == (int)EnumServiceType.FAS
+                    || Insp.ServiceTypeId == (int)EnumServiceType.SA
                     ? "audit" : "inspection";
                 switch (Insp.ServiceTypeId)
                 {
-                    case 1241:
+                    case (int)EnumServiceType.CLS:
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Inspection Date";
                         InspectionDate = Insp.InspectionDate;
@@ -504,7 +504,7 @@ namespace CyleVia.PortalApp.Core.Services
                         ContainerOther = containerOtherAc != null ? containerOtherAc : "";
                         ContainerOtherQty = ValidataionHelper.IsInt(containerOtherQtyAc) ? containerOtherQtyAc : "";
                         break;
-                    case 1236 or 1245 or 1423 or 1425:
+                    case (int)EnumServiceType.PSI or (int)EnumServiceType.DPI or (int)EnumServiceType.PM or (int)EnumServiceType.FI:
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Requested Date (requested by the client)";
                         InspectionDate = Insp.InspectionDate;
@@ -528,14 +528,13 @@ namespace CyleVia.PortalApp.Core.Services
                         }
                         ShipmentDate = Insp.ShipmentDate;
                         break;
-                    case 157 or 1243 or 1431:
-                        string contactFactoryAc = XmlHelper.GetNodeValue("Root/Forms/IsContactFactoryFirst");
-                        IsContactFactory = contactFactoryAc == "1";
+                    case (int)EnumServiceType.SA or (int)EnumServiceType.FA or (int)EnumServiceType.FAS:
+                        IsContactFactory = XmlHelper.GetNodeValue("Root/Forms/IsContactFactoryFirst") == "1";
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Expected Audit Start Date:";
                         InspectionDate = Insp.InspectionDate;
                         NotAllowedChangeDateText = Insp.NotAllowedChangeDate == 1 ? "<span style='color:red;'>Do not allow factory to change this date</span>" : "";
-                        ShowDestCountry = Insp.ServiceTypeId != 157;
+                        ShowDestCountry = Insp.ServiceTypeId != (int)EnumServiceType.SA;
                         if (IsSedex)
                         {
                             SedexCompanyNo = XmlHelper.GetNodeValue("Root/Forms/SedexCompanyNo");
@@ -543,7 +542,7 @@ namespace CyleVia.PortalApp.Core.Services
                             string announceTypeId = XmlHelper.GetNodeValue("Root/Forms/SmetaAnnounce");
                             string memberTypeId = XmlHelper.GetNodeValue("Root/Forms/MemberType");
                             // Setting AnnounceType raises PropertyChanged. The handler then sets
-                            // IsSedexAnnounce when the id is "5". This happens before line 510
+                            // IsSedexAnnounce when the id is "5". This happens before PlanDateText
                             // reads it, so these steps must keep their order.
                             AnnounceType = AnnounceTypeList.FirstOrDefault(c => c.Id == announceTypeId);
                             // An id that is not in AuditedFactoryList leaves MemberType null, and
@@ -563,7 +562,7 @@ namespace CyleVia.PortalApp.Core.Services
                             PlanDateText = IsSedexAnnounce ? "Expected Audit Start Date:" : "Expected Audit Date:";
                         }
                         break;
-                    case 168:
+                    case (int)EnumServiceType.SC:
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Requested Date (requested by the client)";
                         InspectionDate = Insp.InspectionDate;
@@ -585,7 +584,7 @@ namespace CyleVia.PortalApp.Core.Services
                         }
                         ShipmentDate = Insp.ShipmentDate;
                         break;
-                    case 167:
+                    case (int)EnumServiceType.SP:
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Requested Date (requested by the client)";
                         InspectionDate = Insp.InspectionDate;
@@ -683,7 +682,7 @@ namespace CyleVia.PortalApp.Core.Services
         /// <summary>
         /// PopupLoading disables the command until the popup closes, so it cannot be opened twice.
         /// </summary>
-        private async void AddVendorAction(object obj)
+        private async void AddVendorAction(object parameter)
         {
             PopupLoading = true;
             AddVendorCommand.ChangeCanExecute();
@@ -771,7 +770,7 @@ namespace CyleVia.PortalApp.Core.Services
         /// <summary>
         /// This follows the same guard and cleanup pattern as AddVendorAction.
         /// </summary>
-        private async void PopupSelCountryAction(object obj)
+        private async void PopupSelCountryAction(object parameter)
         {
             PopupLoading = true;
             PopupSelCountry.ChangeCanExecute();
@@ -809,11 +808,11 @@ namespace CyleVia.PortalApp.Core.Services
             await navigationService.HidePopupAsync(selCountryView);
         }
         [RelayCommand]
-        void RemoveDesCountry(object? obj)
+        void RemoveDesCountry(object? item)
         {
-            if (obj != null && obj is PickerM)
+            if (item != null && item is PickerM country)
             {
-                DesCountryList.Remove(obj as PickerM);
+                DesCountryList.Remove(country);
             }
         }
         public Command<string> AddVendorCommand { get; set; }
@@ -837,7 +836,7 @@ namespace CyleVia.PortalApp.Core.Services
         public override void Dispose()
         {
             base.Dispose();
-            PropertyChanged -= GeneralInfoForGuestSegmentViewModel_PropertyChanged;
+            PropertyChanged -= GeneralInfoForGuestSegmentService_PropertyChanged;
             if (DesCountryList != null)
             {
                 DesCountryList.CollectionChanged -= DesCountryList_CollectionChanged;

@@ -28,7 +28,7 @@ namespace CyleVia.PortalApp.Core.Services
             PopupSelInsp = new Command(PopupSelInspAction, o => !PopupLoading);
             PopupSelCountry = new Command(PopupSelCountryAction, o => !PopupLoading);
 
-            PropertyChanged += GeneralInfoSegmentViewModel_PropertyChanged;
+            PropertyChanged += GeneralInfoSegmentService_PropertyChanged;
             this.navigationService = navigationService;
             this.serviceProvider = serviceProvider;
         }
@@ -40,7 +40,7 @@ namespace CyleVia.PortalApp.Core.Services
         public override void Dispose()
         {
             base.Dispose();
-            PropertyChanged -= GeneralInfoSegmentViewModel_PropertyChanged;
+            PropertyChanged -= GeneralInfoSegmentService_PropertyChanged;
 
             if (DesCountryList != null)
             {
@@ -242,7 +242,7 @@ namespace CyleVia.PortalApp.Core.Services
         /// Reacts to this object's own property changes. The container fields refresh the error
         /// text, and AnnounceType and MemberType derive their visibility flags and labels.
         /// </summary>
-        private async void GeneralInfoSegmentViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private async void GeneralInfoSegmentService_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(ContainerOtherQty) ||
                 e.PropertyName == nameof(ClsTwentyContainer) ||
@@ -340,7 +340,7 @@ namespace CyleVia.PortalApp.Core.Services
                 if (IsAudit)
                 {
                     ServiceType = "Audit";
-                    if (Insp.ServiceTypeId == 157 && IsSedex)
+                    if (Insp.ServiceTypeId == (int)EnumServiceType.SA && IsSedex)
                     {
                         HasSedexGeneralInfo = true;
                     }
@@ -350,7 +350,7 @@ namespace CyleVia.PortalApp.Core.Services
                 else
                 {
                     ServiceType = "Inspection";
-                    if (Insp.ServiceTypeId == 1241)
+                    if (Insp.ServiceTypeId == (int)EnumServiceType.CLS)
                     {
                         HasClsGeneralInfo = true;
                         HasShipmentDate = false;
@@ -370,7 +370,7 @@ namespace CyleVia.PortalApp.Core.Services
         public override void Validate(ref bool isValid)
         {
             // CLS required that one field for containers should be filled.
-            if (Insp.ServiceTypeId == 1241 &&
+            if (Insp.ServiceTypeId == (int)EnumServiceType.CLS &&
                 (
                     (ValidataionHelper.IsDecimal(ContainerOtherQty) && !ValidataionHelper.IsInt(ContainerOtherQty)) ||
                     ((ClsTwentyContainer == null || ClsTwentyContainer.Value == "" || ClsTwentyContainer.Value == "0") &&
@@ -423,30 +423,30 @@ namespace CyleVia.PortalApp.Core.Services
 
             // Any other object type is left untouched. DesCountryList must already be built by
             // LoadDetails, because the joins above dereference it.
-            if (obj is SetBookingInput)
+            if (obj is SetBookingInput bookingInput)
             {
-                (obj as SetBookingInput).InspectionDate = InspectionDate;
-                (obj as SetBookingInput).InspectionType = HasReInsp ? 2 : 1;
-                (obj as SetBookingInput).ReferenceInspectionId = ReferenceInspectionId;
-                (obj as SetBookingInput).ReferenceInspectionNo = ReferenceInspectionNo;
-                (obj as SetBookingInput).ReInspectionComments = ReInspectionComments;
-                (obj as SetBookingInput).ClientReference = ClientReference;
-                (obj as SetBookingInput).NotAllowedChangeDate = Convert.ToByte(IsNotAllowChangeDate ? 1 : 0);
-                (obj as SetBookingInput).ShipmentDate = HasShipmentDate ? ShipmentDate : null;
-                (obj as SetBookingInput).DestCountryId = ValidataionHelper.IsIntArrayString(destCountryId, ',') ? destCountryId : "";
-                (obj as SetBookingInput).DestCountryName = ValidataionHelper.IsIntArrayString(destCountryId, ',') ? destCountryName : "";
-                (obj as SetBookingInput).DestCountryNameEn = ValidataionHelper.IsIntArrayString(destCountryId, ',') ? destCountryNameEn : "";
-                (obj as SetBookingInput).Container20 = HasClsGeneralInfo && ClsTwentyContainer != null && ValidataionHelper.IsInt(ClsTwentyContainer.Value) ? Convert.ToByte(ClsTwentyContainer.Value) : null;
-                (obj as SetBookingInput).Container40 = HasClsGeneralInfo && ClsFortyContainer != null && ValidataionHelper.IsInt(ClsFortyContainer.Value) ? Convert.ToByte(ClsFortyContainer.Value) : null;
-                (obj as SetBookingInput).Container40HQ = HasClsGeneralInfo && ClsFortyHQContainer != null && ValidataionHelper.IsInt(ClsFortyHQContainer.Value) ? Convert.ToByte(ClsFortyHQContainer.Value) : null;
-                (obj as SetBookingInput).ContainerOtherQty = HasClsGeneralInfo && ValidataionHelper.IsInt(ContainerOtherQty) ? Convert.ToByte(ContainerOtherQty) : null;
-                (obj as SetBookingInput).ContainerOther = HasClsGeneralInfo ? ContainerOther : null;
-                (obj as SetBookingInput).AuditStandard = IsSedex ? "SMETA" : "SA8000";
-                (obj as SetBookingInput).InspectionEndDate = InspectionEndDate;
-                (obj as SetBookingInput).AnnouncedType = AnnounceType is not null ? AnnounceType.Id : "";
-                (obj as SetBookingInput).MemberType = MemberType is not null ? MemberType.Id : "";
-                (obj as SetBookingInput).SedexCompanyNo = SedexCompanyNo;
-                (obj as SetBookingInput).SedexSiteNo = SedexSiteNo;
+                bookingInput.InspectionDate = InspectionDate;
+                bookingInput.InspectionType = HasReInsp ? 2 : 1;
+                bookingInput.ReferenceInspectionId = ReferenceInspectionId;
+                bookingInput.ReferenceInspectionNo = ReferenceInspectionNo;
+                bookingInput.ReInspectionComments = ReInspectionComments;
+                bookingInput.ClientReference = ClientReference;
+                bookingInput.NotAllowedChangeDate = Convert.ToByte(IsNotAllowChangeDate ? 1 : 0);
+                bookingInput.ShipmentDate = HasShipmentDate ? ShipmentDate : null;
+                bookingInput.DestCountryId = ValidataionHelper.IsIntArrayString(destCountryId, ',') ? destCountryId : "";
+                bookingInput.DestCountryName = ValidataionHelper.IsIntArrayString(destCountryId, ',') ? destCountryName : "";
+                bookingInput.DestCountryNameEn = ValidataionHelper.IsIntArrayString(destCountryId, ',') ? destCountryNameEn : "";
+                bookingInput.Container20 = HasClsGeneralInfo && ClsTwentyContainer != null && ValidataionHelper.IsInt(ClsTwentyContainer.Value) ? Convert.ToByte(ClsTwentyContainer.Value) : null;
+                bookingInput.Container40 = HasClsGeneralInfo && ClsFortyContainer != null && ValidataionHelper.IsInt(ClsFortyContainer.Value) ? Convert.ToByte(ClsFortyContainer.Value) : null;
+                bookingInput.Container40HQ = HasClsGeneralInfo && ClsFortyHQContainer != null && ValidataionHelper.IsInt(ClsFortyHQContainer.Value) ? Convert.ToByte(ClsFortyHQContainer.Value) : null;
+                bookingInput.ContainerOtherQty = HasClsGeneralInfo && ValidataionHelper.IsInt(ContainerOtherQty) ? Convert.ToByte(ContainerOtherQty) : null;
+                bookingInput.ContainerOther = HasClsGeneralInfo ? ContainerOther : null;
+                bookingInput.AuditStandard = IsSedex ? "SMETA" : "SA8000";
+                bookingInput.InspectionEndDate = InspectionEndDate;
+                bookingInput.AnnouncedType = AnnounceType is not null ? AnnounceType.Id : "";
+                bookingInput.MemberType = MemberType is not null ? MemberType.Id : "";
+                bookingInput.SedexCompanyNo = SedexCompanyNo;
+                bookingInput.SedexSiteNo = SedexSiteNo;
             }
         }
 
@@ -534,7 +534,7 @@ namespace CyleVia.PortalApp.Core.Services
         {
             DateTime? valueDate;
             DateTime? shpimentDate;
-            DateTime? _minDate;
+            DateTime? minDate;
 
             if (newValue is not null)
             {
@@ -557,10 +557,10 @@ namespace CyleVia.PortalApp.Core.Services
             // Shows the shipment-date notice when the shipment date is no later than two days
             // after the inspection date. With inspection on day 10, a shipment on day 12 shows it
             // and a shipment on day 13 hides it.
-            _minDate = InspectionDate?.Date.AddDays(2);
+            minDate = InspectionDate?.Date.AddDays(2);
             shpimentDate = ShipmentDate?.Date;
 
-            if (_minDate.HasValue && shpimentDate.HasValue && _minDate >= shpimentDate)
+            if (minDate.HasValue && shpimentDate.HasValue && minDate >= shpimentDate)
             {
                 ShowInfoShipmentDate = true;
             }
@@ -584,10 +584,10 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 List<PickerM> selDesCountryList = new List<PickerM>();
                 // Only 1243, 1431 and 157 use the lowercase word "audit" in text.
-                ServiceLower = Insp.ServiceTypeId == 1243 || Insp.ServiceTypeId == 1431 || Insp.ServiceTypeId == 157 ? "audit" : "inspection";
+                ServiceLower = Insp.ServiceTypeId == (int)EnumServiceType.FA || Insp.ServiceTypeId == (int)EnumServiceType.FAS || Insp.ServiceTypeId == (int)EnumServiceType.SA ? "audit" : "inspection";
                 switch (Insp.ServiceTypeId)
                 {
-                    case 1241: // CLS
+                    case (int)EnumServiceType.CLS: // CLS
                         HasInspType = true;
                         InspType = Insp.InspectionType == 1 ? "First Inspection" : Insp.InspectionType == 2 ? "Re-Inspection" : "";
                         if (Insp.InspectionType == 2)
@@ -604,7 +604,7 @@ namespace CyleVia.PortalApp.Core.Services
                         HasGeneralInfoCLS = true;
                         // Always true inside this case, so the destination country is always shown
                         // here.
-                        if (Insp.ServiceTypeId != 157)
+                        if (Insp.ServiceTypeId != (int)EnumServiceType.SA)
                         {
                             ShowDestCountry = true;
                         }
@@ -624,10 +624,10 @@ namespace CyleVia.PortalApp.Core.Services
                         ContainerOtherQty = ValidataionHelper.IsInt(clsContainerOtherQty) ? clsContainerOtherQty : "";
 
                         break;
-                    case 1236: // FOL
-                    case 1245: // FPT
-                    case 1423:
-                    case 1425: // SC Hong Kong
+                    case (int)EnumServiceType.PSI: // FOL
+                    case (int)EnumServiceType.DPI: // FPT
+                    case (int)EnumServiceType.PM:
+                    case (int)EnumServiceType.FI: // SC Hong Kong
                         HasInspType = true;
                         InspType = Insp.InspectionType == 1 ? "First Inspection" : Insp.InspectionType == 2 ? "Re-Inspection" : "";
                         if (Insp.InspectionType == 2)
@@ -642,7 +642,7 @@ namespace CyleVia.PortalApp.Core.Services
                         InspectionDate = Insp.InspectionDate;
                         NotAllowedChangeDateText = Insp.NotAllowedChangeDate == 1 ? "<span style='color:red;'>Do not allow factory to change this date</span>" : "";
                         HasGeneralInfoPSI = true;
-                        if (Insp.ServiceTypeId != 157)
+                        if (Insp.ServiceTypeId != (int)EnumServiceType.SA)
                         {
                             ShowDestCountry = true;
                         }
@@ -668,9 +668,9 @@ namespace CyleVia.PortalApp.Core.Services
                         ShipmentDate = Insp.ShipmentDate;
 
                         break;
-                    case 157: // Audit
-                    case 1243: // SEDLEX
-                    case 1431: // SC Manufacture
+                    case (int)EnumServiceType.SA: // Audit
+                    case (int)EnumServiceType.FA: // SEDLEX
+                    case (int)EnumServiceType.FAS: // SC Manufacture
                         HasInspType = true;
                         InspType = Insp.InspectionType == 1 ? "First Audit" : Insp.InspectionType == 2 ? "Re-Audit" : "";
                         if (Insp.InspectionType == 2)
@@ -680,14 +680,13 @@ namespace CyleVia.PortalApp.Core.Services
                             ReferenceInspectionId = Insp.ReferenceInspectionId;
                             ReInspectionComments = Insp.ReInspectionComments;
                         }
-                        var isContactFirstAudit = XmlHelper.GetNodeValue("Root/Forms/IsContactFactoryFirst");
-                        IsContactFactory = isContactFirstAudit == "1";
+                        IsContactFactory = XmlHelper.GetNodeValue("Root/Forms/IsContactFactoryFirst") == "1";
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Expected Audit Start Date:";
                         InspectionDate = Insp.InspectionDate;
                         NotAllowedChangeDateText = Insp.NotAllowedChangeDate == 1 ? "<span style='color:red;'>Do not allow factory to change this date</span>" : "";
                         // Service type 157 hides the destination country; 1243 and 1431 show it.
-                        ShowDestCountry = Insp.ServiceTypeId != 157;
+                        ShowDestCountry = Insp.ServiceTypeId != (int)EnumServiceType.SA;
 
                         if (IsSedex)
                         {
@@ -727,18 +726,18 @@ namespace CyleVia.PortalApp.Core.Services
                         break;
                     // This type sets no dates and no inspection type here, and it hides the
                     // internal reference.
-                    case 4190: //GSV audit                        
+                    case (int)EnumServiceType.TI: //GSV audit                        
                         PlanDateText = "Expected Audit Start Date:";
                         ClientReference = Insp.ClientReference;
                         HasInternalReference = false;
                         break;
-                    case 168: //ITIC Inspection                        
+                    case (int)EnumServiceType.SC: //ITIC Inspection                        
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Requested Date (requested by the client)";
                         InspectionDate = Insp.InspectionDate;
                         NotAllowedChangeDateText = Insp.NotAllowedChangeDate == 1 ? "<span style='color:red;'>Do not allow factory to change this date</span>" : "";
                         HasGeneralInfoPSI = true;
-                        if (Insp.ServiceTypeId != 157)
+                        if (Insp.ServiceTypeId != (int)EnumServiceType.SA)
                         {
                             ShowDestCountry = true;
                         }
@@ -763,13 +762,13 @@ namespace CyleVia.PortalApp.Core.Services
                         ShipmentDate = Insp.ShipmentDate;
                         break;
 
-                    case 167: //ITIC audit                       
+                    case (int)EnumServiceType.SP: //ITIC audit                       
                         ClientReference = Insp.ClientReference;
                         PlanDateText = "Requested Date (requested by the client)";
                         InspectionDate = Insp.InspectionDate;
                         NotAllowedChangeDateText = Insp.NotAllowedChangeDate == 1 ? "<span style='color:red;'>Do not allow factory to change this date</span>" : "";
                         HasGeneralInfoPSI = true;
-                        if (Insp.ServiceTypeId != 157)
+                        if (Insp.ServiceTypeId != (int)EnumServiceType.SA)
                         {
                             ShowDestCountry = true;
                         }
@@ -893,7 +892,7 @@ namespace CyleVia.PortalApp.Core.Services
         /// Each opening creates a new view model and view. The selection handler is removed when
         /// the popup closes, so repeated openings do not stack handlers.
         /// </summary>
-        private async void PopupSelInspAction(object obj)
+        private async void PopupSelInspAction(object parameter)
         {
             PopupLoading = true;
             PopupSelInsp.ChangeCanExecute();
@@ -925,21 +924,20 @@ namespace CyleVia.PortalApp.Core.Services
         /// </summary>
         private async void SelInspViewModel_OnFinishedChooise(object sender, SelOrderListM args)
         {
-            bool result = await ((Page)Shell.Current).DisplayAlert("", "After you click Yes, the order contents you entered will be covered. Do you confirm?", "Yes", "No");
+            bool result = await Shell.Current.DisplayAlert("", "After you click Yes, the order contents you entered will be covered. Do you confirm?", "Yes", "No");
             if (result == true)
             {
-                var item = args;
-                ReferenceInspectionNo = item.InspectionNo;
+                ReferenceInspectionNo = args.InspectionNo;
                 // A non-Guid id clears ReferenceInspectionId. The message still carries the raw id
                 // text.
-                ReferenceInspectionId = ValidataionHelper.IsGuid(item.InspectionID) ? new Guid(item.InspectionID) : null;
-                WeakReferenceMessenger.Default.Send($"ReferenceInspectionIdChanged:{item.InspectionID}");
+                ReferenceInspectionId = ValidataionHelper.IsGuid(args.InspectionID) ? new Guid(args.InspectionID) : null;
+                WeakReferenceMessenger.Default.Send($"ReferenceInspectionIdChanged:{args.InspectionID}");
                 (sender as SelInspViewModel).OnFinishedChooise -= SelInspViewModel_OnFinishedChooise;
                 await navigationService.HidePopupAsync(selInspView);
             }
         }
 
-        private async void PopupSelCountryAction(object obj)
+        private async void PopupSelCountryAction(object parameter)
         {
             PopupLoading = true;
             PopupSelCountry.ChangeCanExecute();
@@ -980,11 +978,11 @@ namespace CyleVia.PortalApp.Core.Services
         /// are not PickerM are ignored.
         /// </summary>
         [RelayCommand]
-        void RemoveDesCountry(object obj)
+        void RemoveDesCountry(object item)
         {
-            if (obj is not null && obj is PickerM)
+            if (item is not null && item is PickerM country)
             {
-                DesCountryList.Remove(obj as PickerM);
+                DesCountryList.Remove(country);
             }
         }
         #endregion

@@ -254,11 +254,11 @@ namespace CyleVia.PortalApp.Core.Services
 
             // The custom zone has no daylight rules, so the offset is always exactly eight hours
             // whatever the device zone is.
-            DateTime utcTimeZone = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, customZone);
+            DateTime serviceTime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, customZone);
 
             // The ticks are those of a wall-clock value, counted from 0001-01-01 at UTC+8, not a
             // Unix timestamp.
-            TimeSpan time = new TimeSpan(utcTimeZone.Ticks);
+            TimeSpan time = new TimeSpan(serviceTime.Ticks);
 
             long ticks = time.Ticks;
 

@@ -101,7 +101,7 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 // The quantity requirement applies only to non-audit bookings with service type
                 // 1236. HasWhenQuantity below checks the type alone.
-                if(!IsAudit && Insp.ServiceTypeId == 1236)
+                if(!IsAudit && Insp.ServiceTypeId == (int)EnumServiceType.PSI)
                 {
                     HasQuantityRequirement = true;
                 }
@@ -121,10 +121,10 @@ namespace CyleVia.PortalApp.Core.Services
                     }).ToList();
             }
 
-            if (obj is SetBookingInput)
+            if (obj is SetBookingInput bookingInput)
             {
-                (obj as SetBookingInput).NotMetMinQty = HasQuantityRequirement ? (IsChangePreShipment ? "change-to-dpi" : "aborted") : "";
-                (obj as SetBookingInput).SendCopyTo = sendCopyToList;
+                bookingInput.NotMetMinQty = HasQuantityRequirement ? (IsChangePreShipment ? "change-to-dpi" : "aborted") : "";
+                bookingInput.SendCopyTo = sendCopyToList;
             }
         }
 
@@ -134,7 +134,7 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 // Service type 167 gets its own certificate wording. All other types share the
                 // pre-shipment text.
-                if (Insp.ServiceTypeId == 167)
+                if (Insp.ServiceTypeId == (int)EnumServiceType.SP)
                 {
                     ChangeInspCertificateText = "Keep the sample picking on the ready goods.";
                 }
@@ -154,23 +154,22 @@ namespace CyleVia.PortalApp.Core.Services
                     WhenQuantitynotMetRequirementText = "Aborted Inspection(150 USD/Man-day will be charged; the balance inspection fee will turn to credit amount in your account.";
                     IsChangePreShipment = false;
                 }
-                if (Insp.ServiceTypeId == 1236)
+                if (Insp.ServiceTypeId == (int)EnumServiceType.PSI)
                 {
                     HasWhenQuantity = true;
                 }
-                string strHasInspectionCertificate= XmlHelper.GetNodeValue("Root/Forms/SendReportToSupplier");
                 // The certificate option is only ever switched on here; any value other than "1"
                 // leaves the current value.
-                if (strHasInspectionCertificate == "1")
+                if (XmlHelper.GetNodeValue("Root/Forms/SendReportToSupplier") == "1")
                 {
                     HasInspectionCertificate = true;
                 }
 
-                IList<DataColumn> dataPSKUGroupColumns = new List<DataColumn>();
-                dataPSKUGroupColumns.Add(new DataColumn("Email", typeof(string)));
-                dataPSKUGroupColumns.Add(new DataColumn("Type", typeof(string)));
+                IList<DataColumn> sendCopyToColumns = new List<DataColumn>();
+                sendCopyToColumns.Add(new DataColumn("Email", typeof(string)));
+                sendCopyToColumns.Add(new DataColumn("Type", typeof(string)));
 
-                DataTable sendCopyTos = XmlHelper.GetDataTable("Root/SendCopyTo", dataPSKUGroupColumns);
+                DataTable sendCopyTos = XmlHelper.GetDataTable("Root/SendCopyTo", sendCopyToColumns);
 
                 List<SendCopyToM> sendCopyToMs = new List<SendCopyToM>();
                 foreach (DataRow row in sendCopyTos.Rows)
@@ -195,9 +194,9 @@ namespace CyleVia.PortalApp.Core.Services
             });
         }
         [RelayCommand]
-        public async Task RemoveSendEmail(object obj)
+        public async Task RemoveSendEmail(object item)
         {
-            if (obj == null)
+            if (item == null)
             {
                 return;
             }
@@ -206,9 +205,9 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 return;
             }
-            if (obj is SendCopyToM)
+            if (item is SendCopyToM sendCopyTo)
             {
-                SendCopyToList.Remove(obj as SendCopyToM);
+                SendCopyToList.Remove(sendCopyTo);
             }
         }
 
@@ -275,23 +274,22 @@ namespace CyleVia.PortalApp.Core.Services
 
         private async void SelSendCopyViewModel_OnFinishedChooise(object sender, PickerM args)
         {
-            var res = args;
-            if (res != null)
+            if (args != null)
             {
                 // New ids continue from the highest numeric Id in the list. Entries loaded from
                 // XML or typed in get no Id, so they are skipped here. For example, ids "1" and
                 // "3" give "4", and a list with no numeric ids gives "1".
                 var max = SendCopyToList.Where(s => ValidataionHelper.IsInt(s.Id)).OrderByDescending(x => int.Parse(x.Id)).FirstOrDefault();
-                string Id = "1";
+                string newId = "1";
                 if (max != null)
                 {
-                    Id = ((int.Parse(max.Id)) + 1).ToString();
+                    newId = (int.Parse(max.Id) + 1).ToString();
                 }
                 // A contact picked from the list defaults to "Send Report Only".
                 SendCopyToList.Add(new SendCopyToM()
                 {
-                    Id = Id,
-                    SendEmail = res.Value,
+                    Id = newId,
+                    SendEmail = args.Value,
                     SendEmailTypeItem = SendEmailTypeList.FirstOrDefault(s => s.Id == "rep")
                 });
                 (sender as SelSendCopyViewModel).OnFinishedChooise -= SelSendCopyViewModel_OnFinishedChooise;

@@ -35,7 +35,7 @@ namespace CyleVia.PortalApp.Core.Services
             // Service types 1243 and 157 list special instructions with a weight. Type 1431 lists
             // other comments only, and all other types leave ProductSpecialRequirementList as it
             // is.
-            if (Insp.ServiceTypeId == 1243 || Insp.ServiceTypeId == 157)
+            if (Insp.ServiceTypeId == (int)EnumServiceType.FA || Insp.ServiceTypeId == (int)EnumServiceType.SA)
             {
                 #region ProductSpecialRequirement
 
@@ -62,7 +62,7 @@ namespace CyleVia.PortalApp.Core.Services
 
                 ProductSpecialRequirementList = new ObservableCollection<TextListM>(resultData);
             }
-            else if (Insp.ServiceTypeId == 1431)
+            else if (Insp.ServiceTypeId == (int)EnumServiceType.FAS)
             {
                 IList<DataColumn> columns = new List<DataColumn>();
                 columns.Add(new DataColumn("Text", typeof(string)));
@@ -97,7 +97,7 @@ namespace CyleVia.PortalApp.Core.Services
                 {
                     // The audit name is hidden only for a Sedex audit of service type 157. The
                     // product family is shown for every audit.
-                    if (Insp.ServiceTypeId != 157 || !IsSedex)
+                    if (Insp.ServiceTypeId != (int)EnumServiceType.SA || !IsSedex)
                         HasProductAuditName = true;
 
                     HasProductAuditFamily = true;

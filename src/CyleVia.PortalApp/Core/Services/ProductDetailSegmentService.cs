@@ -107,13 +107,13 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 return !PopupLoading;
             });
-            this.PropertyChanged += ProductDetailSegmentViewModel_PropertyChanged;
+            this.PropertyChanged += ProductDetailSegmentService_PropertyChanged;
         }
 
 
         private void ProductDetailList_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
         {
-            if (Insp.ServiceTypeId == 1425)
+            if (Insp.ServiceTypeId == (int)EnumServiceType.FI)
             {
                 // For service type 1425 the sample size is the plain sum of the item quantities;
                 // non-integer quantities count as 0. Example: quantities "10", "x", "5" give 15.
@@ -124,7 +124,7 @@ namespace CyleVia.PortalApp.Core.Services
             UpdateAql();
         }
 
-        private async void ProductDetailSegmentViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private async void ProductDetailSegmentService_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Picking "Standard" or "Custom" only drives IsQualityLimitCustom; the second branch
             // reacts to that change.
@@ -152,7 +152,7 @@ namespace CyleVia.PortalApp.Core.Services
                     AqlStandard();
                 }
                 // Service type 1423 hides allowed counts unless limits are custom.
-                ShowAQLAllowing = IsQualityLimitCustom || Insp.ServiceTypeId != 1423;
+                ShowAQLAllowing = IsQualityLimitCustom || Insp.ServiceTypeId != (int)EnumServiceType.PM;
             }
         }
 
@@ -178,14 +178,14 @@ namespace CyleVia.PortalApp.Core.Services
             // Only sets visibility flags; service types 1425 and 1241 do not show a sample size.
             await Task.Run(() =>
             {
-                if (Insp.ServiceTypeId == 1425 || Insp.ServiceTypeId == 1241)
+                if (Insp.ServiceTypeId == (int)EnumServiceType.FI || Insp.ServiceTypeId == (int)EnumServiceType.CLS)
                 {
                     HasSampleSize = false;
                 }
                 else
                 {
                     HasSampleSize = true;
-                    if (Insp.ServiceTypeId == 1236 || Insp.ServiceTypeId == 1245)
+                    if (Insp.ServiceTypeId == (int)EnumServiceType.PSI || Insp.ServiceTypeId == (int)EnumServiceType.DPI)
                     {
                         HasCustomAQL = true;
                     }
@@ -217,26 +217,26 @@ namespace CyleVia.PortalApp.Core.Services
                 }).ToList();
             }
 
-            if (obj is CyleVia.PortalApp.Models.Inspections.SetBookingInput)
+            if (obj is CyleVia.PortalApp.Models.Inspections.SetBookingInput bookingInput)
             {
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlIsStandard = (IsQualityLimitCustom ? 1 : (Insp.ServiceTypeId == 1425 ? 5 : 0)).ToString();
+                bookingInput.AqlIsStandard = (IsQualityLimitCustom ? 1 : (Insp.ServiceTypeId == (int)EnumServiceType.FI ? 5 : 0)).ToString();
 
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlLevel = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.Id : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlLevelVal = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.OtherValue : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlLevelText = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.Value : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlCr = AQLCritical != null && ValidataionHelper.IsInt(AQLCritical.Id) ? AQLCritical.Id : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlCrText = AQLCritical != null && ValidataionHelper.IsInt(AQLCritical.Id) ? AQLCritical.Value : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlCrAllowed = AQLCriticalAllowingNum.ToString();
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlMa = AQLMajor != null && ValidataionHelper.IsInt(AQLMajor.Id) ? AQLMajor.Id : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlMaText = AQLMajor != null && ValidataionHelper.IsInt(AQLMajor.Id) ? AQLMajor.Value : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlMaAllowed = AQLMajorAllowingNum.ToString();
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlMi = AQLMinor != null && ValidataionHelper.IsInt(AQLMinor.Id) ? AQLMinor.Id : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlMiText = AQLMinor != null && ValidataionHelper.IsInt(AQLMinor.Id) ? AQLMinor.Value : "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlMiAllowed = AQLMinorAllowingNum.ToString();
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.AqlSampleSize = SampleSize.ToString();
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.OrderItems = proList;
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.ProductName = "";
-                (obj as CyleVia.PortalApp.Models.Inspections.SetBookingInput)!.SavingReferenceSampleTypeId = 4;
+                bookingInput.AqlLevel = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.Id : "";
+                bookingInput.AqlLevelVal = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.OtherValue : "";
+                bookingInput.AqlLevelText = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.Value : "";
+                bookingInput.AqlCr = AQLCritical != null && ValidataionHelper.IsInt(AQLCritical.Id) ? AQLCritical.Id : "";
+                bookingInput.AqlCrText = AQLCritical != null && ValidataionHelper.IsInt(AQLCritical.Id) ? AQLCritical.Value : "";
+                bookingInput.AqlCrAllowed = AQLCriticalAllowingNum.ToString();
+                bookingInput.AqlMa = AQLMajor != null && ValidataionHelper.IsInt(AQLMajor.Id) ? AQLMajor.Id : "";
+                bookingInput.AqlMaText = AQLMajor != null && ValidataionHelper.IsInt(AQLMajor.Id) ? AQLMajor.Value : "";
+                bookingInput.AqlMaAllowed = AQLMajorAllowingNum.ToString();
+                bookingInput.AqlMi = AQLMinor != null && ValidataionHelper.IsInt(AQLMinor.Id) ? AQLMinor.Id : "";
+                bookingInput.AqlMiText = AQLMinor != null && ValidataionHelper.IsInt(AQLMinor.Id) ? AQLMinor.Value : "";
+                bookingInput.AqlMiAllowed = AQLMinorAllowingNum.ToString();
+                bookingInput.AqlSampleSize = SampleSize.ToString();
+                bookingInput.OrderItems = proList;
+                bookingInput.ProductName = "";
+                bookingInput.SavingReferenceSampleTypeId = 4;
             }
         }
 
@@ -250,7 +250,7 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 foreach (var s in resultProductList.Data)
                 {
-                    var temp = new OrderProM()
+                    var product = new OrderProM()
                     {
                         Id = Guid.NewGuid().ToString(),
                         ProductName = s.ItemName,
@@ -264,15 +264,15 @@ namespace CyleVia.PortalApp.Core.Services
                     // holds the unit name.
                     if (s.Units == "sets" || s.Units == "packs" || s.Units == "bags")
                     {
-                        temp.Pieces = s.UnitOther;
-                        temp.HasPieces = true;
+                        product.Pieces = s.UnitOther;
+                        product.HasPieces = true;
                     }
                     else if (s.Units == "other")
                     {
-                        temp.UnitOther = s.UnitOther;
-                        temp.HasUnitOther = true;
+                        product.UnitOther = s.UnitOther;
+                        product.HasUnitOther = true;
                     }
-                    productDetailList.Add(temp);
+                    productDetailList.Add(product);
                 }
             }
 
@@ -299,7 +299,7 @@ namespace CyleVia.PortalApp.Core.Services
 
             // Set before the levels and limits so the standard reset it may trigger runs first and
             // the saved choices below win.
-            AQLType = ((Insp.IsCustomAQL ?? 0) == 1) ? "Custom" : "Standard";
+            AQLType = (Insp.IsCustomAQL ?? 0) == 1 ? "Custom" : "Standard";
 
             SampleSize = Insp.SampleSize;
             InspectionLevel = InspectionLevelList?.FirstOrDefault(s => s.Id == Insp.AQLLevelId.ToString());
@@ -337,12 +337,12 @@ namespace CyleVia.PortalApp.Core.Services
             // partial data.
             UpdateAql();
 
-            if (Insp.ServiceTypeId != 1243 && Insp.ServiceTypeId != 1431 && Insp.ServiceTypeId != 157)
+            if (Insp.ServiceTypeId != (int)EnumServiceType.FA && Insp.ServiceTypeId != (int)EnumServiceType.FAS && Insp.ServiceTypeId != (int)EnumServiceType.SA)
             {
                 SavingReferenceSampleName = Insp.SavingReferenceSampleName;
                 SampleCar = XmlHelper.GetNodeValue("Root/Forms/SampleCarrier");
                 SampleCarTN = XmlHelper.GetNodeValue("Root/Forms/SampleCarrierTrackNo");
-                var returnF = XmlHelper.GetNodeValue("Root/Forms/SampleReturn");
+                var sampleReturn = XmlHelper.GetNodeValue("Root/Forms/SampleReturn");
                 SampleReturnName = XmlHelper.GetNodeValue("Root/Forms/SampleReturnName");
                 SampleReturnCar = XmlHelper.GetNodeValue("Root/Forms/SampleReturnCarrier");
                 SampleReturnCarTN = XmlHelper.GetNodeValue("Root/Forms/SampleReturnCarrierTrackNo");
@@ -359,7 +359,7 @@ namespace CyleVia.PortalApp.Core.Services
                     HasRefSampleReturn = true;
                     // Return carrier fields show only when the return method is "freight", in any
                     // case.
-                    if (returnF != null && returnF.Equals("freight", StringComparison.OrdinalIgnoreCase))
+                    if (sampleReturn != null && sampleReturn.Equals("freight", StringComparison.OrdinalIgnoreCase))
                     {
                         HasRefSampleReturnCar = true;
                     }
@@ -380,7 +380,7 @@ namespace CyleVia.PortalApp.Core.Services
             if (IsQualityLimitCustom)
             {
                 var inspectionLevelId = InspectionLevel != null && ValidataionHelper.IsInt(InspectionLevel.Id) ? InspectionLevel.Id : "";
-                if (inspectionLevelId == Convert.ToString(49))
+                if (inspectionLevelId == "49")
                 {
                 }
             }
@@ -394,8 +394,7 @@ namespace CyleVia.PortalApp.Core.Services
             var res = await Shell.Current.DisplayAlert("", "Are you sure to delete this item?", "Yes", "No");
             if (res)
             {
-                string tempId = id;
-                var detail = ProductDetailList.FirstOrDefault(s => s.Id != null && tempId != null && s.Id.Equals(tempId, StringComparison.OrdinalIgnoreCase));
+                var detail = ProductDetailList.FirstOrDefault(s => s.Id != null && id != null && s.Id.Equals(id, StringComparison.OrdinalIgnoreCase));
                 if (detail != null)
                 {
                     ProductDetailList.Remove(detail);
@@ -412,8 +411,7 @@ namespace CyleVia.PortalApp.Core.Services
                 var res = await Shell.Current.DisplayAlert("", "Are you sure to dowmload this item?", "Yes", "No");
                 if (res)
                 {
-                    var attachId = id;
-                    var attach = BookingProAttachList.FirstOrDefault(s => s.Id == attachId);
+                    var attach = BookingProAttachList.FirstOrDefault(s => s.Id == id);
                     await DownloadAttachAsync(attach);
                 }
 
@@ -421,18 +419,18 @@ namespace CyleVia.PortalApp.Core.Services
         }
 
         public Command PopupEditProduct { get; set; }
-        private async void PopupEditProductAction(object obj)
+        private async void PopupEditProductAction(object parameter)
         {
             // Blocks reopening the popup until the continuation below has run.
             PopupLoading = true;
             PopupEditProduct.ChangeCanExecute();
             var vm = serviceProvider.GetRequiredService<EditProductViewModel>();
-            if (obj is string)
+            if (parameter is string id)
             {
                 vm.GetData = () =>
                 {
                     // An existing item is looked up by Id each time the popup asks for data.
-                    return ProductDetailList.FirstOrDefault(c => c.Id == (obj as string));
+                    return ProductDetailList.FirstOrDefault(c => c.Id == id);
                 };
             }
             else
@@ -532,23 +530,23 @@ namespace CyleVia.PortalApp.Core.Services
                             // Per item, the sample size seeds from the current SampleSize, and the
                             // largest sample of the three limits is the one the item adds to the
                             // total.
-                            int _sampleSize = sampleSize, _allowing = 0, _totalSampleSize = 0;
-                            // Each call overwrites _sampleSize and _allowing through ref, so each
+                            int lookupSampleSize = sampleSize, allowing = 0, maxSampleSize = 0;
+                            // Each call overwrites lookupSampleSize and allowing through ref, so each
                             // result must be read before the next call.
-                            AQLHelper.Calculate(Convert.ToInt32(item.Quantity), aql_lev, aQLCritical, ref _sampleSize, ref _allowing);
-                            criticalAllowing += _allowing;
-                            _totalSampleSize = Math.Max(_sampleSize, _totalSampleSize);
+                            AQLHelper.Calculate(Convert.ToInt32(item.Quantity), aql_lev, aQLCritical, ref lookupSampleSize, ref allowing);
+                            criticalAllowing += allowing;
+                            maxSampleSize = Math.Max(lookupSampleSize, maxSampleSize);
 
-                            AQLHelper.Calculate(Convert.ToInt32(item.Quantity), aql_lev, aQLMajor, ref _sampleSize, ref _allowing);
-                            majorAllowing += _allowing;
-                            _totalSampleSize = Math.Max(_sampleSize, _totalSampleSize);
+                            AQLHelper.Calculate(Convert.ToInt32(item.Quantity), aql_lev, aQLMajor, ref lookupSampleSize, ref allowing);
+                            majorAllowing += allowing;
+                            maxSampleSize = Math.Max(lookupSampleSize, maxSampleSize);
 
-                            AQLHelper.Calculate(Convert.ToInt32(item.Quantity), aql_lev, aQLMinor, ref _sampleSize, ref _allowing);
-                            minorAllowing += _allowing;
-                            _totalSampleSize = Math.Max(_sampleSize, _totalSampleSize);
+                            AQLHelper.Calculate(Convert.ToInt32(item.Quantity), aql_lev, aQLMinor, ref lookupSampleSize, ref allowing);
+                            minorAllowing += allowing;
+                            maxSampleSize = Math.Max(lookupSampleSize, maxSampleSize);
                             // Per-item samples are summed, not maxed, across items. Example: items
                             // needing 32 and 50 give 82.
-                            totalSampleSize += _totalSampleSize;
+                            totalSampleSize += maxSampleSize;
                             // Units are collected once each, joined with "/", so "pcs" and "sets"
                             // give "pcs/sets". Contains is a substring test, so a unit that is
                             // part of an earlier one is not added again.
@@ -571,7 +569,7 @@ namespace CyleVia.PortalApp.Core.Services
                 }
                 else if (levelId != 49)
                 {
-                    int _sampleSize = sampleSize, _allowing = 0, _totalSampleSize = 0;
+                    int lookupSampleSize = sampleSize, allowing = 0, maxSampleSize = 0;
                     int total = 0;
                     int criticalAllowing = 0, majorAllowing = 0, minorAllowing = 0;
                     string unitText = "";
@@ -591,20 +589,20 @@ namespace CyleVia.PortalApp.Core.Services
                     unitText = unitText.Trim('/');
 
                     var aql_lev = level.Replace("Level", "").Replace("per", "").Replace("item", "").Replace(" ", "");
-                    // The same _sampleSize is passed to all three lookups, so each call starts
+                    // The same lookupSampleSize is passed to all three lookups, so each call starts
                     // from the previous call's result, not from SampleSize.
-                    AQLHelper.Calculate(total, aql_lev, aQLCritical, ref _sampleSize, ref criticalAllowing);
-                    _totalSampleSize = Math.Max(_sampleSize, _totalSampleSize);
+                    AQLHelper.Calculate(total, aql_lev, aQLCritical, ref lookupSampleSize, ref criticalAllowing);
+                    maxSampleSize = Math.Max(lookupSampleSize, maxSampleSize);
 
-                    AQLHelper.Calculate(total, aql_lev, aQLMajor, ref _sampleSize, ref majorAllowing);
-                    _totalSampleSize = Math.Max(_sampleSize, _totalSampleSize);
+                    AQLHelper.Calculate(total, aql_lev, aQLMajor, ref lookupSampleSize, ref majorAllowing);
+                    maxSampleSize = Math.Max(lookupSampleSize, maxSampleSize);
 
-                    AQLHelper.Calculate(total, aql_lev, aQLMinor, ref _sampleSize, ref minorAllowing);
-                    _totalSampleSize = Math.Max(_sampleSize, _totalSampleSize);
-                    AQLCriticalAllowing = criticalAllowing + " out of " + _totalSampleSize + " " + unitText;
-                    AQLMajorAllowing = majorAllowing + " out of " + _totalSampleSize + " " + unitText;
-                    AQLMinorAllowing = minorAllowing + " out of " + _totalSampleSize + " " + unitText;
-                    SampleSize = _totalSampleSize;
+                    AQLHelper.Calculate(total, aql_lev, aQLMinor, ref lookupSampleSize, ref minorAllowing);
+                    maxSampleSize = Math.Max(lookupSampleSize, maxSampleSize);
+                    AQLCriticalAllowing = criticalAllowing + " out of " + maxSampleSize + " " + unitText;
+                    AQLMajorAllowing = majorAllowing + " out of " + maxSampleSize + " " + unitText;
+                    AQLMinorAllowing = minorAllowing + " out of " + maxSampleSize + " " + unitText;
+                    SampleSize = maxSampleSize;
                     AQLCriticalAllowingNum = criticalAllowing;
                     AQLMajorAllowingNum = majorAllowing;
                     AQLMinorAllowingNum = minorAllowing;
@@ -660,15 +658,15 @@ namespace CyleVia.PortalApp.Core.Services
                 foreach (var item in result.Data)
                 {
                     // Dictionary types 9, 10 and 11 fill the critical, major and minor lists.
-                    if (item.DictTypeID == 9)
+                    if (item.DictTypeID == (int)EnumDictTypeID.AQLCriticalID)
                     {
                         aQLCriticalList.Add(new PickerM() { Id = item.DictID.ToString(), Value = item.DictName });
                     }
-                    else if (item.DictTypeID == 10)
+                    else if (item.DictTypeID == (int)EnumDictTypeID.AQLMajorID)
                     {
                         aQLMajorList.Add(new PickerM() { Id = item.DictID.ToString(), Value = item.DictName });
                     }
-                    else if (item.DictTypeID == 11)
+                    else if (item.DictTypeID == (int)EnumDictTypeID.AQLMinorID)
                     {
                         aQLMinorList.Add(new PickerM() { Id = item.DictID.ToString(), Value = item.DictName });
                     }
@@ -696,7 +694,7 @@ namespace CyleVia.PortalApp.Core.Services
 
         private void StandardInspectionLevel()
         {
-            if (Insp.ServiceTypeId == 1236 || Insp.ServiceTypeId == 1245)
+            if (Insp.ServiceTypeId == (int)EnumServiceType.PSI || Insp.ServiceTypeId == (int)EnumServiceType.DPI)
             {
                 // Service types 1236 and 1245 default to level 43 only when it is in the list;
                 // 1423 sets level 1484 or null.
@@ -706,7 +704,7 @@ namespace CyleVia.PortalApp.Core.Services
                     InspectionLevel = level;
                 }
             }
-            else if (Insp.ServiceTypeId == 1423)
+            else if (Insp.ServiceTypeId == (int)EnumServiceType.PM)
             {
                 InspectionLevel = InspectionLevelList?.FirstOrDefault(s => s.Id == "1484");
             }
@@ -725,7 +723,7 @@ namespace CyleVia.PortalApp.Core.Services
         {
             base.Dispose();
             // Unhooks the handlers attached in the constructor and in LoadDetails.
-            PropertyChanged -= ProductDetailSegmentViewModel_PropertyChanged;
+            PropertyChanged -= ProductDetailSegmentService_PropertyChanged;
             if (ProductDetailList != null)
             {
                 ProductDetailList.CollectionChanged -= ProductDetailList_CollectionChanged;

@@ -194,15 +194,15 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
     /// <summary>
     /// PopupEditTextAction
     /// </summary>
-    /// <param name="obj"></param>
-    protected virtual async void PopupEditTextAction(object obj)
+    /// <param name="parameter"></param>
+    protected virtual async void PopupEditTextAction(object parameter)
     {
         PopupLoading = true;
         PopupEditText.ChangeCanExecute();
         var editTextViewModel = serviceProvider.GetRequiredService<EditTextViewModel>();
         // A string id edits that requirement. Any other argument opens an empty editor under a new
         // Guid id.
-        if (obj is string id)
+        if (parameter is string id)
         {
             var currentText = ProductSpecialRequirementList.FirstOrDefault(c => c.Id == id);
             editTextViewModel.GetData = () =>
@@ -256,19 +256,19 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
     {
         // An unknown id means a new requirement, which is inserted at the top. A known id replaces
         // the entry in place.
-        var temp = ProductSpecialRequirementList.IndexOf(ProductSpecialRequirementList.FirstOrDefault(c => c.Id == args.Id));
+        var index = ProductSpecialRequirementList.IndexOf(ProductSpecialRequirementList.FirstOrDefault(c => c.Id == args.Id));
         var textTemp = new TextListM
         {
             Id = args.Id,
             Text = args.Content,
         };
-        if (temp == -1)
+        if (index == -1)
         {
             ProductSpecialRequirementList.Insert(0, textTemp);
         }
         else
         {
-            ProductSpecialRequirementList[temp] = textTemp;
+            ProductSpecialRequirementList[index] = textTemp;
         }
         (sender as EditTextViewModel).OnFinishedEdit -= EditTextViewModel_OnFinishedChooise;
         await navigationService.HidePopupAsync(editTextView);
@@ -390,7 +390,7 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
         catch (System.Exception ex)
         {
             // The inspection id is attached to the Sentry report only when it is a Guid.
-            TextHelper.SendSentryException(ex, (ValidataionHelper.IsGuid(Id) ? "id=" + Id.ToString() : ""));
+            TextHelper.SendSentryException(ex, ValidataionHelper.IsGuid(Id) ? "id=" + Id.ToString() : "");
             await Shell.Current.DisplayAlert("", "Failed to download.", "ok");
         }
     }
@@ -473,9 +473,8 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
             await Shell.Current.DisplayAlert("",
             $"Are you sure to delete this item?", "Yes", "No"))
         {
-            var tempId = id;
             // The id is compared without case, and a null id matches nothing.
-            var item = ProductSpecialRequirementList.FirstOrDefault(s => s.Id != null && tempId != null && s.Id.Equals(tempId, StringComparison.OrdinalIgnoreCase));
+            var item = ProductSpecialRequirementList.FirstOrDefault(s => s.Id != null && id != null && s.Id.Equals(id, StringComparison.OrdinalIgnoreCase));
             if (item is not null)
             {
                 ProductSpecialRequirementList.Remove(item);
@@ -489,7 +488,7 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
     [RelayCommand]
     protected virtual async Task RemoveBookingProAttach(object bookingProAttach)
     {
-        if (bookingProAttach is OrderProAttachM)
+        if (bookingProAttach is OrderProAttachM attach)
         {
             if (
             await Shell.Current.DisplayAlert("",
@@ -501,33 +500,33 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
                     // The server is asked to delete only rows that finished uploading and are
                     // registered. Rows still uploading, or not yet saved, are removed locally
                     // only.
-                    if ((bookingProAttach as OrderProAttachM).UploadProgressNum == 1 && !(bookingProAttach as OrderProAttachM).NotSave)
+                    if (attach.UploadProgressNum == 1 && !attach.NotSave)
                     {
-                        bool ia = false;
+                        bool isAuthenticated = false;
                         // A signed-in user uses the normal delete. Otherwise the guest call is
                         // signed with a timestamp and signature.
                         if (Container is ViewModelBase viewModelBase)
                         {
-                            ia = viewModelBase.IsAuthenticated;
+                            isAuthenticated = viewModelBase.IsAuthenticated;
                         }
                         HttpResult<string> result;
-                        if (ia)
+                        if (isAuthenticated)
                         {
                             result = await _inspService.DelInspAttach(new DelInspAttachInput()
                             {
                                 InspectionId = Id,
-                                AttachId = (bookingProAttach as OrderProAttachM).Id.ToString()
+                                AttachId = attach.Id.ToString()
                             }, CancellationTokenSource.Token);
                         }
                         else
                         {
-                            var (timestamp1, sign1) = GetGuestBookingSign();
+                            var (timestamp, sign) = GetGuestBookingSign();
                             result = await _inspService.DelGuestInspAttach(new DelInspAttachInput()
                             {
-                                Timestamp = timestamp1,
-                                Sign = sign1,
+                                Timestamp = timestamp,
+                                Sign = sign,
                                 InspectionId = Id,
-                                AttachId = (bookingProAttach as OrderProAttachM).Id.ToString()
+                                AttachId = attach.Id.ToString()
                             }, CancellationTokenSource.Token);
                         }
                         if (result.Ok)
@@ -560,11 +559,11 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
                     }
                     if (ok)
                     {
-                        BookingProAttachList.Remove(bookingProAttach as OrderProAttachM);
+                        BookingProAttachList.Remove(attach);
                         // Removing the uploadId makes EveryFileUpload stop before its next part.
-                        if (uploadIdList.Contains((bookingProAttach as OrderProAttachM).UploadId))
+                        if (uploadIdList.Contains(attach.UploadId))
                         {
-                            uploadIdList.Remove((bookingProAttach as OrderProAttachM).UploadId);
+                            uploadIdList.Remove(attach.UploadId);
                         }
                     }
                 }
@@ -737,7 +736,7 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
             (partETagList, uploadId, errMsg) = await UploadProAttach(partETagList, fileName, Convert.ToInt32(length), path.Trim('/'), uploadId, new MemoryStream(buffer), bookingProAttach.Id, isAllUploaded, index);
             // Progress counts finished parts, not bytes. For example, part 2 of 3 shows 0.666…,
             // displayed as "66%".
-            var perLength = (double)index / (double)allCount;
+            var perLength = (double)index / allCount;
             if (bookingProAttach == null)
             {
                 break;
@@ -787,9 +786,9 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
             var partETags = new List<PartETag>();
             if (partETagList != null)
             {
-                foreach (var temp in partETagList)
+                foreach (var partETag in partETagList)
                 {
-                    partETags.Add(new PartETag(temp.PartNumber, temp.ETag, temp.Crc64, temp.Length));
+                    partETags.Add(new PartETag(partETag.PartNumber, partETag.ETag, partETag.Crc64, partETag.Length));
                 }
             }
             // Parts after the first need the ETags of the earlier parts. An empty list means the
@@ -825,14 +824,14 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
             if (!isAllUploaded)
             {
                 partETagList.Clear();
-                foreach (PartETag temp in partETags)
+                foreach (PartETag partETag in partETags)
                 {
                     partETagList.Add(new PartETagM
                     {
-                        Crc64 = temp.Crc64,
-                        ETag = temp.ETag,
-                        PartNumber = temp.PartNumber,
-                        Length = temp.Length
+                        Crc64 = partETag.Crc64,
+                        ETag = partETag.ETag,
+                        PartNumber = partETag.PartNumber,
+                        Length = partETag.Length
                     });
                 }
                 return (partETagList, uploadId, "");
@@ -897,9 +896,9 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
     /// DownloadBookingProAttach
     /// </summary>
     [RelayCommand]
-    protected virtual async Task DownloadBookingProAttach(object obj)
+    protected virtual async Task DownloadBookingProAttach(object parameter)
     {
-        if (obj is OrderProAttachM attach && await Shell.Current.DisplayAlert("", "Are you sure to dowmload this item?", "Yes", "No"))
+        if (parameter is OrderProAttachM attach && await Shell.Current.DisplayAlert("", "Are you sure to dowmload this item?", "Yes", "No"))
         {
             await DownloadAttachAsync(attach);
         }
@@ -918,12 +917,12 @@ public partial class ProductSegmentService : InspectionSegmentService, IPopupCon
                 Weight = DotNetHelper.ToInt(s.CorlWidth, -1),
             }).ToList();
         }
-        if (obj is SetBookingInput)
+        if (obj is SetBookingInput bookingInput)
         {
-            (obj as SetBookingInput).OptionalProdName = this.ProductName;
-            (obj as SetBookingInput).SpecialReqList = list;
-            (obj as SetBookingInput).ProductCate = ProductCate;
-            (obj as SetBookingInput).ProductFamily = ProductFamily;
+            bookingInput.OptionalProdName = this.ProductName;
+            bookingInput.SpecialReqList = list;
+            bookingInput.ProductCate = ProductCate;
+            bookingInput.ProductFamily = ProductFamily;
         }
     }
 

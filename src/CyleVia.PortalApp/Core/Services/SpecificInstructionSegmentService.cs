@@ -23,7 +23,7 @@ public partial class SpecificInstructionSegmentService : ProductSegmentService
     {
         // Service types 1243 and 157 read weighted instruction lines, and 1431 reads free-text
         // comments. Any other type leaves both instruction flags false and both lists null.
-        if (Insp.ServiceTypeId == 1243 || Insp.ServiceTypeId == 157)
+        if (Insp.ServiceTypeId == (int)EnumServiceType.FA || Insp.ServiceTypeId == (int)EnumServiceType.SA)
         {
             HasGenSpecificInstruction = true;
             var columns = new List<DataColumn>
@@ -31,9 +31,9 @@ public partial class SpecificInstructionSegmentService : ProductSegmentService
                 new("Instruction", typeof(string)),
                 new("Weight", typeof(string)),
             };
-            var GenerateItemParasTable = XmlHelper.GetDataTable("Root/SpecificInstruction", columns);
+            var instructionTable = XmlHelper.GetDataTable("Root/SpecificInstruction", columns);
             var inspSpecList = new List<OrderSpecialItemM>();
-            foreach (DataRow dataRow in GenerateItemParasTable.Rows)
+            foreach (DataRow dataRow in instructionTable.Rows)
             {
                 // A missing or DBNull cell becomes an empty string, so the bound text is never
                 // null.
@@ -53,7 +53,7 @@ public partial class SpecificInstructionSegmentService : ProductSegmentService
                 HasNoSpecificInstruction = true;
             }
         }
-        else if (Insp.ServiceTypeId == 1431)
+        else if (Insp.ServiceTypeId == (int)EnumServiceType.FAS)
         {
             HasFasSpecificInstruction = true;
 
@@ -61,9 +61,9 @@ public partial class SpecificInstructionSegmentService : ProductSegmentService
             {
                 new("Text", typeof(string)),
             };
-            var GenerateItemParasTable = XmlHelper.GetDataTable("Root/SpecialOtherComments", columns);
+            var otherCommentsTable = XmlHelper.GetDataTable("Root/SpecialOtherComments", columns);
             var inspSpecList = new List<OrderSpecialOtherItemM>();
-            foreach (DataRow dataRow in GenerateItemParasTable.Rows)
+            foreach (DataRow dataRow in otherCommentsTable.Rows)
             {
                 inspSpecList.Add(new OrderSpecialOtherItemM
                 {
@@ -95,7 +95,7 @@ public partial class SpecificInstructionSegmentService : ProductSegmentService
                     Path = item.PathAndName,
                     FileSize = TextHelper.ShowFileSize(item.FileSize),
                     UploadProgressText = "100%",
-                    UploadProgressNum = (double)1,
+                    UploadProgressNum = 1,
                     FileSizeInt = item.FileSize,
                     FileType = item.FileType,
                     DownloadUrl = item.DownloadUrl
@@ -118,8 +118,8 @@ public partial class SpecificInstructionSegmentService : ProductSegmentService
             {
                 // FirstOrDefault yields null when no attachment has this Id. That null is passed
                 // straight on to the download overload.
-                var v = InspSpecialAttachList.FirstOrDefault(s => s.Id == id);
-                await DownloadAttachAsync(v);
+                var curAttach = InspSpecialAttachList.FirstOrDefault(s => s.Id == id);
+                await DownloadAttachAsync(curAttach);
             }
         }
     }

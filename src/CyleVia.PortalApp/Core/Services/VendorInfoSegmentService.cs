@@ -107,7 +107,7 @@ namespace CyleVia.PortalApp.Core.Services
             PopupSelVendor.ChangeCanExecute();
             var vm = serviceProvider.GetRequiredService<SelVendorViewModel>();
             selVendorView = new(vm);
-            ((selVendorView.BindingContext) as SelVendorViewModel).OnFinishedChooise += SelVendorViewModel_OnFinishedChooise;
+            (selVendorView.BindingContext as SelVendorViewModel).OnFinishedChooise += SelVendorViewModel_OnFinishedChooise;
             // The continuation runs after the popup closes, whether a factory was chosen or not.
             // It unhooks the handler if it is still attached and drops the view, so the next open
             // starts from a fresh view model.
@@ -115,7 +115,7 @@ namespace CyleVia.PortalApp.Core.Services
             {
                 if (selVendorView != null)
                 {
-                    ((selVendorView.BindingContext) as SelVendorViewModel).OnFinishedChooise -= SelVendorViewModel_OnFinishedChooise;
+                    (selVendorView.BindingContext as SelVendorViewModel).OnFinishedChooise -= SelVendorViewModel_OnFinishedChooise;
                     selVendorView = null;
                 }
 

@@ -22,5 +22,5 @@ public partial class CheckoutSegmentView : ContentView
     /// BindingContext is read on each access, so this is null until an IInspectionSegmentService is
     /// bound and changes when the context changes.
     /// </summary>
-    public IInspectionSegmentService? CheckoutSegmentViewModel => (BindingContext as IInspectionSegmentService);
+    public IInspectionSegmentService? CheckoutSegmentViewModel => BindingContext as IInspectionSegmentService;
 }
