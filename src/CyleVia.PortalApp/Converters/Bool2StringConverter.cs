@@ -13,34 +13,33 @@ public class Bool2StringConverter : IValueConverter
     /// </summary>
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        object obj;
+        object result;
         try
         {
             if (string.IsNullOrEmpty((string)parameter))
             {
                 parameter = "是|否";
             }
-            string text = (parameter as string).Split('|')[0];
-            string text2 = (parameter as string).Split('|')[1];
-            if (value is bool flag)
+            string trueText = (parameter as string).Split('|')[0];
+            string falseText = (parameter as string).Split('|')[1];
+            if (value is bool boolValue)
             {
-                obj = (flag ? text : text2);
+                result = boolValue ? trueText : falseText;
             }
             else
             {
                 // Non-bool values match case-insensitively on their text, so "True" or "TRUE"
                 // picks the first part.
-                string text3 = value.ToString().ToUpper();
-                obj = ((text3 == "TRUE") ? text : text2);
+                result = value.ToString().ToUpper() == "TRUE" ? trueText : falseText;
             }
         }
         catch (Exception)
         {
             // A null value, a non-string parameter or a parameter with no '|' ends here with an
             // empty string.
-            obj = string.Empty;
+            result = string.Empty;
         }
-        return obj;
+        return result;
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -59,8 +59,7 @@ public class InspectionDateConverter : IMultiValueConverter
             return null!;
         else
         {
-            object[] values = new string[0];
-            return values;
+            return new string[0];
         }
     }
 }

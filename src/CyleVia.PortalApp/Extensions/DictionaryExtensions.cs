@@ -12,10 +12,10 @@ namespace CyleVia.PortalApp.Extensions
     {
       if (dictionary.ContainsKey(key))
       {
-        var obj = dictionary[key];
-        if (obj is bool)
+        var value = dictionary[key];
+        if (value is bool)
         {
-          return (bool)obj;
+          return (bool)value;
         }
       }
 
@@ -26,11 +26,11 @@ namespace CyleVia.PortalApp.Extensions
     {
       if (dictionary.ContainsKey(key))
       {
-        var obj = dictionary[key];
+        var value = dictionary[key];
         // Only a boxed int matches; long or string values give defaultValue.
-        if (obj is int)
+        if (value is int)
         {
-          return (int)obj;
+          return (int)value;
         }
       }
 

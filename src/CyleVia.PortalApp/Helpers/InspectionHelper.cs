@@ -261,10 +261,7 @@ public class InspectionHelper
     {
         // The inspection id and other info are not used; the list label is the same text
         // GetRunningStatusName returns.
-        var runningStatusItem = GetRunningStatusName(status, isCanceled);
-        var uiRunningStatusItem = runningStatusItem;
-
-        return uiRunningStatusItem;
+        return GetRunningStatusName(status, isCanceled);
     }
 
     public static string GetRunningStatusName(int status, int isCanceled)
@@ -317,7 +314,7 @@ public class InspectionHelper
         columns.Add(new DataColumn("Content", typeof(string)));
         columns.Add(new DataColumn("Tags", typeof(string)));
         var processDt = xmlHelper.GetDataTable("Root/Process", columns);
-        var pData = DateTime.MinValue;
+        var latestDate = DateTime.MinValue;
         var returnData = string.Empty;
         // The content of the row with the latest parseable date is kept. Rows with a bad or
         // missing date are skipped, and on equal dates the first row wins. With no usable row the
@@ -327,11 +324,11 @@ public class InspectionHelper
             var date = (row["Date"] ?? "").ToString();
             if (ValidataionHelper.IsDateTime(date))
             {
-                var dd = DateTime.Parse(date);
-                if (dd > pData)
+                var rowDate = DateTime.Parse(date);
+                if (rowDate > latestDate)
                 {
                     returnData = (row["Content"] ?? "").ToString();
-                    pData = dd;
+                    latestDate = rowDate;
                 }
             }
         }
@@ -431,7 +428,7 @@ public class InspectionHelper
         UserSetting? settings = null)
     {
         var defaultMinProduction = 0;
-        var defaultMinProduction2Forr = 0;
+        var defaultMinProduction2ForDpi = 0;
         var defaultMinProductionPacked = 0;
 
         // Module types that match no case below return four empty pickers with isAqlCustom true.
@@ -464,7 +461,7 @@ public class InspectionHelper
                 if (minQtyOfProduction.ServiceTypeId == tmpModuleId)
                 {
                     defaultMinProduction = minQtyOfProduction.MinQty;
-                    defaultMinProduction2Forr = minQtyOfProduction.MinQty2ForDPI;
+                    defaultMinProduction2ForDpi = minQtyOfProduction.MinQty2ForDPI;
                     defaultMinProductionPacked = minQtyOfProduction.MinQtyPacked;
                 }
             }
@@ -599,13 +596,13 @@ public class InspectionHelper
         {
             // For during-production types the form minimum holds two numbers joined by a pipe.
             // With a stored minimum of 10 and no second value, the result is "10|30".
-            if (defaultMinProduction2Forr <= 0)
+            if (defaultMinProduction2ForDpi <= 0)
             {
                 minSampleSizeForm = defaultMinProduction.ToString() + "|" + 30;
             }
             else
             {
-                minSampleSizeForm = defaultMinProduction.ToString() + "|" + defaultMinProduction2Forr;
+                minSampleSizeForm = defaultMinProduction.ToString() + "|" + defaultMinProduction2ForDpi;
             }
         }
         else
@@ -664,7 +661,7 @@ public class InspectionHelper
     }
 
     /// <summary>
-    /// Unknown ids give an empty string. Id 1238 is matched by its number alone.
+    /// Unknown ids give an empty string.
     /// </summary>
     public static string GetServiceTypeName(int typeId)
     {
@@ -700,7 +697,7 @@ public class InspectionHelper
                 return "Sample Picking";
             case (int)ApiTypeEnum.Inspections.FirstArticleInspection:
                 return "First Article Inspection";
-            case 1238:
+            case (int)EnumServiceType.PBPI:
                 return "Piece by Piece Inspection";
             case (int)ApiTypeEnum.Inspections.Pre_ProductionSampleInspection:
                 return "Pre-Production Inspection";

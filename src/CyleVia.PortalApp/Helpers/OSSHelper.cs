@@ -137,12 +137,12 @@ public class OSSHelper
     }
 
     /// <summary>
-    /// Each call uploads one whole file as the part numbered num. It appends that part's ETag to
+    /// Each call uploads one whole file as the part numbered partNumber. It appends that part's ETag to
     /// partETags and returns the same list, so pass one list through every part of an upload.
     /// Exceptions propagate to the caller.
     /// </summary>
     public async Task<List<PartETag>> UploadParts(string bucketName, string key, string fileToUpload,
-        string uploadId, int num, List<PartETag> partETags)
+        string uploadId, int partNumber, List<PartETag> partETags)
     {
         await GetClient(_inspService);
 
@@ -152,7 +152,7 @@ public class OSSHelper
             {
                 InputStream = fs,
                 PartSize = fs.Length,
-                PartNumber = num
+                PartNumber = partNumber
             };
 
             var uploadPartResult = client.UploadPart(request);
@@ -167,7 +167,7 @@ public class OSSHelper
     /// here.
     /// </summary>
     public async Task<List<PartETag>> UploadParts(string bucketName, string key, Stream stream,
-        string uploadId, int num, List<PartETag> partETags)
+        string uploadId, int partNumber, List<PartETag> partETags)
     {
         await GetClient(_inspService);
 
@@ -176,7 +176,7 @@ public class OSSHelper
         {
             InputStream = stream,
             PartSize = stream.Length,
-            PartNumber = num
+            PartNumber = partNumber
         };
 
         var uploadPartResult = client.UploadPart(request);
@@ -269,9 +269,9 @@ public class OSSHelper
         {
             await GetClient(_inspService);
 
-            var obj = client.GetObject(bucketName, key);
+            var ossObject = client.GetObject(bucketName, key);
 
-            await using var requestStream = obj.Content;
+            await using var requestStream = ossObject.Content;
 
             await using (var fs = File.Open(fileToDownload, FileMode.Create))
             {
@@ -310,9 +310,9 @@ public class OSSHelper
             await GetClient(_inspService);
 
 
-            var obj = client.GetObject(bucketName, key);
+            var ossObject = client.GetObject(bucketName, key);
 
-            await using var requestStream = obj.Content;
+            await using var requestStream = ossObject.Content;
 
             if (requestStream != null)
             {
@@ -392,10 +392,10 @@ public class OSSHelper
             var style =
                 $"image/watermark," + type;
 
-            var obj = client.GetObject(new GetObjectRequest(bucketName, key, style));
+            var ossObject = client.GetObject(new GetObjectRequest(bucketName, key, style));
 
 
-            return obj.Content;
+            return ossObject.Content;
         }
         catch (OssException)
         {

@@ -271,11 +271,11 @@ namespace CyleVia.PortalApp.Helpers
     public static string ListToString<T>(List<T> list, string sign = ",")
     {
       string val = "";
-      foreach (var obj in list)
+      foreach (var item in list)
       {
-        if (obj != null)
+        if (item != null)
         {
-          val = val + obj.ToString() + sign;
+          val = val + item.ToString() + sign;
         }
       }
 
@@ -305,8 +305,7 @@ namespace CyleVia.PortalApp.Helpers
 
       // DateTime.MinValue counts as "no date" and gives replaceVal.
       DateTime dt = DateTime.MinValue;
-      bool flag = DateTime.TryParse(valStr, out dt);
-      if (!flag || dt == DateTime.MinValue)
+      if (!DateTime.TryParse(valStr, out dt) || dt == DateTime.MinValue)
       {
         return replaceVal;
       }
@@ -357,12 +356,12 @@ namespace CyleVia.PortalApp.Helpers
       }
     }
 
-    public static string GetShortMonth(object obj)
+    public static string GetShortMonth(object month)
     {
       // Non-integer numbers such as "3.5" fail in GetIntValue and give an empty string.
-      if (obj != null && ValidataionHelper.IsDecimal(obj.ToString()))
+      if (month != null && ValidataionHelper.IsDecimal(month.ToString()))
       {
-        switch (GetIntValue(obj))
+        switch (GetIntValue(month))
         {
           case 1: return "Jan";
           case 2: return "Feb";
@@ -506,8 +505,7 @@ namespace CyleVia.PortalApp.Helpers
       // int.MinValue is used as the "not set" marker, so a real int.MinValue input also gives
       // replaceVal.
       int value = int.MinValue;
-      bool flag = int.TryParse(val, out value);
-      if (!flag || value == int.MinValue)
+      if (!int.TryParse(val, out value) || value == int.MinValue)
       {
         return replaceVal;
       }

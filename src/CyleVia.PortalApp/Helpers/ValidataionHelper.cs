@@ -52,9 +52,8 @@ namespace CyleVia.PortalApp.Helpers
       }
 
       DateTime dt;
-      var flag = DateTime.TryParse(val, new CultureInfo("en-US", true), DateTimeStyles.None, out dt);
       // Dates in 1990 or earlier count as invalid.
-      return (flag && dt.Year > 1990);
+      return (DateTime.TryParse(val, new CultureInfo("en-US", true), DateTimeStyles.None, out dt) && dt.Year > 1990);
     }
 
     public static bool IsGuid(string str)

@@ -29,8 +29,8 @@ public class SaveService
 	{
 		var path = GetAndCreateFilePath(isPicture);
 		var fullPath = System.IO.Path.Combine(path, filename);
-		File documents1 = new File(path);
-		documents1.Mkdir();
+		File folder = new File(path);
+		folder.Mkdir();
 		return fullPath;
 	}
 	private string GetFilePath(bool isPicture = false)
@@ -85,10 +85,10 @@ public class SaveService
 
 		var fullPath = System.IO.Path.Combine(path, filename);
 
-		File documents1 = new File(path);
-		documents1.Mkdir();
+		File folder = new File(path);
+		folder.Mkdir();
 
-		File file = new File(documents1, filename);
+		File file = new File(folder, filename);
 
 		if (file.Exists())
 		{
@@ -137,10 +137,10 @@ public class SaveService
 
 		var fullPath = System.IO.Path.Combine(path, filename);
 
-		File documents1 = new File(path);
-		documents1.Mkdir();
+		File folder = new File(path);
+		folder.Mkdir();
 
-		File file = new File(documents1, filename);
+		File file = new File(folder, filename);
 
 		return (file.Exists(), fullPath);
 	}

@@ -21,8 +21,7 @@ namespace CyleVia.PortalApp.Services.AppEnvironment
                 if (string.IsNullOrWhiteSpace(AccessToken))
                     return false;
 
-                bool isAuthenticated = true;
-                return isAuthenticated;
+                return true;
             }
         }
 

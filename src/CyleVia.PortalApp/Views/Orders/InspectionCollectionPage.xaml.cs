@@ -28,7 +28,6 @@ public partial class InspectionCollectionPage : ContentPageBase<InspectionCollec
         // Scroll offset is capped at 65 so the top bar progress stays within 0 to 1; e.g. ScrollY
         // 130 gives 1, ScrollY 32.5 gives 0.5.
         var totalscrollvalue = Math.Min(65, e.ScrollY);
-        var progress = totalscrollvalue / 65;
-        MainTopAppBar.Progress = progress;
+        MainTopAppBar.Progress = totalscrollvalue / 65;
     }
 }

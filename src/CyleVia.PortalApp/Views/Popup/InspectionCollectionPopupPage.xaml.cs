@@ -28,9 +28,7 @@ public partial class InspectionCollectionPopupPage : PopupContentPageBase<Inspec
     {
         // ScrollY is clamped to 65 and divided by 65, so Progress stays between 0 and 1; e.g.
         // ScrollY 32.5 gives 0.5, and anything past 65 stays at 1.
-        var scroll = Math.Min(65, e.ScrollY) / 65;
-
-        MainTopAppBar.Progress = scroll;
+        MainTopAppBar.Progress = Math.Min(65, e.ScrollY) / 65;
     }
 
     /// <summary>

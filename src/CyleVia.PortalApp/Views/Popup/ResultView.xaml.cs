@@ -15,10 +15,10 @@ namespace CyleVia.PortalApp.Views.Popup
             // cannot be dismissed before it is shown.
             CanBeDismissedByTappingOutsideOfPopup = false;
 
-            Opened += E_Opened;
+            Opened += ResultView_Opened;
         }
 
-        private void E_Opened(object sender, PopupOpenedEventArgs e)
+        private void ResultView_Opened(object sender, PopupOpenedEventArgs e)
         {
             Init();
         }

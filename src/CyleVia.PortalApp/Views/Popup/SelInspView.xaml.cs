@@ -18,7 +18,7 @@ public partial class SelInspView : PopupContentPageBase<SelInspViewModel>
     /// <summary>
     /// Casts BindingContext, so it throws if the context is replaced by a different type.
     /// </summary>
-    SelInspViewModel _viewModel => (SelInspViewModel)BindingContext;
+    SelInspViewModel _viewModel => BindingContext;
 
     /// <summary>
     /// Runs every time the popup opens, so Init reloads the inspection list for each showing rather

@@ -14,9 +14,9 @@ public partial class SelSendCopyView : PopupContentPageBase<SelSendCopyViewModel
     }
 
     /// <summary>
-    /// Re-reads BindingContext on each access, yielding null when it is not a SelSendCopyViewModel.
+    /// Re-reads BindingContext on each access.
     /// </summary>
-    private SelSendCopyViewModel SelSendCopyViewModel => BindingContext as SelSendCopyViewModel;
+    private SelSendCopyViewModel SelSendCopyViewModel => BindingContext;
 
     /// <summary>
     /// The list loads each time the popup opens, not in the constructor; as async void, the caller

@@ -14,9 +14,9 @@ public partial class SelVendorView : PopupContentPageBase<SelVendorViewModel>
     }
 
     /// <summary>
-    /// Null when BindingContext holds another type, and Init would then throw.
+    /// Re-reads BindingContext on each access.
     /// </summary>
-    private SelVendorViewModel SelVendorViewModel => BindingContext as SelVendorViewModel;
+    private SelVendorViewModel SelVendorViewModel => BindingContext;
 
     /// <summary>
     /// Vendor data loads each time the popup opens, not in the constructor, so every showing
