@@ -31,7 +31,7 @@ namespace CyleVia.PortalApp.Core.Services
         private ObservableCollection<OrderProgressBarM> _proBarList;
         public ProcessingLogSegmentService(INavigationService navigationService, IServiceProvider serviceProvider, InspectionSegmentServiceConfig config) : base(config)
         {
-            _inspService = serviceProvider.GetRequiredService<IInspectionService>(); ;
+            _inspService = serviceProvider.GetRequiredService<IInspectionService>();
             this.navigationService = navigationService;
             this.serviceProvider = serviceProvider;
         }

@@ -77,7 +77,7 @@ public partial class EditDecisionMessageViewModel : EditPopupViewModelBase<TextM
         var result = await _inspService.GetReportProblemRemarkList(Id);
         if (result == null)
         {
-            await AlertErrorAsync("Data is empty"); ;
+            await AlertErrorAsync("Data is empty");
             return;
         }
         // A failure with no error level and no usable message returns quietly without an alert.
@@ -87,7 +87,7 @@ public partial class EditDecisionMessageViewModel : EditPopupViewModelBase<TextM
         }
         if (!result.Ok && !string.IsNullOrWhiteSpace(result.Msg))
         {
-            await AlertErrorAsync(result.Msg); ;
+            await AlertErrorAsync(result.Msg);
             return;
         }
 

@@ -52,7 +52,7 @@ namespace CyleVia.PortalApp.Services.User.Impl
         /// </summary>
         public async Task<HttpResult<string>> SetPassword(string oldPwd, string newPwd, CancellationToken? cancellation)
         {
-            string url = UriHelper.CombineUri(_appSetting.Settings.OrderApi, ApiUrlUserBase + $"/change-password-v2");
+            string url = UriHelper.CombineUri(_appSetting.Settings.OrderApi, ApiUrlUserBase + "/change-password-v2");
 
             // The anonymous type's property names oldPwd and newPwd become the body field names,
             // so renaming these locals changes the request.
